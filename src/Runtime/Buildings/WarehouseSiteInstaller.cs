@@ -1,0 +1,20 @@
+using UnityEngine;
+
+using ElleLia.Core.Architecture.Data;
+using ElleLia.Core.Architecture.Logic;
+namespace ElleLia.VF.Settlement.Logic
+{
+    [RequireComponent(typeof(ObjectInstaller))]
+    public class WarehouseSiteInstaller : ObjectContainerInstaller
+    {
+        [SerializeField]
+        private WarehouseSiteType _type = null;
+
+        private WarehouseSiteManager _manager;
+
+        public override void Install()
+        {
+            _manager = new WarehouseSiteManager(Container, _type);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using ElleLia.VF.Interaction.Logic;
+
+namespace ElleLia.VF.Settlement.Logic
+{
+	public class BuildingPlateInteraction : Interaction
+	{
+		public BuildingPlateInteraction(IInteractionObjectManager p_instigator, IInteractableObjectManager p_interactable) : base(p_instigator, p_interactable)
+		{
+		}
+	}
+}

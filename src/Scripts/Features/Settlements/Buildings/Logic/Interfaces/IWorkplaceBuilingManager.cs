@@ -1,0 +1,12 @@
+using ElleLia.VF.Settlement.Data;
+using UnityEngine;
+
+namespace ElleLia.VF.Settlement.Logic
+{
+    public interface IWorkplaceBuilingManager : IWorkplaceSettlersControllable, IWorkplaceEfficiencyControllable
+    {
+        SettlerProfessionDefinitionSO SettlersProfession { get; }
+        BuildingConfigSO BuildingConfig { get; }
+        Transform Transform { get; }
+    }
+}

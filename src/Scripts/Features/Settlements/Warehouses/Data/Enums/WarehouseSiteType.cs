@@ -1,0 +1,8 @@
+namespace ElleLia.VF.Settlement.Logic
+{
+    public enum WarehouseSiteType
+    {
+        LongRacks,
+        SquareRacks
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ElleLia.VF.Settlement.Data
+{
+    [CreateAssetMenu(menuName = "Configs/Construction/Buildings/House Config")]
+    public class HouseObjectConfigSO : BuildingConfigSO
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using ElleLia.Core.Architecture.Data;
+using ElleLia.Core.Architecture.Logic;
+using ElleLia.VF.Construction.Logic;
+using ElleLia.VF.Settlement.Data;
+
+namespace ElleLia.VF.Settlement.Logic
+{
+    public interface IBuildingObjectManager<TConfig> : IConstructionImplementer, 
+        ILogicManager<IObjectContainer>, IInitializeElement, IDisposeElement, IBuildingChestable
+        where TConfig : BuildingConfigSO
+    {
+        TConfig Config { get; }
+    }
+}

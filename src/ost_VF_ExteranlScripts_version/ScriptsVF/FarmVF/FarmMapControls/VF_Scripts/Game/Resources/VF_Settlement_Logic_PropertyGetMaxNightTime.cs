@@ -1,0 +1,38 @@
+using System;
+using ElleLia.Core.Extensions;
+using GameCreator.Runtime.Common;
+using UnityEngine;
+
+namespace ElleLia.VF.Settlement.Logic
+{
+    [Serializable] [Title("Get Max Night Time")]
+    [Category("EVVOVO/Get Max Night Time")]
+
+    [Image(typeof(IconBust), ColorTheme.Type.Blue, typeof(OverlayArrowRight))]
+    internal class PropertyGetMaxNightTime : PropertyTypeGetDecimal
+    {
+        [SerializeField] protected PropertyGetGameObject _character = GetGameObjectSelf.Create();
+
+        private ISettlersSceneManager _cacheSettlersManager;
+
+        public override string String => "Get Settler Night Time";
+
+        public override double Get(Args p_args)
+        {
+            CacheSettersManager(p_args);
+            
+            return _cacheSettlersManager.Config.MaxNightTime.TotalMinutes;
+        }
+
+        private void CacheSettersManager(Args p_args)
+        {
+            if (_cacheSettlersManager != null)
+            {
+                return;
+            }
+
+            var container = _character.GetContainer(p_args);
+            _cacheSettlersManager = container.Scene.GetElement<ISettlersSceneManager>(false);
+        }
+    }
+}
