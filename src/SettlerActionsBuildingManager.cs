@@ -71,7 +71,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         public void DisableElement()
         {
-            if (_construction.State == ConstructionState.Presented) _actionsManager.RemoveActions(_actionsControllers);
+            if (_construction.State == ConstructionState.Built) _actionsManager.RemoveActions(_actionsControllers);
         }
         
         public void CreateActionsSamples(PoissonDiscRing p_poissonDisc)
@@ -173,7 +173,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         private bool TryAddActionsToSceneManager()
         {
-            if (_construction.State == ConstructionState.Presented)
+            if (_construction.State == ConstructionState.Built)
             {
                 _actionsManager.AddActions(_actionsControllers);
                 return true;

@@ -40,7 +40,7 @@ namespace ElleLia.VF.Settlement.Presentation
 
         public void UpdateDetails(int p_limitAmount)
         {
-            _storageIcon.alpha = _limitType == ProductionOrderLimitType.Storage ? 1 : 0;
+            _storageIcon.alpha = _limitType == ProductionOrderLimitType.Amount ? 1 : 0;
             _populationIcon.alpha = _limitType == ProductionOrderLimitType.Percentage ? 1 : 0;
 
             if (p_limitAmount > 0)

@@ -5,7 +5,6 @@ using ElleLia.VF.Construction.Logic;
 using ElleLia.VF.Items.Data;
 using ElleLia.VF.Items.Inventory.Logic;
 using ElleLia.VF.Settlement.Data;
-using ElleLia.VF.Settlement.Inhabitants.Workplace.Logic;
 using UnityEngine;
 
 namespace ElleLia.VF.Settlement.Logic

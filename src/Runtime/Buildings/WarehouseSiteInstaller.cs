@@ -8,7 +8,7 @@ namespace ElleLia.VF.Settlement.Logic
     public class WarehouseSiteInstaller : ObjectContainerInstaller
     {
         [SerializeField]
-        private WarehouseSiteType _type = null;
+        private WarehouseSiteType _type;
 
         private WarehouseSiteManager _manager;
 

@@ -349,7 +349,7 @@ namespace ElleLia.VF.Settlement.Logic
         {
             OnOrderStateChanged?.Invoke(p_workplaceOrder, p_orderState);
 
-            if (p_orderState == ProductionOrderState.Paused)
+            if (p_orderState == ProductionOrderState.RefillResources)
             {
                 if(p_workplaceOrder.WorkplaceAiManager == null)
                     return;

@@ -25,7 +25,7 @@ namespace ElleLia.VF.Settlement.Logic
         {
             var a_chatacter = this.m_Character.GetContainer(args);
 
-            return a_chatacter.Gender == this.m_Gender;
+            return a_chatacter.GetElement<ISettlerAiManager>(true).BaseInfo.Gender == this.m_Gender;
         }
     }
 }

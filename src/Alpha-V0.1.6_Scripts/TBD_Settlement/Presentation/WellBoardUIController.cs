@@ -29,7 +29,7 @@ namespace ElleLia.VF.Settlement.Presentation
             _workEfficiencyLocalizedLabel = p_workEfficiencyLabel;
             _sfxCollection = p_sfxCollection;
             _currentCamera = Camera.main;
-            _inputSceneManager = SceneContainer.Get<IInputSceneManager>();
+            _inputSceneManager = SceneContainer.GetElement<IInputSceneManager>();
             _inputSceneManager.EnableUiInput += () => IsActive;
 
             ItemsListTooltip = Tooltips["Items_List (Tooltip)"];
@@ -37,8 +37,8 @@ namespace ElleLia.VF.Settlement.Presentation
 
         public override void OnStart()
         {
-            _interactionPlayerManager = SceneContainer.Project.Player.Get<IInteractionPlayerManager>();
-            _settlersSceneManager = SceneContainer.Get<ISettlersSceneManager>();
+            _interactionPlayerManager = SceneContainer.Project.Player.GetElement<IInteractionPlayerManager>();
+            _settlersSceneManager = SceneContainer.GetElement<ISettlersSceneManager>();
 
             _buildingNameLabel = PanelReferences.PanelElements[1].GetReference<TextMeshProUGUI>("Building_Name_Label");
             _buildingTab = PanelReferences.PanelElements[1].GetReference<CanvasGroup>("Building_Tab");
@@ -176,7 +176,7 @@ namespace ElleLia.VF.Settlement.Presentation
             
             foreach (ISettlerAiManager container in _settlersSceneManager.AliveSettlers)
             {
-                if (container.Container.Get<IWorkplaceAiManager>() is not WorkplaceAiManager settlerManager) continue;
+                if (container.Container.GetElement<IWorkplaceAiManager>() is not WorkplaceAiManager settlerManager) continue;
                 
                 if (settlerManager.Settler.Flags.HasFlag(SettlerFlags.IGNORE_EMPLOYMENT) == true ||
                     settlerManager.Settler.CanBeHired() == false) continue;
@@ -319,8 +319,8 @@ namespace ElleLia.VF.Settlement.Presentation
                 runtimeElement.GetComponent<ConstructionUpgradeUiController>().Dispose();
             }
             _upgradesElement.DestroyAllRuntimeElements();
-            LargeResourcesDatabaseSO largeResourcesDatabase = SceneContainer.Project.Databases.Get<LargeResourcesDatabaseSO>();
-            IConstructionSceneManager constructionSceneManager = SceneContainer.Get<IConstructionSceneManager>();
+            LargeResourcesDatabaseSO largeResourcesDatabase = SceneContainer.Project.Databases.GetElement<LargeResourcesDatabaseSO>();
+            IConstructionSceneManager constructionSceneManager = SceneContainer.GetElement<IConstructionSceneManager>();
             foreach (ConstructionStageElement element in constructionStageElements)
             {
                 _upgradesElement.AddRuntimeElement().GetComponent<ConstructionUpgradeUiController>().Initialize(element, largeResourcesDatabase, constructionSceneManager);

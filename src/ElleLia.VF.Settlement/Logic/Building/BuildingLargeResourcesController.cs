@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ElleLia.VF.LargeResources.Data;
-using ElleLia.VF.Settlement.Logic.Storing;
 using UnityEngine;
 
 namespace ElleLia.VF.Settlement.Logic

@@ -98,7 +98,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         private bool AddWaterToStorages(ItemStack p_itemStack)
         {
-            return StorageSceneManager.Remove(Config.WaterskinScheme) && StorageSceneManager.Add(p_itemStack);
+            return _storageSceneManager.Remove(Config.WaterskinScheme) && _storageSceneManager.Add(p_itemStack);
         }
 
         private bool AddWaterToPlayerHouse(ItemStack p_itemStack)

@@ -63,7 +63,7 @@ namespace ElleLia.VF.Settlement.Presentation
         private void SetBuildingsText()
         {
             var buildings = _settlementManager.Constructions.ConstructionsLookup
-                .SelectMany(x => x.Value.Where(y => y is { State: ConstructionState.Done }));
+                .SelectMany(x => x.Value.Where(y => y is { State: ConstructionState.Built }));
             
             int counter = 0;
             foreach (var building in buildings)

@@ -167,7 +167,7 @@ namespace ElleLia.VF.Settlement.Logic
         
         private void ConstructionStageChanged(IConstruction p_construction)
         {
-            if (p_construction.State != ConstructionState.Created)
+            if (p_construction.State != ConstructionState.Built)
             {
                 return;
             }

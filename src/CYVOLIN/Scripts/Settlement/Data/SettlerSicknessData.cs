@@ -56,5 +56,8 @@ namespace ElleLia.VF.Settlement.Data
 
 		[SerializeField] private LocalizedString _sickPeopleNotification;
 		public LocalizedString SickPeopleNotification => _sickPeopleNotification;
+
+		[SerializeField] private bool _debugLog;
+		public bool DebugLog => _debugLog;
 	}
 }

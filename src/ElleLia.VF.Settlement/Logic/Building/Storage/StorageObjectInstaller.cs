@@ -1,7 +1,6 @@
 using ElleLia.VF.Construction.Logic;
 using ElleLia.VF.Items.Inventory.Logic;
 using ElleLia.VF.Settlement.Data;
-using ElleLia.VF.Settlement.Logic.Storing;
 using UnityEngine;
 
 namespace ElleLia.VF.Settlement.Logic

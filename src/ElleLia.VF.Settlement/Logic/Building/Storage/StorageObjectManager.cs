@@ -7,7 +7,6 @@ using ElleLia.VF.Construction.Logic;
 using ElleLia.VF.Items.Inventory.Logic;
 using ElleLia.VF.LargeResources.Data;
 using ElleLia.VF.Settlement.Data;
-using ElleLia.VF.Settlement.Logic.Storing;
 using UnityEngine;
 
 namespace ElleLia.VF.Settlement.Logic
@@ -35,7 +34,7 @@ namespace ElleLia.VF.Settlement.Logic
         {
             base.InitializeElement();
 
-            if (Construction.State >= ConstructionState.Constructed)
+            if (Construction.State >= ConstructionState.Built)
             {
                 _storageSceneManager.AddStorageBuilding(this);
             }
@@ -43,7 +42,7 @@ namespace ElleLia.VF.Settlement.Logic
             {
                 Construction.OnStateChanged += (IConstruction p_construction) =>
                 {
-                    if (Construction.State >= ConstructionState.Constructed)
+                    if (Construction.State >= ConstructionState.Built)
                     {
                         _storageSceneManager.AddStorageBuilding(this);
                     }
@@ -159,7 +158,7 @@ namespace ElleLia.VF.Settlement.Logic
                 _plateManager = plateManager;
                 _plateManager.OnCanInteract += () =>
                 {
-                    return Construction.State == ConstructionState.Finished;
+                    return Construction.State == ConstructionState.Built;
                 };
                 _plateManager.OnGetBuilding += () =>
                 {

@@ -7,7 +7,6 @@ using ElleLia.VF.Notification.Data;
 using ElleLia.VF.Notification.Logic;
 using ElleLia.VF.Settlement.Data;
 using UnityEngine;
-using Day = ElleLia.VF.Settlement.Data.Day;
 
 namespace ElleLia.VF.Settlement.Logic
 {

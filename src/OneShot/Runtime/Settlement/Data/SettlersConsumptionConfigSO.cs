@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Effects.Data;
-using ElleLia.Core.Save.Data.Ref;
 using ElleLia.VF.Construction.Logic;
 using ElleLia.VF.DateTime.Data;
-using ElleLia.VF.DateTime.Data.Time;
 using ElleLia.VF.Items.Data;
 using ElleLia.VF.Items.Inventory.Equipment.Data;
 using ElleLia.VF.LargeResources.Data;
@@ -19,7 +17,7 @@ namespace ElleLia.VF.Settlement.Data
 	/// <summary>
 	/// Stores the settings of the settlers consumption mechanic
 	/// </summary>
-	public class SettlersConsumptionConfigSO : DatabaseElementSO
+	public partial class SettlersConsumptionConfigSO : DatabaseElementSO
 	{
 		// Save key
 		public readonly uint WaterskinAmountID = 0;
@@ -31,126 +29,32 @@ namespace ElleLia.VF.Settlement.Data
 		public readonly uint EnableHousingNeedID = 6;
 
 		[Title("Config")]
-		
-		[Range(0, 100)]
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public int CriticalFuelThreshold = 0;
-		
-		[Range(0, 100)]
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public int CriticalMedsThreshold = 0;
-		
-		[Range(0, 100)]
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public int CriticalNutritionThreshold = 0;
-		
-		[Range(0, 100)]
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public int CriticalHydrationThreshold = 0;
-		
-		[Range(0, 100)]
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public int CriticalClothesThreshold = 0;
 
 		[Space]
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public CTimeRef HourOfConsumption = new();
 
 		[Required(InfoMessageType = InfoMessageType.Warning)]
 		[Tooltip("Multiplies Fuel, Meds and Hydration based on the time of the day: Morning > Noon > Evening > Night")]
 		public AnimationCurve DayPassModifier;
-		
-		#region Save
-		[Header("Save")]
 
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public SaveRefSO SaveRef;
-
-		#endregion
-
-		#region Notification
-
-		[Title("Notification")]
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public LocalizedString RunOutOfFuelNotification = default;
-
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public LocalizedString RunOutOfMedsNotification = default;
-
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public LocalizedString RunOutOfFoodNotification = default;
-
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public LocalizedString RunOutOfWaterNotification = default;
-
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public LocalizedString MissingClothesNotification = default;
-
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public Sprite RunOutOfFuelIcon = null;
-
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public Sprite RunOutOfMedsIcon = null;
-
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public Sprite RunOutOfFoodIcon = null;
-
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public Sprite RunOutOfWaterIcon = null;
-
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public Sprite MissingClothesIcon = null;
-
-		#endregion
-		
 		#region Items
 
 		[Title("Items Properties")]
 		[Required(InfoMessageType = InfoMessageType.Warning)]
 		public ItemCategory FuelItemCategory = null;
-		
+
 		[Required(InfoMessageType = InfoMessageType.Warning)]
 		public ItemCategory MedsItemCategory = null;
-		
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public ItemCategory FoodType = null;
-		
+
 		[Required(InfoMessageType = InfoMessageType.Warning)]
 		public ItemCategory WaterType = null;
-		
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public ClothType ClothType = null;
-		
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public IntStaticEffectDefinition AddNutritionEffectDefinition = default;
-		
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public IntStaticEffectDefinition AddHydrationEffectDefinition = default;
-		
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public List<ConsumptionItem> FuelItems = new();
-		
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public List<ConsumptionItem> MedItems = new();
 
 		#endregion
 
 		#region LargeResources
-		
+
 		[Title("Large Items Properties")]
 		[Required(InfoMessageType = InfoMessageType.Warning)]
 		public LargeResourcePartCategory FuelLargeResourcePartCategory = null;
-
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public List<LargeConsumptionItem> FuelLargeItems = new();
-
-		#endregion
-
-		#region Prefabs
-
-		[Title("Factory")]
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public WaterskinFactoryRef Waterskin = default;
 
 		#endregion
 
@@ -158,20 +62,7 @@ namespace ElleLia.VF.Settlement.Data
 
 		[Title("Consumption Params")]
 		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public ushort FuelUsage = 50;
-		[Required(InfoMessageType = InfoMessageType.Warning)]
 		public ushort MedsUsage = 50;
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public ushort NutritionUsage = 50;
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public ushort HydrationUsage = 50;
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public ushort ClothesDurabilityUsage = 50;
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public float NutritionModifier = 2f;
-		
-		[Required(InfoMessageType = InfoMessageType.Warning)]
-		public float HydrationModifier = 2f;
 
 		[Title("Consumption Settings")]
 		[Required(InfoMessageType = InfoMessageType.Warning)]
@@ -187,19 +78,19 @@ namespace ElleLia.VF.Settlement.Data
 		[Tooltip($"After consumer gets enough resources to eliminate {nameof(CriticalFuelThreshold)}, he will get these bonuses for a {nameof(CriticalFuelDaysAfterBonusDuration)} days")]
 		[Required(InfoMessageType = InfoMessageType.Warning)]
 		public ushort CriticalFuelDaysAfterBonusDuration = 0;
-		
+
 		[Tooltip($"After consumer gets enough resources to eliminate {nameof(CriticalMedsThreshold)}, he will get these bonuses for a {nameof(CriticalMedsDaysAfterBonusDuration)} days")]
 		[Required(InfoMessageType = InfoMessageType.Warning)]
 		public ushort CriticalMedsDaysAfterBonusDuration = 0;
-		
+
 		[Tooltip($"After consumer gets enough resources to eliminate {nameof(CriticalNutritionThreshold)}, he will get these bonuses for a {nameof(CriticalNutritionDaysAfterBonusDuration)} days")]
 		[Required(InfoMessageType = InfoMessageType.Warning)]
 		public ushort CriticalNutritionDaysAfterBonusDuration = 0;
-		
+
 		[Tooltip($"After consumer gets enough resources to eliminate {nameof(CriticalHydrationThreshold)}, he will get these bonuses for a {nameof(CriticalHydrationDaysAfterBonusDuration)} days")]
 		[Required(InfoMessageType = InfoMessageType.Warning)]
 		public ushort CriticalHydrationDaysAfterBonusDuration = 0;
-		
+
 		[Tooltip($"After consumer gets enough resources to eliminate {nameof(CriticalClothesThreshold)}, he will get these bonuses for a {nameof(CriticalClothesDaysAfterBonusDuration)} days")]
 		[Required(InfoMessageType = InfoMessageType.Warning)]
 		public ushort CriticalClothesDaysAfterBonusDuration = 0;

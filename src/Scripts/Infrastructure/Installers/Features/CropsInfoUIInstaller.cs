@@ -6,6 +6,8 @@ namespace ElleLia.VF.Settlement.Presentation
 {
     public class CropsInfoUIController : SubpanelUIController
     {
+        private readonly ISettlementSceneManager _settlement;
+
         public CropsInfoUIController(ref PanelControllerBaseData p_baseData) : base(ref p_baseData)
         {
             _settlement = SceneContainer.GetElement<ISettlementSceneManager>(true);

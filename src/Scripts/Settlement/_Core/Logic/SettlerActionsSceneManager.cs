@@ -106,7 +106,7 @@ namespace ElleLia.VF.Settlement.Logic
             {
                 foreach (Construction.Logic.IConstruction value in construction.Value)
                 {
-                    if (value.State == Construction.Logic.ConstructionState.Constructed)
+                    if (value.State == Construction.Logic.ConstructionState.Built)
                     {
                         CreateIdleActionForConstruction(value);
                     }
@@ -183,7 +183,7 @@ namespace ElleLia.VF.Settlement.Logic
         }
         private void ConstructionAddedHandler(Construction.Logic.IConstruction p_construction)
         {
-            if (p_construction.State == Construction.Logic.ConstructionState.Constructed)
+            if (p_construction.State == Construction.Logic.ConstructionState.Built)
             {
                 ConstructionStateChangedHandler(p_construction);
                 return;
@@ -193,7 +193,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         private void ConstructionStateChangedHandler(Construction.Logic.IConstruction p_construction)
         {
-            if (p_construction.State == Construction.Logic.ConstructionState.Constructed)
+            if (p_construction.State == Construction.Logic.ConstructionState.Built)
             {
                 p_construction.OnStateChanged -= ConstructionStateChangedHandler;
                 CreateIdleActionForConstruction(p_construction);

@@ -25,7 +25,7 @@ namespace ElleLia.VF.Settlement.Logic
 
             while (settlerActionsObjectManager.TakeActionFromQueue())
             {
-                await ExecuteAction(settlerActionsObjectManager.CurrentAction, character, characterContainer.Gender, p_args);
+                await ExecuteAction(settlerActionsObjectManager.CurrentAction, character, characterContainer.GetElement<ISettlerAiManager>(true).BaseInfo.Gender, p_args);
                 settlerActionsObjectManager.ReleaseAction();
             }
         }

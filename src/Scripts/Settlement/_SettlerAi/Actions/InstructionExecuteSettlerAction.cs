@@ -36,7 +36,7 @@ namespace ElleLia.VF.Settlement.Logic
 
             settlerActionsObjectManager.TakeAction(action);
             _cacheAction.Set(action.ActionReference.gameObject, p_args);
-            await ExecuteAction(action, character, characterContainer.Gender, p_args);
+            await ExecuteAction(action, character, characterContainer.GetElement<ISettlerAiManager>(true).BaseInfo.Gender, p_args);
             settlerActionsObjectManager.ReleaseAction();
         }
 

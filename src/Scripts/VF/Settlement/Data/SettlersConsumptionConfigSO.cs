@@ -13,7 +13,7 @@ using Time = ElleLia.VF.DateTime.Data.Time;
 
 namespace ElleLia.VF.Settlement.Data {
 	[CreateAssetMenu(menuName = "Configs/Settlement/Settlers Consumption Scene Config")]
-	public class SettlersConsumptionConfigSO : ScriptableObject {
+	public partial class SettlersConsumptionConfigSO {
 		#region Fields
 
 		[SerializeField]

@@ -127,7 +127,7 @@ namespace ElleLia.VF.Settlement.Logic
                 _plateManager = plateController;
                 _plateManager.OnGetExtractionBuilding += () => this;
 
-                if (Construction.State == ConstructionState.BUILT)
+                if (Construction.State == ConstructionState.Built)
                     _plateManager.Enable();
                 else
                     _plateManager.Disable();
@@ -160,7 +160,7 @@ namespace ElleLia.VF.Settlement.Logic
                 }
             }
 
-            if (_plateManager != null && p_construction.State == ConstructionState.BUILT)
+            if (_plateManager != null && p_construction.State == ConstructionState.Built)
             {
                 _plateManager.Enable();
             }

@@ -13,7 +13,7 @@ namespace ElleLia.VF.Settlement.Logic
     internal class ExtractionPlateObjectManager : LogicManager<IObjectContainer>, IExtractionPlateObjectManager
     {
         private readonly ExtractionPlateObjectData _data;
-        private Interaction _interaction;
+        private Interaction.Logic.Interaction _interaction;
 
         public event Func<IGatheringBuildingManager> OnGetExtractionBuilding;
         public event Action OnInteractableUpdate;
@@ -50,7 +50,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         }
 
-        public bool TryCreateInteraction(IInteractionObjectManager p_instigator, RaycastHit p_hitData, out Interaction p_interaction)
+        public bool TryCreateInteraction(IInteractionObjectManager p_instigator, RaycastHit p_hitData, out Interaction.Logic.Interaction p_interaction)
         {
             _interaction = new PlateInteraction(p_instigator, this);
             p_interaction = _interaction;

@@ -41,7 +41,7 @@ namespace ElleLia.VF.Settlement.Logic
             InteractionDefinition = interactionsDatabase.GetElementByID(458767, throwErrorWhenMissing: true);
         }
 
-        public bool TryCreateInteraction(IInteractionObjectManager p_instigator, RaycastHit p_hitData, out Interaction p_interaction)
+        public bool TryCreateInteraction(IInteractionObjectManager p_instigator, RaycastHit p_hitData, out Interaction.Logic.Interaction p_interaction)
         {
             p_interaction = null;
             if (!p_instigator.Container.GameObject.CompareTag("Player"))

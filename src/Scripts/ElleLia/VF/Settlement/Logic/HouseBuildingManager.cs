@@ -4,7 +4,6 @@ using ElleLia.Core.Save.Logic;
 using ElleLia.Core.Save.Logic.ValueTypes;
 using ElleLia.VF.Construction.Logic;
 using ElleLia.VF.Settlement.Data;
-using ElleLia.VF.Settlement.Logic.Malnutrition;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -70,7 +69,7 @@ namespace ElleLia.VF.Settlement.Logic
             if (_plateManager == null && manager != null)
             {
                 _plateManager = manager;
-                _plateManager.OnCanInteract += () => Construction.State == ConstructionState.CONSTRUCTED;
+                _plateManager.OnCanInteract += () => Construction.State == ConstructionState.Built;
                 _plateManager.OnGetBuilding += () => this;
             }
         }

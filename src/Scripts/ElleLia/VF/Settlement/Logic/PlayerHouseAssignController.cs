@@ -7,7 +7,6 @@ using ElleLia.VF.Items.Inventory.Logic;
 using ElleLia.VF.Items.Inventory.Pouches.Logic;
 using ElleLia.VF.Notification.Logic;
 using ElleLia.VF.Settlement.Data;
-using ElleLia.VF.Settlement.Logic.Malnutrition;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -222,7 +222,7 @@ namespace ElleLia.VF.Settlement.Logic
             {
                 _plateManager = plateFO;
 
-                _plateManager.OnCanInteract += () => Construction.State == ConstructionState.Active;
+                _plateManager.OnCanInteract += () => Construction.State == ConstructionState.Built;
                 _plateManager.OnGetBuilding += () => this;
             }
         }
