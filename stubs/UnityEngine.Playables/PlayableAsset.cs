@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.Playables.PlayableAsset (Unity engine, not available outside Unity).
+namespace UnityEngine.Playables
+{
+    public abstract class PlayableAsset : ScriptableObject
+    {
+    }
+}
