@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute;
+    public class SerializeField : Attribute;
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute;

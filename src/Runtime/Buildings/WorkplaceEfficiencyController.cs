@@ -56,7 +56,7 @@ namespace ElleLia.VF.Settlement.Logic
             if (OnGetModifiers == null)
                 return 0.0f;
 
-            return OnGetModifiers.InvokeAllMembers(MathDelegateOperation.Add);
+            return OnGetModifiers.InvokeAllMembers(MathDelegateOperation.SUM);
         }
 
         private float GetMultiplyModifiersValue()
@@ -64,7 +64,7 @@ namespace ElleLia.VF.Settlement.Logic
             if (OnGetMultiplyModifiers == null)
                 return 1.0f;
 
-            return 1.0f + OnGetMultiplyModifiers.InvokeAllMembers(MathDelegateOperation.Add);
+            return 1.0f + OnGetMultiplyModifiers.InvokeAllMembers(MathDelegateOperation.SUM);
         }
     }
 }

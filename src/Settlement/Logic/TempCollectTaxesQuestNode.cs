@@ -1,8 +1,6 @@
 using ElleLia.Core.Architecture.Data;
-using ElleLia.Core.Quests.Data;
 using ElleLia.Core.Quests.Logic;
 using ElleLia.VF.UI.Data;
-using ElleLia.VF.UI.Quests;
 using UnityEngine;
 
 namespace ElleLia.VF.Settlement.Logic

@@ -224,7 +224,7 @@ namespace ElleLia.VF.Settlement.Logic
 
             if (OnGetSettlerHappinessModifiers != null)
             {
-                var externalH = OnGetSettlerHappinessModifiers.InvokeAllMembers(MathDelegateOperation.SUM, settler);
+                var externalH = OnGetSettlerHappinessModifiers.InvokeAllMembers(settler, MathDelegateOperation.SUM);
                 h += externalH;
                 debugMsg += $"- External: {externalH}\n";
             }

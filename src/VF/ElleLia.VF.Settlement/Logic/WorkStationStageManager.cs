@@ -104,7 +104,7 @@ namespace ElleLia.VF.Settlement.Logic
                 Instigator = p_insitgator.Container,
                 Stage = this
             };
-            if (OnStarting != null && !OnStarting.InvokeAllMembers(Helpers.BoolDelegateOperation.And, args))
+            if (OnStarting != null && !OnStarting.InvokeAllMembers(args, Helpers.BoolDelegateOperation.And))
             {
                 return false;
             }
@@ -183,7 +183,7 @@ namespace ElleLia.VF.Settlement.Logic
             user.Stage = this;
 
             // Events
-            if (OnStarted != null && !OnStarted.InvokeAllMembers(Helpers.BoolDelegateOperation.And, this))
+            if (OnStarted != null && !OnStarted.InvokeAllMembers(this, Helpers.BoolDelegateOperation.And))
             {
                 enterProcess = false;
             }

@@ -1,6 +1,7 @@
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Quests.Logic;
 using ElleLia.Core.Save.Data;
+using ElleLia.Core.Save.Logic;
 using ElleLia.VF.Items.Data;
 using ElleLia.VF.Items.Inventory.Logic;
 using ElleLia.VF.Settlement.Logic;

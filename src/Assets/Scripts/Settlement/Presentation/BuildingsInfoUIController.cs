@@ -1,9 +1,6 @@
 using ElleLia.Core.Architecture.Data;
-using ElleLia.Core.Detection.Logic;
 using ElleLia.Core.UI.Data;
 using ElleLia.Core.UI.Logic;
-using ElleLia.VF.Inputs.Logic;
-using ElleLia.VF.Items.Building.Logic;
 using ElleLia.VF.Settlement.Logic;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using AK.Wwise;
 using ElleLia.Core.Audio.Logic;
 using ElleLia.Core.UI.Data;
 using ElleLia.Core.UI.Logic;
-using ElleLia.VF.Items.Building.Logic;
 using ElleLia.VF.Items.Data;
 using ElleLia.VF.Items.Presentation;
 using ElleLia.VF.Settlement.Logic;

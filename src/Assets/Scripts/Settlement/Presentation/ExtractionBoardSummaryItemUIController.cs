@@ -1,6 +1,5 @@
 using ElleLia.Core.UI.Data;
 using ElleLia.Core.UI.Logic;
-using ElleLia.VF.Items.Building.Logic;
 using ElleLia.VF.Items.Data;
 using ElleLia.VF.Items.Presentation;
 using ElleLia.VF.Settlement.Logic;

@@ -1,8 +1,5 @@
-using ElleLia.Core.Detection.Logic;
 using ElleLia.Core.UI.Data;
 using ElleLia.Core.UI.Logic;
-using ElleLia.VF.Inputs.Logic;
-using ElleLia.VF.Items.Building.Logic;
 using ElleLia.VF.Items.Presentation;
 using ElleLia.VF.Settlement.Data;
 using System;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ElleLia.Core.Architecture.Data;
+using ElleLia.Core.Architecture.Logic;
 using ElleLia.Helpers;
 using ElleLia.VF.Construction.Data;
 using ElleLia.VF.Construction.Logic;

@@ -5,7 +5,6 @@ using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Architecture.Logic;
 using ElleLia.Core.Save.Logic;
 using ElleLia.Helpers;
-using ElleLia.Services.Scenes.Settler;
 using ElleLia.VF.Items.Data;
 using ElleLia.VF.Items.Inventory.Equipment.Data;
 using ElleLia.VF.Items.Inventory.Equipment.Logic;

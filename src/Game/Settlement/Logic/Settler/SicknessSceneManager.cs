@@ -99,7 +99,7 @@ namespace ElleLia.VF.Settlement.Logic
                 _notificationsManager.Print(
                         new DefaultNotification(_config.SickPeopleNotification.GetLocalizedString(),
                                                 _config.SickPeopleNotificationIcon));
-                _notificationsManager.Say(VoiceNotificationType.CITIZENS_GOT_SICK);
+                _notificationsManager.Say(VoiceNotificationType.CitizensGotSick);
             }
             CreateTimer();
         }

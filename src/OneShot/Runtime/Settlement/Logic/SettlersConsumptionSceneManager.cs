@@ -494,7 +494,7 @@ namespace ElleLia.VF.Settlement.Logic
 
 			if (runOutOfFuel || runOutOfMeds || runOutOfNutrition || runOutOfHydration || runOutOfClothes)
 			{
-				_notificationsManager.Say(VoiceNotificationType.SETTLERS_RUNNING_OUT);
+				_notificationsManager.Say(VoiceNotificationType.SettlersRunningOut);
 			}
 		}
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using ElleLia.VF.Items.Data;
-using ElleLia.VF.Items.Inventory.Chest;
 using ElleLia.VF.Settlement.Data;
 using ElleLia.VF.Items.Inventory.Logic;
 using ElleLia.Core.Architecture.Logic;
@@ -16,7 +15,6 @@ using ElleLia.VF.Construction.Logic;
 using ElleLia.VF.Save.Data;
 using ElleLia.VF.Items.Inventory.Pouches.Logic;
 using ElleLia.VF.LargeResources.Data;
-using ElleLia.VF.Items.Inventory.Data.InventoryPositions;
 
 namespace ElleLia.VF.Settlement.Logic {
 

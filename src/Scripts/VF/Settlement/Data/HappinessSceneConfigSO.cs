@@ -1,7 +1,6 @@
 using System;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.VF.Construction.Data;
-using ElleLia.VF.Features.Data;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.Localization;

@@ -1,4 +1,3 @@
-using ElleLia.VF.Features.Data;
 using Sirenix.OdinInspector;
 
 namespace ElleLia.VF.Settlement.Data {

@@ -3,7 +3,6 @@ using ElleLia.Core.Effects.Data;
 using ElleLia.Core.Save.Data;
 using ElleLia.VF.Construction.Data;
 using ElleLia.VF.DateTime.Data;
-using ElleLia.VF.Features.Data;
 using ElleLia.VF.Items.Data;
 using ElleLia.VF.LargeResources.Data;
 using Sirenix.OdinInspector;

@@ -211,7 +211,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         private void TryGatherResources()
         {
-            if (OnCanGather != null && DelegateExtensions.InvokeAllMembers(OnCanGather, BoolDelegateOperation.AND) == false)
+            if (OnCanGather != null && DelegateExtensions.InvokeAllMembers(OnCanGather, BoolDelegateOperation.And) == false)
             {
                 return;
             }

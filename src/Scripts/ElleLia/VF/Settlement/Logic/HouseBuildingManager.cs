@@ -1,7 +1,6 @@
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Architecture.Logic;
 using ElleLia.Core.Save.Logic;
-using ElleLia.Core.Save.Logic.ValueTypes;
 using ElleLia.VF.Construction.Logic;
 using ElleLia.VF.Settlement.Data;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Architecture.Logic;
 using ElleLia.VF.Construction.Logic;
-using ElleLia.VF.DayTime.Logic;
 using ElleLia.VF.Settlement.Data;
 
 namespace ElleLia.VF.Settlement.Logic

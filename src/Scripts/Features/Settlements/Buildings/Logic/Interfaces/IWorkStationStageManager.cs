@@ -1,5 +1,6 @@
 using System;
 using ElleLia.Core.Architecture.Data;
+using ElleLia.Core.Architecture.Logic;
 using ElleLia.Core.Detection.Data;
 using ElleLia.Helpers;
 using ElleLia.VF.Interaction.Logic;

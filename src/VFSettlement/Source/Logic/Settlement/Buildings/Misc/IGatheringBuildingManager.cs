@@ -1,8 +1,5 @@
 using ElleLia.Core.Architecture.Logic;
 using ElleLia.VF.Construction.Logic;
-using ElleLia.VF.Construction.Logic.ConstructionObjects;
-using ElleLia.VF.Construction.Logic.ConstructionProfiles;
-using ElleLia.VF.DayTime.Logic;
 using ElleLia.VF.Save.Logic;
 using ElleLia.VF.Settlement.Data;
 using ElleLia.VF.Interaction.Logic;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using ElleLia.VF.Construction.Logic;
-using ElleLia.VF.Construction.Logic.ConstructionObjects;
-using ElleLia.VF.DayTime.Logic;
 using ElleLia.VF.Items.Data;
 using ElleLia.VF.Save.Logic;
 using ElleLia.VF.Settlement.Data;

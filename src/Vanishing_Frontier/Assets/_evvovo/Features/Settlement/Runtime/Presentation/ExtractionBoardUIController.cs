@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ElleLia.Core.StateMachine.Logic;
 using ElleLia.Core.UI.Data;
 using ElleLia.Core.UI.Logic;
 using ElleLia.Utility;
@@ -17,7 +16,6 @@ using UnityEngine.UI;
 using ElleLia.VF.Settlement.Data;
 using ElleLia.VF.Settlement.Logic;
 using ElleLia.VF.Items.Inventory;
-using UI = ElleLia.VF.Items.UI;
 
 namespace ElleLia.VF.Settlement.Presentation
 {

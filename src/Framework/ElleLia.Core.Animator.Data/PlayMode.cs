@@ -1,0 +1,8 @@
+namespace ElleLia.Core.Animator.Data
+{
+    public enum PlayMode
+    {
+        Once,
+        Loop
+    }
+}

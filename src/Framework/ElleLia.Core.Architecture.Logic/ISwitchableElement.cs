@@ -1,0 +1,8 @@
+namespace ElleLia.Core.Architecture.Logic
+{
+    public interface ISwitchableElement
+    {
+        void EnableElement();
+        void DisableElement();
+    }
+}

@@ -1,0 +1,7 @@
+namespace ElleLia.Core.Architecture.Logic
+{
+    public interface ITickElement
+    {
+        void TickElement();
+    }
+}

@@ -1,0 +1,6 @@
+namespace ElleLia.Core.Localization.Logic
+{
+    public interface ILocalizationProjectManager
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace ElleLia.Core.Time.Data
+{
+    public enum TimeMode
+    {
+        Normal,
+        Halt
+    }
+}

@@ -1,0 +1,14 @@
+using ElleLia.Core.UI.Data;
+
+namespace ElleLia.Core.UI.Logic
+{
+    public interface IUISceneManager
+    {
+        bool IsCursorAvailable { get; }
+        PanelReferences InteractionPrompt { get; }
+
+        T GetPanel<T>() where T : PanelController;
+
+        void SetCursorAvailability(bool p_available);
+    }
+}

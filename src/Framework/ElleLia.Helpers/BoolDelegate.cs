@@ -1,0 +1,6 @@
+namespace ElleLia.Helpers
+{
+    public delegate bool BoolDelegate();
+
+    public delegate bool BoolDelegate<T>(T p_arg);
+}

@@ -1,0 +1,8 @@
+namespace ElleLia.Helpers
+{
+    public enum BoolDelegateOperation
+    {
+        And,
+        Or
+    }
+}

@@ -1,0 +1,4 @@
+namespace ElleLia.Helpers
+{
+    public delegate float FloatDelegate();
+}

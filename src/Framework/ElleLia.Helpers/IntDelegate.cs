@@ -1,0 +1,4 @@
+namespace ElleLia.Helpers
+{
+    public delegate int IntDelegate<T>(T p_arg);
+}

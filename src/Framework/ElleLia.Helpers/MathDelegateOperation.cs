@@ -1,0 +1,7 @@
+namespace ElleLia.Helpers
+{
+    public enum MathDelegateOperation
+    {
+        SUM
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace ElleLia.VF.Construction.Data
+{
+    public abstract class UpgradeDefinitionSO : ScriptableObject
+    {
+    }
+}

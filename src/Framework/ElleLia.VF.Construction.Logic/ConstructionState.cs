@@ -1,0 +1,8 @@
+namespace ElleLia.VF.Construction.Logic
+{
+    public enum ConstructionState
+    {
+        Placed,
+        Built
+    }
+}

@@ -1,0 +1,7 @@
+namespace ElleLia.VF.Construction.Logic
+{
+    public interface IDeconstructAvailabilityResult
+    {
+        bool IsAvailable { get; }
+    }
+}

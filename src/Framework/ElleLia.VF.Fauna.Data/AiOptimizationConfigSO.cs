@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace ElleLia.VF.Fauna.Data
+{
+    public abstract class AiOptimizationConfigSO : ScriptableObject
+    {
+    }
+}

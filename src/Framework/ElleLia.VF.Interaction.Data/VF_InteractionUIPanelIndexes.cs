@@ -1,0 +1,7 @@
+namespace ElleLia.VF.Interaction.Data
+{
+    public enum VF_InteractionUIPanelIndexes : uint
+    {
+        Default = 0
+    }
+}

@@ -1,0 +1,6 @@
+namespace ElleLia.VF.Interaction.Presentation
+{
+    public static class UiPanelsDefinitions
+    {
+    }
+}

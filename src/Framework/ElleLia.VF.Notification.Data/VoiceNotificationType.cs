@@ -1,0 +1,10 @@
+namespace ElleLia.VF.Notification.Data
+{
+    public enum VoiceNotificationType
+    {
+        Upset,
+        SettlerLeave,
+        CitizensGotSick,
+        SettlersRunningOut
+    }
+}

@@ -1,0 +1,6 @@
+namespace ElleLia.VF.Settlement.Factory.Data
+{
+    public class SettlerStat
+    {
+    }
+}

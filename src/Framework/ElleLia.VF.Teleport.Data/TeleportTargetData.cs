@@ -1,0 +1,9 @@
+using System;
+
+namespace ElleLia.VF.Teleport.Data
+{
+    [Serializable]
+    public class TeleportTargetData
+    {
+    }
+}

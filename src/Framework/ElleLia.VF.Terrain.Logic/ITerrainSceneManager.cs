@@ -1,0 +1,6 @@
+namespace ElleLia.VF.Terrain.Logic
+{
+    public interface ITerrainSceneManager
+    {
+    }
+}

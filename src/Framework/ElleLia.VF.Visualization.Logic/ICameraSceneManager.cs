@@ -1,0 +1,10 @@
+using Cinemachine;
+
+namespace ElleLia.VF.Visualization.Logic
+{
+    public interface ICameraSceneManager
+    {
+        CinemachineVirtualCamera MainVCam { get; }
+        CinemachineBlenderSettings Blender { get; }
+    }
+}
