@@ -57,7 +57,7 @@ namespace ElleLia.VF.Settlement.Logic
         {
             bool xInventoryCondition = false;
             if (OnGetNeedToStore != null)
-                xInventoryCondition = !OnGetNeedToStore.InvokeAllMembers(BoolDelegateOperation.And);
+                xInventoryCondition = OnGetNeedToStore.InvokeAllMembers(BoolDelegateOperation.And);
 
             if ((xInventoryCondition || _dailyGoodsStorageRequest) && CanStorageAnyGoods())
                 return _workerAssignedToStoreGoods == null;

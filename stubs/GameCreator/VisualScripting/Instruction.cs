@@ -14,7 +14,7 @@ namespace GameCreator.Runtime.VisualScripting
 
         public Task Schedule(Args p_args)
         {
-            return Run(p_args) ?? Task.CompletedTask;
+            return Run(p_args);
         }
 
         protected abstract Task Run(Args p_args);

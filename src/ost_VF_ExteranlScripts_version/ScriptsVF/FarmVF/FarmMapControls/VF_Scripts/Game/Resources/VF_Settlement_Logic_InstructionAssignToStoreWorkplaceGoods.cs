@@ -27,7 +27,7 @@ namespace ElleLia.VF.Settlement.Logic
             var workplaceManager = container.GetElement<IWorkplaceAiManager>(false);
             if (workplaceManager is not { Workplace: IBuildingGoodsStorageControllable storageProducer })
             {
-                return null;
+                return DefaultResult;
             }
 
             if (storageProducer.GoodsStorageController.NeedToStoreGoods())

@@ -28,7 +28,7 @@ namespace ElleLia.VF.Settlement.Logic
             var workplaceManager = container.GetElement<IWorkplaceAiManager>(false);
             if (workplaceManager is not { Workplace: { } workplace })
             {
-                return null;
+                return DefaultResult;
             }
 
             _save.Set(workplace.Transform.position, p_args);

@@ -28,7 +28,7 @@ namespace ElleLia.VF.Settlement.Logic
             var storageManager = container.Scene.GetElement<IStorageSceneManager>(true);
             if (workplaceManager is not { Workplace: IBuildingGoodsStorageControllable goodsContainer })
             {
-                return null;
+                return DefaultResult;
             }
 
             var closestStorage = storageManager.GetClosestStorage(container.GameObject.transform.position);
