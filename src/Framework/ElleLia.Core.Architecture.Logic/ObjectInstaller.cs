@@ -15,6 +15,7 @@ namespace ElleLia.Core.Architecture.Logic
         public Guid Guid { get; set; }
 
         private SceneContainer _scene;
+        private bool _started;
 
         private void Awake()
         {
@@ -39,6 +40,20 @@ namespace ElleLia.Core.Architecture.Logic
         internal void Initialize()
         {
             InitializeElements();
+        }
+
+        private void Start()
+        {
+            _started = true;
+            OnEnable();
+        }
+
+        protected override void OnEnable()
+        {
+            if (_started)
+            {
+                base.OnEnable();
+            }
         }
 
         protected override T FindElement<T>()
