@@ -7,6 +7,7 @@ using ElleLia.VF.Construction.Logic;
 using ElleLia.VF.DateTime.Logic;
 using ElleLia.VF.Items.Data;
 using ElleLia.VF.LargeResources.Data;
+using ElleLia.VF.Save.Logic;
 using ElleLia.VF.Settlement.Data;
 using ElleLia.VF.Settlement.Logic;
 using UnityEngine;
@@ -28,7 +29,8 @@ namespace VF.Settlement.Example
         private static readonly (string Prefab, Vector3 Position)[] Buildings =
         {
             ("Settlement/Prefabs/Storage", new Vector3(0f, 0f, 0f)), ("Settlement/Prefabs/Well", new Vector3(12f, 0f, 0f)),
-            ("Settlement/Prefabs/SmallHouse", new Vector3(0f, 0f, 15f)), ("Settlement/Prefabs/MediumHouse", new Vector3(12f, 0f, 15f))
+            ("Settlement/Prefabs/SmallHouse", new Vector3(0f, 0f, 15f)), ("Settlement/Prefabs/MediumHouse", new Vector3(12f, 0f, 15f)),
+            ("Settlement/Prefabs/GatheringBuilding", new Vector3(-15f, 0f, 0f)), ("Settlement/Prefabs/ProductionBuilding", new Vector3(24f, 0f, 0f))
         };
 
         private static readonly (string Item, int Amount)[] StartingStock =
@@ -45,6 +47,8 @@ namespace VF.Settlement.Example
         public SceneContainer Scene { get; private set; }
         public IObjectContainer Player { get; private set; }
         public ITaxChestObjectManager TaxChest { get; private set; }
+        public IWorkStationObjectManager WorkStation { get; private set; }
+        public IDoorInteractable Door { get; private set; }
         public IReadOnlyList<IConstruction> Constructions => _constructions;
         public IStorage Storage => Building<IStorage>();
         public WellBuildingManager Well => Building<WellBuildingManager>();
@@ -52,7 +56,7 @@ namespace VF.Settlement.Example
         public ISettlersSceneManager Settlers => Scene.GetElement<ISettlersSceneManager>(true);
         public int DaysEnded { get; private set; }
 
-        public void Build()
+        public void Build(string p_savePath = null)
         {
             Project = Object.Instantiate(Resources.Load<GameObject>("Settlement/Project")).GetComponent<ProjectContainer>();
             Project.Setup(Databases.Select(Resources.Load<ScriptableObject>));
@@ -63,18 +67,31 @@ namespace VF.Settlement.Example
             Project.Player = Player;
             Spawn("Settlement/Prefabs/ExpeditionTable", new Vector3(-5f, 0f, 5f));
             TaxChest = Spawn("Settlement/Prefabs/TaxChest", new Vector3(5f, 0f, 5f)).GetElement<ITaxChestObjectManager>(true);
+            WorkStation = Spawn("Settlement/Prefabs/WorkStation", new Vector3(-6f, 0f, 10f)).GetElement<IWorkStationObjectManager>(true);
+            Door = Spawn("Settlement/Prefabs/Door", new Vector3(5f, 0f, 11f)).GetElement<IDoorInteractable>(true);
 
             IConstructionSceneManager constructions = Scene.GetElement<IConstructionSceneManager>(true);
             foreach ((string prefab, Vector3 position) in Buildings)
             {
-                _constructions.Add(constructions.Place(Resources.Load<GameObject>(prefab), position));
+                IConstruction construction = constructions.Place(Resources.Load<GameObject>(prefab), position);
+                ((ObjectInstaller)construction.Container).Guid = new Guid(_constructions.Count + 1, 0, 0, new byte[8]);
+                _constructions.Add(construction);
             }
 
             RunFrames(1);
             Scene.GetElement<IDateTimeSceneManager>(true).Day.OnDayEnd += () => _dayEnded = true;
+            if (p_savePath != null)
+            {
+                _constructions.Where(p_construction => p_construction.Implementer is not IStorage).ToList().ForEach(p_construction => p_construction.Build());
+                Scene.GetElement<SaveSceneManager>(true).Load(p_savePath);
+            }
+
             _constructions.ForEach(p_construction => p_construction.Build());
-            Stock();
-            Settlers.AppearingController.Enabled = true;
+            if (p_savePath == null)
+            {
+                Stock();
+                Settlers.AppearingController.Enabled = true;
+            }
 
             MenuWarrior = Object.Instantiate(Resources.Load<MenuWarriorManager>("Settlement/MenuWarrior")).gameObject;
         }

@@ -35,30 +35,30 @@ namespace ElleLia.Core.Save.Logic
             }
         }
 
-        public static void Load(SaveRegister p_register, Action<ILoadRegisterController> p_callback)
+        public static void Load(IEnumerable<KeyValuePair<SaveRegister, Action<ILoadRegisterController>>> p_loads)
         {
-            RegisterController controller = new RegisterController(p_register);
-            p_callback(controller);
-
-            List<SaveRegister> unclaimed = new List<SaveRegister>(p_register.Runtime);
-            foreach (KeyValuePair<Guid, Action<ILoadRegisterController>> callback in controller._loadCallbacks)
+            Queue<KeyValuePair<SaveRegister, Action<ILoadRegisterController>>> queue = new Queue<KeyValuePair<SaveRegister, Action<ILoadRegisterController>>>(p_loads);
+            while (queue.Count > 0)
             {
-                SaveRegister runtime = p_register.Runtime.Find(p_x => p_x.Guid == callback.Key);
-                if (runtime != null)
+                KeyValuePair<SaveRegister, Action<ILoadRegisterController>> load = queue.Dequeue();
+                RegisterController controller = new RegisterController(load.Key);
+                load.Value(controller);
+
+                List<SaveRegister> unclaimed = new List<SaveRegister>(load.Key.Runtime);
+                foreach (KeyValuePair<Guid, Action<ILoadRegisterController>> callback in controller._loadCallbacks)
                 {
-                    unclaimed.Remove(runtime);
-                    Load(runtime, callback.Value);
+                    SaveRegister runtime = load.Key.Runtime.Find(p_x => p_x.Guid == callback.Key);
+                    if (runtime != null)
+                    {
+                        unclaimed.Remove(runtime);
+                        queue.Enqueue(new KeyValuePair<SaveRegister, Action<ILoadRegisterController>>(runtime, callback.Value));
+                    }
                 }
-            }
 
-            if (controller._anyLoadCallbacks.Count == 0)
-            {
-                return;
-            }
-
-            for (int i = 0; i < unclaimed.Count; i++)
-            {
-                Load(unclaimed[i], controller._anyLoadCallbacks[i % controller._anyLoadCallbacks.Count]);
+                for (int i = 0; i < unclaimed.Count && controller._anyLoadCallbacks.Count > 0; i++)
+                {
+                    queue.Enqueue(new KeyValuePair<SaveRegister, Action<ILoadRegisterController>>(unclaimed[i], controller._anyLoadCallbacks[i % controller._anyLoadCallbacks.Count]));
+                }
             }
         }
 

@@ -1,3 +1,4 @@
+using ElleLia.Core.Save.Data;
 using UnityEngine;
 
 namespace ElleLia.VF.DateTime.Data
@@ -7,8 +8,10 @@ namespace ElleLia.VF.DateTime.Data
     {
         [SerializeField, Min(0.001f)] private float _secondsPerMinute = 1f;
         [SerializeField] private Time _startingTime;
+        [SerializeField] private SaveContainerElementRef _saveReference;
 
         public float SecondsPerMinute => _secondsPerMinute;
         public Time StartingTime => _startingTime;
+        public SaveContainerElementRef SaveReference => _saveReference;
     }
 }

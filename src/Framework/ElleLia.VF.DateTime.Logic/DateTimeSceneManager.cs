@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Architecture.Logic;
+using ElleLia.Core.Save.Logic;
 using ElleLia.Core.Time.Data;
 using ElleLia.Core.Time.Logic;
 using ElleLia.VF.DateTime.Data;
+using ElleLia.VF.Save.Logic;
 
 namespace ElleLia.VF.DateTime.Logic
 {
@@ -28,6 +30,7 @@ namespace ElleLia.VF.DateTime.Logic
         public void InitializeElement()
         {
             _timeProjectManager = Container.Project?.GetElement<ITimeProjectManager>();
+            Container.GetElement<ISaveSceneManager>()?.SubscribeRegister(Config.SaveReference, Save, Load);
         }
 
         public void TickElement()
@@ -95,6 +98,18 @@ namespace ElleLia.VF.DateTime.Logic
             return p_fromMinute <= p_toMinute
                 ? now >= p_fromMinute && now < p_toMinute
                 : now >= p_fromMinute || now < p_toMinute;
+        }
+
+        private void Save(ISaveRegisterController p_register)
+        {
+            p_register.SetValue(0, Day.TotalGameMinutes);
+            p_register.SetValue(1, Day.MinuteTimer);
+        }
+
+        private void Load(ILoadRegisterController p_register)
+        {
+            Day.TotalGameMinutes = p_register.GetValue<ulong>(0);
+            Day.MinuteTimer = p_register.GetValue<float>(1);
         }
 
         private void AddMinutes(ulong p_minutes, bool p_timeLapse)

@@ -2,17 +2,23 @@ using System;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Architecture.Logic;
 using ElleLia.Core.Save.Logic;
+using ElleLia.VF.Interaction.Data;
+using ElleLia.VF.Interaction.Logic;
 using ElleLia.VF.LargeResources.Data;
 using ElleLia.VF.Save.Logic;
+using UnityEngine;
 
 namespace ElleLia.VF.LargeResources.Logic
 {
-    public class LargeResourceStorageObjectManager : LogicManager<IObjectContainer>, ILargeResourceStorageObjectManager, ISavableObjectManager
+    public class LargeResourceStorageObjectManager : LogicManager<IObjectContainer>, ILargeResourceStorageObjectManager, IInteractableObjectManager, ISavableObjectManager
     {
         public LargeResourceTypeSO CurrentType { get; private set; }
         public int CurrentAmount { get; private set; }
         public int Capacity { get; }
         public bool IsEmpty => CurrentAmount <= 0;
+        public string InteractableName => IsEmpty ? string.Empty : CurrentType.Name;
+        public bool CanBeSelected => false;
+        public InteractionDefinitionSO InteractionDefinition => null;
         public string SaveRegisterID => "32879755-3cbd-4c36-9721-7597a5808b0c";
         public bool CanSaveObject => true;
 
@@ -24,6 +30,16 @@ namespace ElleLia.VF.LargeResources.Logic
         }
 
         public bool HasFreeSpace() => CurrentAmount < Capacity;
+
+        public bool TryCreateInteraction(IInteractionObjectManager p_instigator, RaycastHit p_hitData, out Interaction.Logic.Interaction p_interaction)
+        {
+            p_interaction = null;
+            return false;
+        }
+
+        public void AssignToInteraction()
+        {
+        }
 
         public int GetFreeSpace(LargeResourceTypeSO p_type)
         {

@@ -116,22 +116,24 @@ namespace ElleLia.VF.Save.Logic
             string path = Path.GetFullPath(p_path ?? _config.SavePath);
             SaveFile file = JsonSerializer.Deserialize<SaveFile>(File.ReadAllText(path));
 
-            foreach (var register in new List<KeyValuePair<string, KeyValuePair<Action<ISaveRegisterController>, Action<ILoadRegisterController>>>>(_registers))
+            List<KeyValuePair<SaveRegister, Action<ILoadRegisterController>>> loads = new List<KeyValuePair<SaveRegister, Action<ILoadRegisterController>>>();
+            foreach (var register in _registers)
             {
                 if (file.Registers.TryGetValue(register.Key, out SaveRegister saveRegister))
                 {
-                    RegisterController.Load(saveRegister, register.Value.Value);
+                    loads.Add(new KeyValuePair<SaveRegister, Action<ILoadRegisterController>>(saveRegister, register.Value.Value));
                 }
             }
 
-            foreach (ISaveObjectManager saveObject in _objects.ToArray())
+            foreach (ISaveObjectManager saveObject in _objects)
             {
                 if (!saveObject.IsSaveBlocked && file.Registers.TryGetValue(saveObject.Container.Guid.ToString(), out SaveRegister saveRegister))
                 {
-                    RegisterController.Load(saveRegister, saveObject.LoadObject);
+                    loads.Add(new KeyValuePair<SaveRegister, Action<ILoadRegisterController>>(saveRegister, saveObject.LoadObject));
                 }
             }
 
+            RegisterController.Load(loads);
             Container.Project?.GetElement<SaveProjectManager>()?.PostGameplayLoad();
             Debug.Log($"Game loaded from {path}");
         }

@@ -234,7 +234,7 @@ namespace ElleLia.VF.Settlement.Logic
             var itemsAmount = 0;
             foreach (var itemReference in p_order.Scheme.OutputResources.ItemsReferences)
             {
-                itemsWeightSum += itemReference.ItemScheme.Data.Weight;
+                itemsWeightSum += itemReference.ItemScheme.Data.Weight * itemReference.GetAmount();
                 itemsAmount += itemReference.GetAmount();
             }
             if (itemsWeightSum <= 0)
@@ -426,11 +426,6 @@ namespace ElleLia.VF.Settlement.Logic
                 ProductionOrder.CreateAndLoad(register, _sceneContainer, loadedOrder =>
                 {
                     AddOrder(loadedOrder);
-                    
-                    if (!Paused && loadedOrder.State == ProductionOrderState.Started)
-                    {
-                        loadedOrder.CheckSettlerRequirements();
-                    }
                 });
             });
         }

@@ -41,7 +41,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         private ItemStack[] GetWorkplaceStacks(IWorkplaceBuilingManager p_workplaceManager)
         {
-            if (p_workplaceManager is not IBuildingChestable a_chestable) return null;
+            if (p_workplaceManager is not IBuildingChestable { Chest: not null } a_chestable) return null;
             return a_chestable.Chest.Inventory.GetStacks(_itemScheme);
         }
     }

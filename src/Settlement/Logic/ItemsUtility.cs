@@ -85,7 +85,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         private static ItemStack[] GetWorkplaceItemsOfCategory(IWorkplaceBuilingManager p_workplaceManager, ItemCategorySO p_itemCategory)
         {
-            if (p_workplaceManager is not IBuildingChestable a_chestable) return null;
+            if (p_workplaceManager is not IBuildingChestable { Chest: not null } a_chestable) return null;
             return a_chestable.Chest.Inventory.GetStacks(p_itemCategory);
         }
 

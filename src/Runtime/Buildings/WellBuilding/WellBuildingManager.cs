@@ -98,7 +98,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         private bool AddWaterToStorages(ItemStack p_itemStack)
         {
-            return _storageSceneManager.Remove(Config.WaterskinScheme) && _storageSceneManager.Add(p_itemStack);
+            return _storageSceneManager.GetSpaceFor(Config.WaterScheme) > 0 && _storageSceneManager.Remove(Config.WaterskinScheme) && _storageSceneManager.Add(p_itemStack);
         }
 
         private bool AddWaterToPlayerHouse(ItemStack p_itemStack)
@@ -107,7 +107,7 @@ namespace ElleLia.VF.Settlement.Logic
                 return false;
 
             IInventoryObjectManager xInv = _settlementManager.PlayerHouse.Chest.Inventory;
-            return xInv.Remove(Config.WaterskinScheme) && xInv.Add(p_itemStack);
+            return xInv.GetSpaceFor(Config.WaterScheme) > 0 && xInv.Remove(Config.WaterskinScheme) && xInv.Add(p_itemStack);
         }
 
         private bool AddWaterToRandomHouse(ItemStack p_itemStack)
@@ -121,7 +121,7 @@ namespace ElleLia.VF.Settlement.Logic
                 return false;
 
             IInventoryObjectManager xInv = xAvailableHouses.GetRandom().Chest.Inventory;
-            return xInv.Remove(Config.WaterskinScheme) && xInv.Add(p_itemStack);
+            return xInv.GetSpaceFor(Config.WaterScheme) > 0 && xInv.Remove(Config.WaterskinScheme) && xInv.Add(p_itemStack);
         }
 
         private void TimeMinutesHandler(byte p_minutes)

@@ -73,6 +73,11 @@ namespace ElleLia.VF.Settlement.Logic
 
         private void AppearTimerHandler()
         {
+            if (!_enabled)
+            {
+                return;
+            }
+
             var settlementHappinessLevel = _happinessManager.GetSettlementHappinessLevelData();
             var settlersToAppear = settlementHappinessLevel.NewSettlersArrivingAmount;
 

@@ -138,7 +138,7 @@ namespace ElleLia.VF.Settlement.Logic
         {
             foreach (IConstruction construction in p_constructions)
             {
-                if (construction.Implementer is not IHouseBuildingManager house ||
+                if (construction.Implementer is not IHouseBuildingManager house || construction.State != ConstructionState.Built ||
                     house.SettlersController.IsSettlerLimitReached() || house.IsPlayerHouse)
                 {
                     continue;

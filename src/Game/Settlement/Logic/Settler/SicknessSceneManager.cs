@@ -52,6 +52,7 @@ namespace ElleLia.VF.Settlement.Logic
         {
             if (!Enabled)
             {
+                CreateTimer();
                 return;
             }
             

@@ -804,7 +804,7 @@ namespace ElleLia.VF.Settlement.Logic
 		/// </summary>
 		private void ConsumeLargeFuelFromStorage()
 		{
-			if (_consumingSettler.FuelToConsumeLeft <= 0 || _consumingSettler.Settler.House == null)
+			if (!EnableFuelNeed || _consumingSettler.FuelToConsumeLeft <= 0 || _consumingSettler.Settler.House == null)
 			{
 				return;
 			}
@@ -885,6 +885,8 @@ namespace ElleLia.VF.Settlement.Logic
 							{
 								playerInventory.Add(waterskinStack);
 							}
+
+							break;
 						}
 					}
 				}

@@ -168,18 +168,20 @@ namespace ElleLia.VF.Settlement.Logic
                 if (minutes > _timerMinutes)
                 {
                     minutes -= _timerMinutes;
-                    TimeMinutesHandler((byte)_timerMinutes);
+                    TimeMinutesHandler(_timerMinutes);
                 }
 
                 if (minutes <= _timerMinutes)
                 {
-                    TimeMinutesHandler((byte)minutes);
+                    TimeMinutesHandler(minutes);
                     return;
                 }
             }
         }
 
-        private void TimeMinutesHandler(byte p_minutes)
+        private void TimeMinutesHandler(byte p_minutes) => TimeMinutesHandler((int)p_minutes);
+
+        private void TimeMinutesHandler(int p_minutes)
         {
             if (Paused)
             {

@@ -1,3 +1,4 @@
+using System.Linq;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.VF.DateTime.Logic;
 using ElleLia.VF.Notification.Logic;
@@ -39,6 +40,11 @@ public class SettlersLeavingController
         ulong leftDelayMinutes = GetLeftDelayMinutes();
         _dateTimeManager.CreateTimer(leftDelayMinutes, this, () =>
         {
+            if (!_settlementAiManager.Objects.Contains(p_settler))
+            {
+                return;
+            }
+
             _notificationsManager.Print(new NonRepeatingNotification(_config.SettlersLeavingText.GetLocalizedString(), _config.SettlersLeavingIcon));
             _notificationsManager.Say(VoiceNotificationType.SettlerLeave);
             _settlementAiManager.RemoveSettler(p_settler);

@@ -137,6 +137,7 @@ namespace ElleLia.VF.Settlement.Logic
             if (_isWorking == false || _isPaused)
                 return;
 
+            ulong lastExtinguishmentMinute = _extinguishmentMinute;
             ulong burnMinutes =
                 ((ulong) UnityEngine.Mathf.Round((_fuelSlot.Resource?.BurnMinutes ?? 0) * _burnTimeMultiplier));
             ulong extinguishment = _extinguishmentMinute + burnMinutes * ((ulong) _fuelSlot.Amount);
@@ -166,7 +167,7 @@ namespace ElleLia.VF.Settlement.Logic
                 _isPaused = true;
             }
 
-            int leftFuel = CalculateLeftFuel(_extinguishmentMinute);
+            int leftFuel = CalculateLeftFuel(lastExtinguishmentMinute);
             if (leftFuel > 0)
             {
                 _fuelSlot.SetResource(_fuelSlot.Resource, leftFuel);
@@ -184,7 +185,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         private int CalculateLeftFuel(ulong p_extinguishmentMinute)
         {
-            ulong minutesWorked = _currentMinute - p_extinguishmentMinute;
+            ulong minutesWorked = _extinguishmentMinute - Math.Min(p_extinguishmentMinute, _extinguishmentMinute);
             ulong burnMinutes =
                 ((ulong) UnityEngine.Mathf.Round((_fuelSlot.Resource?.BurnMinutes ?? 0) * _burnTimeMultiplier));
             int burnedCount = UnityEngine.Mathf.RoundToInt(1f * minutesWorked / burnMinutes);

@@ -28,8 +28,9 @@ namespace ElleLia.VF.Settlement.Logic
             var position = _position.Get(p_args);
             var radius = _radius.Get(p_args);
 
-            position.x += (float)radius * UnityEngine.Random.insideUnitCircle.x;
-            position.z += (float)radius * UnityEngine.Random.insideUnitCircle.y;
+            var point = UnityEngine.Random.insideUnitCircle;
+            position.x += (float)radius * point.x;
+            position.z += (float)radius * point.y;
             position.y = UnityEngine.Terrain.activeTerrain.SampleHeight(position);
 
             _save.Set(position, p_args);

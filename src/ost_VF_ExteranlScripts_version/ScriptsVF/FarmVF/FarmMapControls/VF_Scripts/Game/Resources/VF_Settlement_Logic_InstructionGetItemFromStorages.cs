@@ -49,20 +49,22 @@ namespace ElleLia.VF.Settlement.Logic
 
         private bool TransferFromWorkplace(IInventoryObjectManager p_characterInventory, IWorkplaceBuilingManager p_workplaceManager)
         {
-            if (p_workplaceManager is not IBuildingChestable chestable)
+            if (p_workplaceManager is not IBuildingChestable { Chest: not null } chestable)
             {
                 return false;
             }
 
             return
-                chestable.Chest.Inventory.Remove(_itemScheme, String.Empty, _amount)
+                p_characterInventory.GetSpaceFor(_itemScheme) >= _amount
+                && chestable.Chest.Inventory.Remove(_itemScheme, String.Empty, _amount)
                 && p_characterInventory.Add(_itemScheme, String.Empty, _amount);
         }
 
         private bool TransferFromStorages(IInventoryObjectManager p_characterInventory, IStorageSceneManager p_storagesManager)
         {
             return
-                p_storagesManager.Remove(_itemScheme, String.Empty, _amount)
+                p_characterInventory.GetSpaceFor(_itemScheme) >= _amount
+                && p_storagesManager.Remove(_itemScheme, String.Empty, _amount)
                 && p_characterInventory.Add(_itemScheme, String.Empty, _amount);
         }
     }

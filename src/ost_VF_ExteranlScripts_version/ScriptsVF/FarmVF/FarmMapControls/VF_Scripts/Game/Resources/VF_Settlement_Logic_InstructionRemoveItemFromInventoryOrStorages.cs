@@ -50,7 +50,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         private bool RemoveFromWorkplace(IWorkplaceBuilingManager p_workplaceManager)
         {
-            if (p_workplaceManager is not IBuildingChestable chestable)
+            if (p_workplaceManager is not IBuildingChestable { Chest: not null } chestable)
             {
                 return false;
             }

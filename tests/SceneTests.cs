@@ -1,0 +1,64 @@
+using System;
+using ElleLia.Core.Architecture.Data;
+using ElleLia.VF.Save.Logic;
+using ElleLia.VF.Settlement.Data;
+using ElleLia.VF.Settlement.Logic;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using VF.Settlement.Example;
+using Xunit;
+
+namespace VF.Settlement.Tests
+{
+    public class SceneTests
+    {
+        [Fact]
+        public void TheSceneInstallersManagersAreInitializedTickedAndDisposedWithTheScene()
+        {
+            Host.Reset();
+            var start = new SettlementStart();
+            start.Build();
+            AssertEveryInstallerBoundItsManager(start.Scene);
+            ISettlersConsumptionSceneManager consumption = start.Scene.GetElement<ISettlersConsumptionSceneManager>(true);
+            Assert.NotNull(start.Settlers.AppearingController);
+            Assert.Same(start.Scene.GetElement<ISettlementSceneManager>(true).Config, start.Scene.ResolveFromZenject<SettlementSceneConfigSO>());
+
+            Assert.Equal(0, consumption.NutritionAmount);
+            start.RunFrames(7);
+            Assert.True(consumption.NutritionAmount > 0);
+
+            start.RunFrames(480);
+            SaveProjectManager project = start.Project.GetElement<SaveProjectManager>(true);
+            Assert.True(project.GetGameSettlersAmount() > 0);
+            Object.Destroy(start.Scene.gameObject);
+            start.RunFrames(1);
+            Assert.True(start.Settlers.AliveSettlers.Count > 0);
+            Assert.Equal(0, project.GetGameSettlersAmount());
+        }
+
+        [Fact]
+        public void ElementsAreFoundByAnyTypeTheyImplementAndAMissingRequiredOneIsReported()
+        {
+            Host.Reset();
+            var start = new SettlementStart();
+            start.Build();
+            IHouseBuildingManager house = start.Houses[0];
+
+            Assert.Same(start.Scene.GetElement<SicknessSceneManager>(), start.Scene.GetElement<ISicknessSceneManager>());
+            Assert.Same(house, house.Container.GetElement<ISavableObjectManager>());
+            Assert.Same(house.Container.GameObject.transform, house.Container.GetElement<Transform>());
+            Assert.Null(start.Scene.GetElement<IHouseBuildingManager>());
+            InvalidOperationException error = Assert.Throws<InvalidOperationException>(() => start.Scene.GetElement<IHouseBuildingManager>(true));
+            Assert.Contains(nameof(IHouseBuildingManager), error.Message);
+        }
+
+        private static void AssertEveryInstallerBoundItsManager(ISceneContainer p_scene)
+        {
+            Assert.NotNull(p_scene.GetElement<ISettlementSceneManager>());
+            Assert.NotNull(p_scene.GetElement<ISettlementAiSceneManager>());
+            Assert.NotNull(p_scene.GetElement<ISicknessSceneManager>());
+            Assert.NotNull(p_scene.GetElement<ISettlerActionsSceneManager>());
+            Assert.NotNull(p_scene.GetElement<IWorkStationsSceneManager>());
+        }
+    }
+}
