@@ -5,10 +5,12 @@ using System.Linq;
 using System.Text.Json;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Architecture.Logic;
+using ElleLia.Core.Quests.Logic;
 using ElleLia.Core.Save.Data;
 using ElleLia.Core.Save.Logic;
 using ElleLia.VF.DateTime.Logic;
 using ElleLia.VF.Items.Data;
+using ElleLia.VF.Quests.Logic;
 using ElleLia.VF.Save.Logic;
 using ElleLia.VF.Settlement.Data;
 using ElleLia.VF.Settlement.Logic;
@@ -30,6 +32,7 @@ namespace VF.Settlement.Tests
             SettlementSceneManager settlement = start.Scene.GetElement<SettlementSceneManager>(true);
             settlement.SettlementName = "Rivenhold";
             settlement.SetPlayerHouse(start.Houses[0]);
+            QuestNode quest = Quest(start);
             start.RunDays(2, p_day => { });
             start.RunFrames(90);
 
@@ -49,9 +52,10 @@ namespace VF.Settlement.Tests
             settler.Needs.Consumption.CriticalNutritionDaysPenalty = 1;
             settler.Attributes.AddAttributePoint(settler.Attributes.AttributeLevels.Keys.First(), 2.5f);
             start.Scene.GetElement<IHappinessSceneManager>(true).ForceHappinessCalculation(false);
+            start.Houses[1].Chest.Inventory.Add(Resources.Load<ItemSchemeSO>("Settlement/Items/Herbs"), "", 3);
             start.Scene.GetElement<SaveSceneManager>(true).Save(path);
             start.RunFrames(1);
-            string state = State(start);
+            string state = State(start) + quest.GetObjectiveText();
 
             Host.Reset();
             var loaded = new SettlementStart();
@@ -59,7 +63,9 @@ namespace VF.Settlement.Tests
             loaded.RunFrames(1);
             File.Delete(path);
 
-            Assert.Equal(state, State(loaded));
+            Assert.Equal(state, State(loaded) + Quest(loaded).GetObjectiveText());
+            Assert.Matches(@"\nLog [1-9]\d*, Healing Herbs 3\n", state);
+            Assert.EndsWith("Assign settlers to the Well: 2/2", state);
         }
 
         private static string State(SettlementStart p_start)
@@ -82,11 +88,18 @@ namespace VF.Settlement.Tests
                           $"house {settler.House?.Container.Guid}, work {(work.Workplace as ILogicManager<IObjectContainer>)?.Container.Guid} since {work.BecomingEmployeeMinute}");
             }
 
+            lines.Add(string.Join(", ", storages.LargeResourcesDatabase.Elements.Select(p_x => $"{p_x.Name} {storages.GetLargeResource(p_x)}")
+                .Concat(p_start.Houses.Select(p_x => p_x.Chest).Append(Workshop(p_start).Chest).SelectMany(p_x => p_x.Inventory.GetAllStacks()).Select(p_x => $"{p_x.Item.Name} {p_x.Amount}"))));
             lines.AddRange(Workshop(p_start).OrdersController.Orders.Select(p_x => $"{p_x.Scheme.name} {p_x.State} {p_x.Progress} {p_x.Limit.LimitType} {p_x.WorkplaceAiManager?.Container.Guid}"));
             lines.AddRange(Hut(p_start).OrdersController.Orders.Select(p_x => $"{p_x.Order.Guid} {p_x.Enabled} {p_x.GatheredPoints}"));
             WorkStationFuelController fire = Hearth(p_start);
             lines.Add($"fire {fire.FuelSlot.Resource?.name} {fire.FuelSlot.Amount} {fire.HasFuel()} {fire.GetFuelValue()}");
             return string.Join("\n", lines);
+        }
+
+        private static QuestNode Quest(SettlementStart p_start)
+        {
+            return p_start.Scene.GetElement<QuestSceneManager>(true).StartNode(Resources.Load<QuestNode>("Settlement/Quests/AssignSettlerToWell"));
         }
 
         private static ProductionBuildingManager Workshop(SettlementStart p_start)

@@ -19,7 +19,11 @@ namespace ElleLia.Core.Architecture.Logic
 
         private void Awake()
         {
-            Guid = string.IsNullOrEmpty(_guid) ? Guid.NewGuid() : Guid.Parse(_guid);
+            if (Guid == Guid.Empty)
+            {
+                Guid = string.IsNullOrEmpty(_guid) ? Guid.NewGuid() : Guid.Parse(_guid);
+            }
+
             _scene = SceneContainer.Current;
 
             foreach (ObjectContainerInstaller installer in GetComponents<ObjectContainerInstaller>())

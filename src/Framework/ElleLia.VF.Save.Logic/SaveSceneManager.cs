@@ -17,6 +17,7 @@ namespace ElleLia.VF.Save.Logic
         private readonly SaveSceneConfigSO _config;
         private readonly Dictionary<string, KeyValuePair<Action<ISaveRegisterController>, Action<ILoadRegisterController>>> _registers = new Dictionary<string, KeyValuePair<Action<ISaveRegisterController>, Action<ILoadRegisterController>>>();
         private readonly List<ISaveObjectManager> _objects = new List<ISaveObjectManager>();
+        private Dictionary<string, SaveRegister> _pendingObjects = new Dictionary<string, SaveRegister>();
 
         public IGuidSceneManager GuidSceneManager => Container.GetElement<IGuidSceneManager>(true);
 
@@ -50,6 +51,10 @@ namespace ElleLia.VF.Save.Logic
         public void RegisterObject(ISaveObjectManager p_object)
         {
             _objects.Add(p_object);
+            if (!p_object.IsSaveBlocked && _pendingObjects.Remove(p_object.Container.Guid.ToString(), out SaveRegister saveRegister))
+            {
+                RegisterController.Load(new[] { new KeyValuePair<SaveRegister, Action<ILoadRegisterController>>(saveRegister, p_object.LoadObject) });
+            }
         }
 
         public void UnregisterObject(ISaveObjectManager p_object)
@@ -116,10 +121,11 @@ namespace ElleLia.VF.Save.Logic
             string path = Path.GetFullPath(p_path ?? _config.SavePath);
             SaveFile file = JsonSerializer.Deserialize<SaveFile>(File.ReadAllText(path));
 
+            _pendingObjects = new Dictionary<string, SaveRegister>(file.Registers);
             List<KeyValuePair<SaveRegister, Action<ILoadRegisterController>>> loads = new List<KeyValuePair<SaveRegister, Action<ILoadRegisterController>>>();
             foreach (var register in _registers)
             {
-                if (file.Registers.TryGetValue(register.Key, out SaveRegister saveRegister))
+                if (_pendingObjects.Remove(register.Key, out SaveRegister saveRegister))
                 {
                     loads.Add(new KeyValuePair<SaveRegister, Action<ILoadRegisterController>>(saveRegister, register.Value.Value));
                 }
@@ -127,7 +133,7 @@ namespace ElleLia.VF.Save.Logic
 
             foreach (ISaveObjectManager saveObject in _objects)
             {
-                if (!saveObject.IsSaveBlocked && file.Registers.TryGetValue(saveObject.Container.Guid.ToString(), out SaveRegister saveRegister))
+                if (!saveObject.IsSaveBlocked && _pendingObjects.Remove(saveObject.Container.Guid.ToString(), out SaveRegister saveRegister))
                 {
                     loads.Add(new KeyValuePair<SaveRegister, Action<ILoadRegisterController>>(saveRegister, saveObject.LoadObject));
                 }
