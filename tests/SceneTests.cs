@@ -27,7 +27,8 @@ namespace VF.Settlement.Tests
             start.RunFrames(7);
             Assert.True(consumption.NutritionAmount > 0);
 
-            start.RunFrames(480);
+            start.RunDays(1, p_day => { });
+            Assert.True(start.Scene.GetElement<ITaxesSceneManager>(true).GetTaxes() > 0);
             SaveProjectManager project = start.Project.GetElement<SaveProjectManager>(true);
             Assert.True(project.GetGameSettlersAmount() > 0);
             Object.Destroy(start.Scene.gameObject);
