@@ -6,6 +6,5 @@ namespace Cinemachine
     [Serializable]
     public struct LensSettings
     {
-        public float FieldOfView;
     }
 }

@@ -14,8 +14,6 @@ namespace UnityEngine
             set => _name = value;
         }
 
-        public static implicit operator bool(Object p_object) => !IsNull(p_object);
-
         public static bool operator ==(Object p_a, Object p_b) => IsNull(p_a) ? IsNull(p_b) : !IsNull(p_b) && ReferenceEquals(p_a, p_b);
 
         public static bool operator !=(Object p_a, Object p_b) => !(p_a == p_b);

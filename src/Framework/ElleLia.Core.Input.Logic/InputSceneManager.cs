@@ -23,13 +23,5 @@ namespace ElleLia.Core.Input.Logic
                 UiInputLayout.ClosePanel.Perform();
             }
         }
-
-        public void ScrollMouse(float p_value)
-        {
-            if (IsUiInputEnabled)
-            {
-                UiInputLayout.MouseScroll.Perform(p_value);
-            }
-        }
     }
 }

@@ -8,7 +8,6 @@ namespace ElleLia.Core.Quests.Logic
     public abstract class QuestNode : ScriptableObject
     {
         public event Action<QuestNode> OnUpdate;
-        public event Action<QuestNode> OnProcess;
 
         [SerializeField] private string _objectiveKey;
 
@@ -32,23 +31,6 @@ namespace ElleLia.Core.Quests.Logic
 
             IsEnabled = true;
             OnEnabled(PlayerContainer);
-        }
-
-        public void Disable()
-        {
-            if (!IsEnabled)
-            {
-                return;
-            }
-
-            IsEnabled = false;
-            OnDisabled(PlayerContainer);
-        }
-
-        public void ResetNode()
-        {
-            IsProcessed = false;
-            ResetData();
         }
 
         public void Save(ISaveRegisterController p_register)
@@ -115,7 +97,6 @@ namespace ElleLia.Core.Quests.Logic
 
             IsProcessed = true;
             Debug.Log("[Quest completed] " + GetObjectiveText());
-            OnProcess?.Invoke(this);
         }
     }
 }

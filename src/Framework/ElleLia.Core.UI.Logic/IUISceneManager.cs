@@ -4,7 +4,6 @@ namespace ElleLia.Core.UI.Logic
 {
     public interface IUISceneManager
     {
-        bool IsCursorAvailable { get; }
         PanelReferences InteractionPrompt { get; }
 
         T GetPanel<T>() where T : PanelController;

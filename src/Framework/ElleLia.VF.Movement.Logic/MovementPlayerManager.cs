@@ -7,7 +7,6 @@ namespace ElleLia.VF.Movement.Logic
     public class MovementPlayerManager : LogicManager<IObjectContainer>, IMovementPlayerManager
     {
         public Transform CameraHolder { get; }
-        public bool IsFrozen { get; private set; }
 
         public MovementPlayerManager(IObjectContainer p_container, Transform p_cameraHolder) : base(p_container)
         {
@@ -16,7 +15,6 @@ namespace ElleLia.VF.Movement.Logic
 
         public void ToggleFreeze(bool p_isFrozen)
         {
-            IsFrozen = p_isFrozen;
         }
 
         public void OverrideRotationX(float p_angle)

@@ -23,7 +23,6 @@ namespace ElleLia.VF.UI
         private IInteractableObjectManager _promptedInteractable;
         private IInteractionSubcontroller _promptedSubcontroller;
 
-        public bool IsCursorAvailable { get; private set; }
         public PanelReferences InteractionPrompt { get; private set; }
 
         public UISceneManager(ISceneContainer p_container, UISceneConfigSO p_config) : base(p_container)
@@ -108,7 +107,6 @@ namespace ElleLia.VF.UI
 
         public void SetCursorAvailability(bool p_available)
         {
-            IsCursorAvailable = p_available;
         }
 
         private void ShowPrompt(IInteractableObjectManager p_interactable)

@@ -4,8 +4,5 @@ using System;
 namespace UnityEngine.Serialization
 {
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class FormerlySerializedAsAttribute(string p_oldName) : Attribute
-    {
-        public string oldName { get; } = p_oldName;
-    }
+    public sealed class FormerlySerializedAsAttribute : Attribute;
 }
