@@ -41,6 +41,7 @@ namespace UnityEngine
             _toDestroy.Clear();
             Time.deltaTime = Time.time = Time.frameCount = 0;
             Resources.Clear();
+            Random.InitState(0);
         }
 
         internal static void Destroy(Object p_object)
