@@ -18,9 +18,8 @@ namespace VF.Settlement.Tests
         private GatheringBuildingManager _hut;
 
         private IStorageSceneManager Storage => _start.Scene.GetElement<IStorageSceneManager>(true);
-        private static ItemSchemeSO Item(string p_name) => Resources.Load<ItemSchemeSO>("Settlement/Items/" + p_name);
         private static LargeResourceTypeSO Log => Resources.Load<LargeResourceTypeSO>("Settlement/Items/Log");
-        private int Chest(string p_item) => _hut.Chest.Inventory.GetItemAmount(Item(p_item));
+        private int Chest(string p_item) => _hut.Chest.Inventory.GetItemAmount(Nodes.Item(p_item));
         private int Notifications(string p_text) => _start.Scene.GetElement<NotificationSceneManager>(true).Notifications.Count(p_n => p_n.Text.Contains(p_text));
 
         private WorkplaceAiManager Build(params int[] p_orders)
@@ -40,7 +39,7 @@ namespace VF.Settlement.Tests
         public void EnabledOrdersGatherLootIntoTheChestAndLogsOntoTheRackWithTheAxeAndTrainTheWorker()
         {
             WorkplaceAiManager worker = Build(0, 1);
-            ToolItem axe = (ToolItem)Storage.GetStacks(Item("Axe")).Single().Item;
+            ToolItem axe = (ToolItem)Storage.GetStacks(Nodes.Item("Axe")).Single().Item;
             _start.RunFrames(180);
             Assert.Empty(_hut.Chest.Inventory.GetAllStacks());
 
@@ -74,7 +73,7 @@ namespace VF.Settlement.Tests
         public void WithoutAnAxeTheLogOrderGathersNothingAndWarnsEachInterval()
         {
             WorkplaceAiManager worker = Build(1);
-            Storage.Remove(Item("Axe"), "", 1);
+            Storage.Remove(Nodes.Item("Axe"), "", 1);
             _hut.SettlersController.AddSettler(worker);
             _start.RunFrames(150);
 
@@ -87,7 +86,7 @@ namespace VF.Settlement.Tests
         public void WhatDoesNotFitWaitsWithOneLackOfSpaceNoticeAndLandsOnceThereIsRoom()
         {
             WorkplaceAiManager worker = Build(0, 1);
-            _hut.Chest.Inventory.Add(Item("Firewood"), "", 10);
+            _hut.Chest.Inventory.Add(Nodes.Item("Firewood"), "", 10);
             _hut.LargeResourcesController.Add(Log, 8);
             _hut.SettlersController.AddSettler(worker);
             _start.RunFrames(240);
@@ -95,7 +94,7 @@ namespace VF.Settlement.Tests
             Assert.Equal(0, Chest("Herbs"));
             Assert.Equal(1, Notifications("A workplace chest is full"));
 
-            _hut.Chest.Inventory.Remove(Item("Firewood"), "", 10);
+            _hut.Chest.Inventory.Remove(Nodes.Item("Firewood"), "", 10);
             _hut.LargeResourcesController.Remove(Log, 8);
             _start.RunFrames(1);
             Assert.False(_hut.OrdersController.IsChestFull);

@@ -20,7 +20,6 @@ namespace VF.Settlement.Tests
         private readonly ConditionIsAssignToStoreWorkplaceGoods _isAssigned = new ConditionIsAssignToStoreWorkplaceGoods();
 
         private IStorageSceneManager Storage => _start.Scene.GetElement<IStorageSceneManager>(true);
-        private static ItemSchemeSO Item(string p_name) => Resources.Load<ItemSchemeSO>("Settlement/Items/" + p_name);
         private static LargeResourceTypeSO Log => Resources.Load<LargeResourceTypeSO>("Settlement/Items/Log");
 
         private Args[] Build(int p_workers)
@@ -46,9 +45,9 @@ namespace VF.Settlement.Tests
         {
             Args[] workers = Build(2);
             _hut.OrdersController.Orders[0].Enabled = true;
-            _hut.Chest.Inventory.Add(Item("Coin"), "", 5);
-            _hut.Chest.Inventory.Add(Item("Firewood"), "", 9);
-            _hut.Chest.Inventory.Add(Item("Herbs"), "", 9);
+            _hut.Chest.Inventory.Add(Nodes.Item("Coin"), "", 5);
+            _hut.Chest.Inventory.Add(Nodes.Item("Firewood"), "", 9);
+            _hut.Chest.Inventory.Add(Nodes.Item("Herbs"), "", 9);
             _hut.LargeResourcesController.Add(Log, 2);
             _haul[0].Schedule(workers[0]);
             Assert.False(_isAssigned.Check(workers[0]));
@@ -66,10 +65,10 @@ namespace VF.Settlement.Tests
             Assert.Same(_start.Storage.Container.GameObject, QueuedChestOwner(workers[0]));
 
             _haul[3].Schedule(workers[0]);
-            Assert.Equal(29, Storage.GetItemAmount(Item("Firewood")));
+            Assert.Equal(29, Storage.GetItemAmount(Nodes.Item("Firewood")));
             Assert.Equal(8, Storage.GetLargeResource(Log));
-            Assert.Equal(5, _hut.Chest.Inventory.GetItemAmount(Item("Coin")));
-            Assert.Equal(0, _hut.Chest.Inventory.GetItemAmount(Item("Firewood")));
+            Assert.Equal(5, _hut.Chest.Inventory.GetItemAmount(Nodes.Item("Coin")));
+            Assert.Equal(0, _hut.Chest.Inventory.GetItemAmount(Nodes.Item("Firewood")));
             Assert.False(_isAssigned.Check(workers[0]));
         }
 

@@ -16,10 +16,9 @@ namespace VF.Settlement.Tests
         private ProductionBuildingManager _workshop;
 
         private IStorageSceneManager Storage => _start.Scene.GetElement<IStorageSceneManager>(true);
-        private static ItemSchemeSO Item(string p_name) => Resources.Load<ItemSchemeSO>("Settlement/Items/" + p_name);
         private static ProductionOrderSchemeSO Scheme(string p_name) => Resources.Load<ProductionOrderSchemeSO>("Settlement/Production/" + p_name);
         private static LargeResourceTypeSO Log => Resources.Load<LargeResourceTypeSO>("Settlement/Items/Log");
-        private int Chest(string p_item) => _workshop.Chest.Inventory.GetItemAmount(Item(p_item));
+        private int Chest(string p_item) => _workshop.Chest.Inventory.GetItemAmount(Nodes.Item(p_item));
         private int Notifications(string p_text) => _start.Scene.GetElement<NotificationSceneManager>(true).Notifications.Count(p_n => p_n.Text.Contains(p_text));
 
         private WorkplaceAiManager Build(string p_scheme, ProductionOrderLimitType p_limit, int p_amount)
@@ -40,15 +39,15 @@ namespace VF.Settlement.Tests
         {
             WorkplaceAiManager worker = Build("Salve", ProductionOrderLimitType.Amount, 1);
             _start.RunFrames(10);
-            Assert.Equal(4, Storage.GetItemAmount(Item("Herbs")));
+            Assert.Equal(4, Storage.GetItemAmount(Nodes.Item("Herbs")));
 
             _workshop.SettlersController.AddSettler(worker);
             _start.RunFrames(3);
             ProductionOrder order = _workshop.OrdersController.Orders.Single();
             Assert.Same(worker, order.WorkplaceAiManager);
             Assert.Equal(ProductionOrderState.Started, order.State);
-            Assert.Equal(2, Storage.GetItemAmount(Item("Herbs")));
-            Assert.Equal(3, Storage.GetItemAmount(Item("Water")));
+            Assert.Equal(2, Storage.GetItemAmount(Nodes.Item("Herbs")));
+            Assert.Equal(3, Storage.GetItemAmount(Nodes.Item("Water")));
             Assert.Equal(0, Chest("Salve"));
 
             int minutes = Mathf.CeilToInt(60f / _workshop.EfficiencyController.Efficiency);
@@ -65,7 +64,7 @@ namespace VF.Settlement.Tests
         public void TheLimitStopsOrKeepsTheProduction(ProductionOrderLimitType p_limit, int p_amount)
         {
             WorkplaceAiManager worker = Build("Salve", p_limit, p_amount);
-            Storage.Add(new ItemStack(_start.Scene, Item("Herbs").CreateEntityInstance(_start.Scene, 0u, "", true), 6));
+            Storage.Add(new ItemStack(_start.Scene, Nodes.Item("Herbs").CreateEntityInstance(_start.Scene, 0u, "", true), 6));
             _workshop.SettlersController.AddSettler(worker);
             _start.RunFrames(480);
 
@@ -82,7 +81,7 @@ namespace VF.Settlement.Tests
         public void WithoutAToolTheOrderWaitsWarningOncePerDelayAndTheToolLosesDurabilityWhenItIsBack()
         {
             WorkplaceAiManager worker = Build("Firewood", ProductionOrderLimitType.Infinite, 0);
-            Storage.Remove(Item("Axe"), "", 1);
+            Storage.Remove(Nodes.Item("Axe"), "", 1);
             _workshop.SettlersController.AddSettler(worker);
             _start.RunFrames(90);
             Assert.Equal(ProductionOrderState.RefillResources, _workshop.OrdersController.Orders.Single().State);
@@ -90,7 +89,7 @@ namespace VF.Settlement.Tests
             Assert.Equal("Tool", _workshop.GetMissingTools().Single().name);
             Assert.Equal(6, Storage.GetLargeResource(Log));
 
-            ToolItem axe = (ToolItem)Item("Axe").CreateEntityInstance(_start.Scene, 0u, "", true);
+            ToolItem axe = (ToolItem)Nodes.Item("Axe").CreateEntityInstance(_start.Scene, 0u, "", true);
             Storage.Add(new ItemStack(_start.Scene, axe, 1));
             _start.RunFrames(1 + Mathf.CeilToInt(120f / _workshop.EfficiencyController.Efficiency));
             Assert.Equal(4, Chest("Firewood"));
@@ -102,7 +101,7 @@ namespace VF.Settlement.Tests
         public void AnOutputTooHeavyForTheChestIsNotStartedAndTheLackOfSpaceIsNotifiedOnce()
         {
             WorkplaceAiManager worker = Build("Firewood", ProductionOrderLimitType.Infinite, 0);
-            _workshop.Chest.Inventory.Add(Item("Firewood"), "", 7);
+            _workshop.Chest.Inventory.Add(Nodes.Item("Firewood"), "", 7);
             _workshop.SettlersController.AddSettler(worker);
             _start.RunFrames(240);
             Assert.True(_workshop.OrdersController.IsChestFull);
@@ -110,7 +109,7 @@ namespace VF.Settlement.Tests
             Assert.Equal(6, Storage.GetLargeResource(Log));
             Assert.Equal(7, Chest("Firewood"));
 
-            _workshop.Chest.Inventory.Remove(Item("Firewood"), "", 7);
+            _workshop.Chest.Inventory.Remove(Nodes.Item("Firewood"), "", 7);
             _start.RunFrames(2 + Mathf.CeilToInt(120f / _workshop.EfficiencyController.Efficiency));
             Assert.False(_workshop.OrdersController.IsChestFull);
             Assert.Equal(4, Chest("Firewood"));

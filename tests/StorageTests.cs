@@ -24,11 +24,11 @@ namespace VF.Settlement.Tests
             StorageTypeSO general = Resources.Load<StorageTypeSO>("Settlement/Construction/General_Storage");
             Assert.Same(_start.Storage, _storages.StorageItemsLookup[general].Storage);
 
-            int bread = _storages.GetItemAmount(Scheme("Bread"));
+            int bread = _storages.GetItemAmount(Nodes.Item("Bread"));
             Assert.True(_storages.Add(Stack("Bread", 5)));
-            Assert.Equal(bread + 5, _start.Storage.Chest.Inventory.GetItemAmount(Scheme("Bread")));
-            Assert.True(_storages.Remove(Scheme("Bread"), "", 15));
-            Assert.Equal(bread - 10, _storages.GetItemAmount(Scheme("Bread")));
+            Assert.Equal(bread + 5, _start.Storage.Chest.Inventory.GetItemAmount(Nodes.Item("Bread")));
+            Assert.True(_storages.Remove(Nodes.Item("Bread"), "", 15));
+            Assert.Equal(bread - 10, _storages.GetItemAmount(Nodes.Item("Bread")));
 
             LargeResourceTypeSO log = Resources.Load<LargeResourceTypeSO>("Settlement/Items/Log");
             int logs = _storages.GetLargeResource(log), space = _storages.GetSpaceFor(log);
@@ -42,30 +42,30 @@ namespace VF.Settlement.Tests
         public void ItemsOfATypeNoStorageAllowsAndWeightBeyondTheLimitAreRefused()
         {
             Build();
-            Assert.Equal(0, _storages.GetSpaceFor(Scheme("Coin")));
+            Assert.Equal(0, _storages.GetSpaceFor(Nodes.Item("Coin")));
             Assert.False(_storages.Add(Stack("Coin", 3)));
             Assert.False(_start.Storage.Chest.Inventory.Add(Stack("Coin", 3)));
 
-            int bread = _storages.GetItemAmount(Scheme("Bread"));
-            int space = _storages.GetSpaceFor(Scheme("Bread"));
+            int bread = _storages.GetItemAmount(Nodes.Item("Bread"));
+            int space = _storages.GetSpaceFor(Nodes.Item("Bread"));
             Assert.Equal((int)((300f - ((InventoryObjectManager)_start.Storage.Chest.Inventory).CurrentWeight) / 0.5f), space);
             Assert.False(_storages.Add(Stack("Bread", space + 1)));
             Assert.True(_storages.Add(Stack("Bread", space)));
-            Assert.Equal(0, _storages.GetSpaceFor(Scheme("Firewood")));
-            Assert.Equal(bread + space, _storages.GetItemAmount(Scheme("Bread")));
+            Assert.Equal(0, _storages.GetSpaceFor(Nodes.Item("Firewood")));
+            Assert.Equal(bread + space, _storages.GetItemAmount(Nodes.Item("Bread")));
         }
 
         [Fact]
         public void ASecondStorageAddsWeightAndRacksAndTakesOverWhenTheMainOneIsDeconstructed()
         {
             Build();
-            int assigned = 0, bread = _storages.GetItemAmount(Scheme("Bread"));
+            int assigned = 0, bread = _storages.GetItemAmount(Nodes.Item("Bread"));
             _storages.OnStorageAssigned += () => assigned++;
             LargeResourceTypeSO log = Resources.Load<LargeResourceTypeSO>("Settlement/Items/Log");
-            int firewoodSpace = _storages.GetSpaceFor(Scheme("Firewood")), logSpace = _storages.GetSpaceFor(log);
+            int firewoodSpace = _storages.GetSpaceFor(Nodes.Item("Firewood")), logSpace = _storages.GetSpaceFor(log);
             IStorage second = PlaceStorage(new Vector3(40f, 0f, 0f));
 
-            Assert.Equal(firewoodSpace + 75, _storages.GetSpaceFor(Scheme("Firewood")));
+            Assert.Equal(firewoodSpace + 75, _storages.GetSpaceFor(Nodes.Item("Firewood")));
             Assert.Equal(logSpace + 8, _storages.GetSpaceFor(log));
             Assert.Same(second, _storages.GetClosestStorage(new Vector3(30f, 0f, 0f)));
             Assert.Same(_start.Storage, _storages.GetClosestStorage(new Vector3(5f, 0f, 0f)));
@@ -79,8 +79,8 @@ namespace VF.Settlement.Tests
             Assert.Equal(1, assigned);
             StorageTypeSO general = Resources.Load<StorageTypeSO>("Settlement/Construction/General_Storage");
             Assert.Same(second, _storages.StorageItemsLookup[general].Storage);
-            Assert.Equal(bread, second.Chest.Inventory.GetItemAmount(Scheme("Bread")));
-            Assert.Equal(firewoodSpace, _storages.GetSpaceFor(Scheme("Firewood")));
+            Assert.Equal(bread, second.Chest.Inventory.GetItemAmount(Nodes.Item("Bread")));
+            Assert.Equal(firewoodSpace, _storages.GetSpaceFor(Nodes.Item("Firewood")));
         }
 
         [Fact]
@@ -88,16 +88,16 @@ namespace VF.Settlement.Tests
         {
             Build();
             IStorage second = PlaceStorage(new Vector3(40f, 0f, 0f));
-            int firewood = _storages.GetItemAmount(Scheme("Firewood"));
+            int firewood = _storages.GetItemAmount(Nodes.Item("Firewood"));
             Assert.True(second.Chest.Inventory.Add(Stack("Firewood", 140)));
             Resources.Load<GameObject>("Framework/Items/Pouch").tag = "Pouch";
 
             Assert.True(second.Construction.TryDeconstruct().IsAvailable);
             IInventoryObjectManager pouch = GameObject.FindWithTag("Pouch").GetComponent<ObjectInstaller>().ObjectContainer.GetElement<IInventoryObjectManager>(true);
-            int stored = _storages.GetItemAmount(Scheme("Firewood"));
-            Assert.Equal(0, _storages.GetSpaceFor(Scheme("Firewood")));
+            int stored = _storages.GetItemAmount(Nodes.Item("Firewood"));
+            Assert.Equal(0, _storages.GetSpaceFor(Nodes.Item("Firewood")));
             Assert.True(stored > firewood);
-            Assert.Equal(firewood + 140 - stored, pouch.GetItemAmount(Scheme("Firewood")));
+            Assert.Equal(firewood + 140 - stored, pouch.GetItemAmount(Nodes.Item("Firewood")));
             Assert.Equal(_start.Player.GameObject.transform.position, pouch.Container.GameObject.transform.position);
         }
 
@@ -118,8 +118,6 @@ namespace VF.Settlement.Tests
             return (IStorage)construction.Implementer;
         }
 
-        private static ItemSchemeSO Scheme(string p_name) => Resources.Load<ItemSchemeSO>("Settlement/Items/" + p_name);
-
-        private ItemStack Stack(string p_name, int p_amount) => new ItemStack(_start.Scene, Scheme(p_name).CreateEntityInstance(_start.Scene), p_amount);
+        private ItemStack Stack(string p_name, int p_amount) => new ItemStack(_start.Scene, Nodes.Item(p_name).CreateEntityInstance(_start.Scene), p_amount);
     }
 }

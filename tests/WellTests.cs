@@ -21,10 +21,10 @@ namespace VF.Settlement.Tests
         {
             Build();
             DateTimeSceneManager time = _start.Scene.GetElement<DateTimeSceneManager>(true);
-            int water = _storages.GetItemAmount(Scheme("Water")), skins = _storages.GetItemAmount(Scheme("Waterskin"));
+            int water = _storages.GetItemAmount(Nodes.Item("Water")), skins = _storages.GetItemAmount(Nodes.Item("Waterskin"));
 
             time.TimeLapse(120);
-            Assert.Equal(water, _storages.GetItemAmount(Scheme("Water")));
+            Assert.Equal(water, _storages.GetItemAmount(Nodes.Item("Water")));
 
             _start.Settlers.CreateSettler(Resources.Load<SettlerSchemeSO>("Settlement/Settlers/Settler_Male"), true, Vector3.zero, true);
             _start.RunFrames(1);
@@ -38,8 +38,8 @@ namespace VF.Settlement.Tests
 
             time.TimeLapse(300);
             Assert.True(made >= 3);
-            Assert.Equal(water + made, _storages.GetItemAmount(Scheme("Water")));
-            Assert.Equal(skins - made, _storages.GetItemAmount(Scheme("Waterskin")));
+            Assert.Equal(water + made, _storages.GetItemAmount(Nodes.Item("Water")));
+            Assert.Equal(skins - made, _storages.GetItemAmount(Nodes.Item("Waterskin")));
         }
 
         [Fact]
@@ -47,26 +47,26 @@ namespace VF.Settlement.Tests
         {
             Build();
             IInventoryObjectManager small = _start.Houses[0].Chest.Inventory, medium = _start.Houses[1].Chest.Inventory;
-            small.Add(Scheme("Waterskin"), "", 1);
-            medium.Add(Scheme("Waterskin"), "", 1);
-            int water = _storages.GetItemAmount(Scheme("Water")), skins = _storages.GetItemAmount(Scheme("Waterskin"));
+            small.Add(Nodes.Item("Waterskin"), "", 1);
+            medium.Add(Nodes.Item("Waterskin"), "", 1);
+            int water = _storages.GetItemAmount(Nodes.Item("Water")), skins = _storages.GetItemAmount(Nodes.Item("Waterskin"));
             _start.Well.CreateWater();
-            Assert.Equal(water + 1, _storages.GetItemAmount(Scheme("Water")));
+            Assert.Equal(water + 1, _storages.GetItemAmount(Nodes.Item("Water")));
 
-            Assert.True(_storages.Add(new ItemStack(_start.Scene, Scheme("Bread").CreateEntityInstance(_start.Scene), _storages.GetSpaceFor(Scheme("Bread")))));
+            Assert.True(_storages.Add(new ItemStack(_start.Scene, Nodes.Item("Bread").CreateEntityInstance(_start.Scene), _storages.GetSpaceFor(Nodes.Item("Bread")))));
             _start.Well.CreateWater();
-            Assert.Equal(skins - 1, _storages.GetItemAmount(Scheme("Waterskin")));
-            Assert.Equal(1, small.GetItemAmount(Scheme("Water")) + medium.GetItemAmount(Scheme("Water")));
-            Assert.Equal(1, small.GetItemAmount(Scheme("Waterskin")) + medium.GetItemAmount(Scheme("Waterskin")));
+            Assert.Equal(skins - 1, _storages.GetItemAmount(Nodes.Item("Waterskin")));
+            Assert.Equal(1, small.GetItemAmount(Nodes.Item("Water")) + medium.GetItemAmount(Nodes.Item("Water")));
+            Assert.Equal(1, small.GetItemAmount(Nodes.Item("Waterskin")) + medium.GetItemAmount(Nodes.Item("Waterskin")));
 
             _start.Scene.GetElement<SettlementSceneManager>(true).SetPlayerHouse(_start.Houses[0]);
-            small.Add(Scheme("Waterskin"), "", 1);
-            medium.Add(Scheme("Waterskin"), "", 1);
-            int mediumSkins = medium.GetItemAmount(Scheme("Waterskin"));
+            small.Add(Nodes.Item("Waterskin"), "", 1);
+            medium.Add(Nodes.Item("Waterskin"), "", 1);
+            int mediumSkins = medium.GetItemAmount(Nodes.Item("Waterskin"));
             _start.Well.CreateWater();
-            Assert.Equal(1, small.GetItemAmount(Scheme("Water")));
-            Assert.Equal(0, small.GetItemAmount(Scheme("Waterskin")));
-            Assert.Equal(mediumSkins, medium.GetItemAmount(Scheme("Waterskin")));
+            Assert.Equal(1, small.GetItemAmount(Nodes.Item("Water")));
+            Assert.Equal(0, small.GetItemAmount(Nodes.Item("Waterskin")));
+            Assert.Equal(mediumSkins, medium.GetItemAmount(Nodes.Item("Waterskin")));
         }
 
         [Fact]
@@ -74,14 +74,14 @@ namespace VF.Settlement.Tests
         {
             Build();
             NotificationSceneManager notifications = _start.Scene.GetElement<NotificationSceneManager>(true);
-            _storages.Remove(Scheme("Waterskin"), "", _storages.GetItemAmount(Scheme("Waterskin")));
+            _storages.Remove(Nodes.Item("Waterskin"), "", _storages.GetItemAmount(Nodes.Item("Waterskin")));
 
             _start.Well.CreateWater();
             _start.Well.CreateWater();
             Assert.Single(notifications.Notifications.OfType<WarningNotification>());
             Assert.Equal("The well has no space for water: no empty waterskins in the storages or houses.", notifications.Notifications.Last().Text);
 
-            _storages.Add(new ItemStack(_start.Scene, Scheme("Waterskin").CreateEntityInstance(_start.Scene), 1));
+            _storages.Add(new ItemStack(_start.Scene, Nodes.Item("Waterskin").CreateEntityInstance(_start.Scene), 1));
             _start.Well.CreateWater();
             _start.Well.CreateWater();
             Assert.Equal(2, notifications.Notifications.OfType<WarningNotification>().Count());
@@ -95,7 +95,5 @@ namespace VF.Settlement.Tests
             _start.Settlers.AppearingController.Enabled = false;
             _storages = _start.Scene.GetElement<IStorageSceneManager>(true);
         }
-
-        private static ItemSchemeSO Scheme(string p_name) => Resources.Load<ItemSchemeSO>("Settlement/Items/" + p_name);
     }
 }
