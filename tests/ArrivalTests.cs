@@ -1,5 +1,3 @@
-using System.Reflection;
-using ElleLia.Core.Architecture.Data;
 using ElleLia.VF.Settlement.Data;
 using ElleLia.VF.Settlement.Logic;
 using UnityEngine;
@@ -27,31 +25,30 @@ namespace VF.Settlement.Tests
 
             SettlerScene.Lapse(start, 480);
             start.RunFrames(1);
-            Assert.Equal(2, start.Settlers.AliveSettlers.Count);
+            Assert.Equal(1 + settler.Happiness.HappinessLevel.NewSettlersArrivingAmount, start.Settlers.AliveSettlers.Count);
         }
 
         [Fact]
-        public void TheHappinessLevelSetsHowManyArriveModifiersSpeedItUpAndDisablingStopsIt()
+        public void TheSettlersHappinessLevelSetsHowManyArriveModifiersSpeedItUpAndDisablingStopsIt()
         {
             SettlementStart start = SettlerScene.Start(true);
             SettlersAppearingController arrivals = start.Settlers.AppearingController;
             arrivals.OnGetAppearTimeModifier += () => 1f;
             arrivals.RefreshTimeMultiplier();
+            IHappinessSceneManager happiness = start.Scene.GetElement<IHappinessSceneManager>(true);
+            int modifier = 0;
+            happiness.OnGetSettlerHappinessModifiers += _ => modifier;
+            SettlerScene.Create(start);
 
-            foreach ((int happiness, bool enabled, int settlers) in new[] { (90, true, 3), (10, true, 3), (50, false, 3), (50, true, 4) })
+            foreach ((int settlersModifier, bool enabled, int settlers) in new[] { (100, true, 4), (-100, true, 4), (0, false, 4), (0, true, 6) })
             {
-                SetSettlementHappiness(start, happiness);
+                modifier = settlersModifier;
+                happiness.ForceHappinessCalculation(false);
                 arrivals.Enabled = enabled;
                 SettlerScene.Lapse(start, 250);
                 start.RunFrames(1);
                 Assert.Equal(settlers, start.Settlers.AliveSettlers.Count);
             }
-        }
-
-        private static void SetSettlementHappiness(SettlementStart p_start, int p_value)
-        {
-            IntSO happiness = p_start.Scene.GetElement<IHappinessSceneManager>(true).Config.SettlementHappiness;
-            typeof(IntSO).GetField("_value", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(happiness, p_value);
         }
     }
 }

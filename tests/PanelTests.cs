@@ -24,7 +24,7 @@ namespace VF.Settlement.Tests
         public void ThePanelsShowTheSettlementAndOpen()
         {
             SettlementStart start = Start(2);
-            Assert.Equal(("2", "3", "Content"), Reopen(Panel<GeneralInfoUIController>(start)));
+            Assert.Equal(("2", "3", "Happy"), Reopen(Panel<GeneralInfoUIController>(start)));
             Assert.Equal("0", Text(Panel<GeneralInfoUIController>(start), 2, "Tax Balance"));
 
             ISettlementSceneManager settlement = start.Scene.GetElement<ISettlementSceneManager>(true);

@@ -64,6 +64,7 @@ namespace VF.Settlement.Tests
         public void TheLimitStopsOrKeepsTheProduction(ProductionOrderLimitType p_limit, int p_amount)
         {
             WorkplaceAiManager worker = Build("Salve", p_limit, p_amount);
+            _start.Settlers.AppearingController.Enabled = false;
             Storage.Add(new ItemStack(_start.Scene, Nodes.Item("Herbs").CreateEntityInstance(_start.Scene, 0u, "", true), 6));
             _workshop.SettlersController.AddSettler(worker);
             _start.RunFrames(480);

@@ -7,6 +7,10 @@ namespace ElleLia.Core.Architecture.Data
     {
         [SerializeField] private int _value;
 
-        public int Int => _value;
+        public int Int
+        {
+            get => _value;
+            set => _value = value;
+        }
     }
 }

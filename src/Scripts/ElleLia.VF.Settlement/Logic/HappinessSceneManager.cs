@@ -171,6 +171,8 @@ namespace ElleLia.VF.Settlement.Logic
                         }
                     }
                 }
+
+                Config.SettlementHappiness.Int = GetAverageSettlersHappiness(settlers);
             }
             else
             {
