@@ -44,7 +44,7 @@ namespace VF.Settlement.Tests
             Assert.Equal(hut.OrdersController.GetGroupsAmount(hut.OrdersController.Orders[0]).ToString(), Summary(board).Single());
             Assert.NotEqual("0", Summary(board).Single());
             Assert.NotEqual("0%", Items(board, 7)[0].GetComponentInChildren<TextMeshProUGUI>().text);
-            Assert.Equal(2, hut.Chest.Inventory.GetStacks(Resources.Load<ItemSchemeSO>("Settlement/Items/Herbs")).Sum(p_x => p_x.Amount));
+            Assert.Equal(4, hut.Chest.Inventory.GetStacks(Resources.Load<ItemSchemeSO>("Settlement/Items/Herbs")).Sum(p_x => p_x.Amount));
 
             Escape(start);
             Assert.False(board.IsActive);

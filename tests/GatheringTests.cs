@@ -53,6 +53,22 @@ namespace VF.Settlement.Tests
         }
 
         [Fact]
+        public void EachIntervalYieldsAsManyGroupsAsTheBoardShowsAndKeepsOnlyTheRemainder()
+        {
+            WorkplaceAiManager worker = Build(0);
+            _hut.SettlersController.AddSettler(worker);
+            _hut.SettlersController.AddSettler(SettlerScene.Create(_start)[0].Container.GetElement<WorkplaceAiManager>(true));
+            GatheringOrderController herbs = _hut.OrdersController.Orders[0];
+            for (int interval = 0; interval < 4; interval++)
+            {
+                int expected = Chest("Herbs") + 2 * _hut.OrdersController.GetGroupsAmount(herbs);
+                _start.RunFrames(60);
+                Assert.Equal(expected, Chest("Herbs"));
+                Assert.InRange(_hut.OrdersController.GetOrderPercentage(herbs), 0f, 0.99f);
+            }
+        }
+
+        [Fact]
         public void LockedOrdersWaitForTheirTierUpgradeWhichTheEfficiencyUpgradeDoesNotGive()
         {
             WorkplaceAiManager worker = Build(2);
@@ -123,7 +139,7 @@ namespace VF.Settlement.Tests
                 _hut.SettlersController.AddSettler(worker);
                 _start.Scene.GetElement<DateTimeSceneManager>(true).TimeLapse(600);
 
-                Assert.Equal(4, Chest("Herbs"));
+                Assert.Equal(8, Chest("Herbs"));
                 Assert.Equal(300, _hut.OrdersController.TimerMinutes);
             }
             finally

@@ -235,48 +235,48 @@ namespace ElleLia.VF.Settlement.Logic
 
                 controller.GatheredPoints += gatheringPoints;
 
-                if (GetOrderPercentage(controller) < 1)
-                    continue;
-
-                controller.GatheredPoints -= controller.Order.WorkPoints;
-
-                if (controller.Order.HasRequiredToolCategory)
+                while (GetOrderPercentage(controller) >= 1)
                 {
-                    var category = controller.Order.RequiredToolCategory;
-                    int toolDurabilityReduction = controller.Order.ToolDurabilityReduction;
+                    controller.GatheredPoints -= controller.Order.WorkPoints;
 
-                    var tool = _toolsController.GetBestTool(category, toolDurabilityReduction);
-
-                    if (tool == null)
+                    if (controller.Order.HasRequiredToolCategory)
                     {
-                        TryPrintToolsNotification();
-                        continue;
+                        var category = controller.Order.RequiredToolCategory;
+                        int toolDurabilityReduction = controller.Order.ToolDurabilityReduction;
+
+                        var tool = _toolsController.GetBestTool(category, toolDurabilityReduction);
+
+                        if (tool == null)
+                        {
+                            TryPrintToolsNotification();
+                            break;
+                        }
+
+                        tool.TakeDurability(toolDurabilityReduction);
                     }
 
-                    tool.TakeDurability(toolDurabilityReduction);
-                }
-
-                foreach (var item in controller.Order.Loot)
-                {
-                    int amount = item.GetAmount();
-                    int remainingAmount = _itemsController.TryAddItem(item.ItemScheme, amount);
-
-                    if (remainingAmount > 0)
+                    foreach (var item in controller.Order.Loot)
                     {
-                        _queueItems.Add((item, remainingAmount));
-                        TryPrintSpaceNotification();
+                        int amount = item.GetAmount();
+                        int remainingAmount = _itemsController.TryAddItem(item.ItemScheme, amount);
+
+                        if (remainingAmount > 0)
+                        {
+                            _queueItems.Add((item, remainingAmount));
+                            TryPrintSpaceNotification();
+                        }
                     }
-                }
 
-                foreach (var item in controller.Order.LargeResources)
-                {
-                    int amount = item.Amount;
-                    int remainingAmount = _largeResourcesController.TryAdd(item.Type, amount);
-
-                    if (remainingAmount > 0)
+                    foreach (var item in controller.Order.LargeResources)
                     {
-                        _queueLargeResources.Add((item, remainingAmount));
-                        TryPrintSpaceNotification();
+                        int amount = item.Amount;
+                        int remainingAmount = _largeResourcesController.TryAdd(item.Type, amount);
+
+                        if (remainingAmount > 0)
+                        {
+                            _queueLargeResources.Add((item, remainingAmount));
+                            TryPrintSpaceNotification();
+                        }
                     }
                 }
             }
