@@ -1,4 +1,3 @@
-using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Architecture.Logic;
 using ElleLia.Core.UI.Data;
 using ElleLia.Core.UI.Logic;
@@ -49,7 +48,7 @@ namespace VF.Settlement.Tests
             Assert.False(player.Interact());
 
             IBuildingPlateObjectManager plate = Plate<IBuildingPlateObjectManager>(start.Well.Construction);
-            Assert.False(plate.TryCreateInteraction(new Instigator { Container = start.Well.Container }, default, out _));
+            Assert.False(plate.TryCreateInteraction(SettlerScene.Create(start)[0].Container.GetElement<IInteractionObjectManager>(true), default, out _));
 
             plate.OnCanInteract += () => false;
             player.Select(plate);
@@ -89,11 +88,6 @@ namespace VF.Settlement.Tests
             GameObject plate = p_start.Scene.InstantiatePrefab(Resources.Load<GameObject>(p_prefab), Vector3.zero, Quaternion.identity);
             p_start.RunFrames(1);
             return plate.GetComponent<ObjectInstaller>().ObjectContainer.GetElement<T>(true);
-        }
-
-        private class Instigator : IInteractionObjectManager
-        {
-            public IObjectContainer Container { get; set; }
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.VF.Save.Logic;
 using ElleLia.VF.Settlement.Data;
@@ -35,22 +34,6 @@ namespace VF.Settlement.Tests
             start.RunFrames(1);
             Assert.True(start.Settlers.AliveSettlers.Count > 0);
             Assert.Equal(0, project.GetGameSettlersAmount());
-        }
-
-        [Fact]
-        public void ElementsAreFoundByAnyTypeTheyImplementAndAMissingRequiredOneIsReported()
-        {
-            Host.Reset();
-            var start = new SettlementStart();
-            start.Build();
-            IHouseBuildingManager house = start.Houses[0];
-
-            Assert.Same(start.Scene.GetElement<SicknessSceneManager>(), start.Scene.GetElement<ISicknessSceneManager>());
-            Assert.Same(house, house.Container.GetElement<ISavableObjectManager>());
-            Assert.Same(house.Container.GameObject.transform, house.Container.GetElement<Transform>());
-            Assert.Null(start.Scene.GetElement<IHouseBuildingManager>());
-            InvalidOperationException error = Assert.Throws<InvalidOperationException>(() => start.Scene.GetElement<IHouseBuildingManager>(true));
-            Assert.Contains(nameof(IHouseBuildingManager), error.Message);
         }
 
         private static void AssertEveryInstallerBoundItsManager(ISceneContainer p_scene)

@@ -131,7 +131,7 @@ namespace VF.Settlement.Tests
             Build();
             ISettlerAiManager settler = _start.Settlers.CreateSettler(Resources.Load<SettlerSchemeSO>("Settlement/Settlers/Settler_Male"), false,
                 new Vector3(-6f, 0f, 8f), false);
-            var instigator = new SettlerInstigator { Container = settler.Container };
+            IInteractionObjectManager instigator = settler.Container.GetElement<IInteractionObjectManager>(true);
             IWorkStationStageManager changed = null;
             _stations.OnStageChanged += p_stage => changed = p_stage;
             IWorkStationStageFuelable hearth = Hearth;
@@ -185,10 +185,5 @@ namespace VF.Settlement.Tests
         }
 
         private Item Item(string p_name) => Resources.Load<ItemSchemeSO>("Settlement/Items/" + p_name).CreateEntityInstance(_start.Scene);
-
-        private class SettlerInstigator : IInteractionObjectManager
-        {
-            public IObjectContainer Container { get; set; }
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for GameCreator.Runtime.Common.GetDecimalDecimal, a constant number (Game Creator 2, Unity asset not available outside Unity).
+// Stand-in for GameCreator.Runtime.Common.GetDecimalValue, a constant number (Game Creator 2, Unity asset not available outside Unity).
 using System;
 using System.Globalization;
 using UnityEngine;

@@ -1,0 +1,12 @@
+using ElleLia.Core.Architecture.Logic;
+
+namespace ElleLia.VF.Interaction.Logic
+{
+    public class InteractionObjectInstaller : ObjectContainerInstaller
+    {
+        public override void Install()
+        {
+            new InteractionObjectManager(Container);
+        }
+    }
+}
