@@ -1,6 +1,6 @@
 using ElleLia.Core.Architecture.Logic;
 
-namespace ElleLia.VF.Interaction.Logic
+namespace ElleLia.VF.InteractionControls.Logic
 {
     public class InteractionObjectInstaller : ObjectContainerInstaller
     {

@@ -1,7 +1,8 @@
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Architecture.Logic;
+using ElleLia.VF.Interaction.Logic;
 
-namespace ElleLia.VF.Interaction.Logic
+namespace ElleLia.VF.InteractionControls.Logic
 {
     public class InteractionObjectManager : LogicManager<IObjectContainer>, IInteractionObjectManager
     {
