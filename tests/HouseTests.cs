@@ -62,6 +62,18 @@ namespace VF.Settlement.Tests
         }
 
         [Fact]
+        public void ASlotUpgradeOnThePlayerHouseTakesNoHomeless()
+        {
+            Build(5);
+            _start.Scene.GetElement<SettlementSceneManager>(true).SetPlayerHouse(_small);
+            Assert.Equal(2, Homeless());
+
+            Assert.True(_small.Construction.BuildUpgrade(_small.Construction.Site.GetUpgradesElements().Single()));
+            Assert.Equal(0, _small.SettlersController.SettlerCount);
+            Assert.Equal(2, Homeless());
+        }
+
+        [Fact]
         public void ThePlayerHouseTakesGunnarSendsItsResidentsAwayAndTheOldChestMovesIntoIt()
         {
             Build(5);

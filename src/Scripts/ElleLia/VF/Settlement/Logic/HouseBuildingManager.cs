@@ -58,7 +58,10 @@ namespace ElleLia.VF.Settlement.Logic
         void SlotUpgradeBuiltHandler(HouseSlotUpgradeDefinitionSO p_definition)
         {
             _settlersController.IncreaseCapacity(p_definition.BonusSlots);
-            _settlementAiSceneManager.RedistributeSettlersToHouse(this);
+            if (!IsPlayerHouse)
+            {
+                _settlementAiSceneManager.RedistributeSettlersToHouse(this);
+            }
         }
 
         protected override void FunctionalObjectBuilt(FunctionalObject p_fo, ObjectInstaller p_objInstaller)
