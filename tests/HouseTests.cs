@@ -74,6 +74,21 @@ namespace VF.Settlement.Tests
         }
 
         [Fact]
+        public void SettlersSentFromAHouseAreNotRehousedInAHouseOnlyPlaced()
+        {
+            Build(5);
+            IConstruction construction = _start.Scene.GetElement<IConstructionSceneManager>(true).Place(Resources.Load<GameObject>("Settlement/Prefabs/SmallHouse"), new Vector3(30f, 0f, 15f));
+            _start.RunFrames(1);
+            HouseBuildingManager placed = Assert.IsType<HouseBuildingManager>(construction.Implementer);
+
+            _start.Scene.GetElement<SettlementSceneManager>(true).SetPlayerHouse(_medium);
+            Assert.Equal(3, Homeless());
+            Assert.True(_small.Construction.TryDeconstruct().IsAvailable);
+            Assert.Equal(5, Homeless());
+            Assert.Equal(0, placed.SettlersController.SettlerCount);
+        }
+
+        [Fact]
         public void ThePlayerHouseTakesGunnarSendsItsResidentsAwayAndTheOldChestMovesIntoIt()
         {
             Build(5);

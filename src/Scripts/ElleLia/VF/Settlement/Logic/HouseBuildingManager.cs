@@ -91,7 +91,7 @@ namespace ElleLia.VF.Settlement.Logic
 
                 if (!settler.Flags.HasFlag(SettlerFlags.IGNORE_HOUSING))
                 {
-                    HouseBuildingManager available = existingHouses.FirstOrDefault(house => house != this && !house.SettlersController.IsSettlerLimitReached() && !house.IsPlayerHouse);
+                    HouseBuildingManager available = existingHouses.FirstOrDefault(house => house != this && house.Construction.State == ConstructionState.Built && !house.SettlersController.IsSettlerLimitReached() && !house.IsPlayerHouse);
 
                     if (available != null)
                     {

@@ -144,7 +144,7 @@ namespace ElleLia.VF.Settlement.Logic
 
                     foreach (HouseBuildingManager house in houses)
                     {
-                        if (house.IsPlayerHouse || house.SettlersController.IsSettlerLimitReached() || house == p_newPlayerHouse)
+                        if (house.IsPlayerHouse || house.Construction.State != ConstructionState.Built || house.SettlersController.IsSettlerLimitReached() || house == p_newPlayerHouse)
                         {
                             continue;
                         }
