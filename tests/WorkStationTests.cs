@@ -176,6 +176,22 @@ namespace VF.Settlement.Tests
             Assert.Equal(2, changes);
         }
 
+        [Fact]
+        public void AFuelTimerPausesWhenTheUserLeavesABurningFire()
+        {
+            Build();
+            IWorkStationStageFuelable oven = Oven;
+            oven.FuelController.AddResource(Item("Firewood"));
+            FuelControllerTimer timer = oven.FuelController.CreateTimer(90);
+            IInteractionPlayerManager interaction = _start.Player.GetElement<IInteractionPlayerManager>(true);
+            interaction.Select(oven);
+            Assert.True(interaction.Interact());
+            _start.RunFrames(10);
+
+            oven.ExitProcess();
+            Assert.Equal(80ul, timer.GetMinutesLeft());
+        }
+
         private void Build()
         {
             Host.Reset();

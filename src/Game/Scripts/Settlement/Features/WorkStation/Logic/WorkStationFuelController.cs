@@ -104,7 +104,7 @@ namespace ElleLia.VF.Settlement.Logic
                 _dateTimeSceneManager.ClearPublisherTimers(this);
             }
 
-            PauseTimers();
+            PauseTimers(_currentMinute);
             _isPaused = true;
         }
 
@@ -177,7 +177,7 @@ namespace ElleLia.VF.Settlement.Logic
             }
             
             _fuelSlot.Clear();
-            PauseTimers();
+            PauseTimers(_extinguishmentMinute);
             _dateTimeSceneManager.ClearPublisherTimers(this);
             _isWorking = false;
             OnExtinguished?.Invoke(this);
@@ -217,11 +217,11 @@ namespace ElleLia.VF.Settlement.Logic
                 p_timer.Pause(_currentMinute);
         }
 
-        private void PauseTimers()
+        private void PauseTimers(ulong p_pauseMinute)
         {
             foreach (FuelControllerTimer timer in _timers)
             {
-                timer.Pause(_extinguishmentMinute);
+                timer.Pause(p_pauseMinute);
             }
         }
 
@@ -271,7 +271,7 @@ namespace ElleLia.VF.Settlement.Logic
             {
                 _extinguishmentMinute = _currentMinute;
                 _isWorking = false;
-                PauseTimers();
+                PauseTimers(_extinguishmentMinute);
                 OnExtinguished?.Invoke(this);
                 return;
             }
