@@ -192,6 +192,17 @@ namespace VF.Settlement.Tests
             Assert.Equal(80ul, timer.GetMinutesLeft());
         }
 
+        [Fact]
+        public void ThePlayerTakesTheUsePositionOfAStageWithoutACamera()
+        {
+            Build();
+            IInteractionPlayerManager interaction = _start.Player.GetElement<IInteractionPlayerManager>(true);
+            interaction.Select(Oven);
+            Assert.True(interaction.Interact());
+            _start.RunFrames(1);
+            Assert.Equal(Oven.UsePosition, _start.Player.GameObject.transform.position);
+        }
+
         private void Build()
         {
             Host.Reset();

@@ -340,6 +340,7 @@ namespace ElleLia.VF.Settlement.Logic
             if (virtualCamera == null)
             {
                 _blendTimer = DEFAULT_BLEND_TIME;
+                _isCamerasBlending = true;
                 return;
             }
 
