@@ -78,6 +78,16 @@ namespace VF.Settlement.Tests
                 .Sum(p_inventory => p_inventory.GetItemAmount(Resources.Load<ItemSchemeSO>("Settlement/Items/Waterskin"))));
         }
 
+        [Fact]
+        public void TheTotalsForTheScreenCountEveryItemOfAStack()
+        {
+            SettlementStart start = SettlerScene.Start();
+            start.RunFrames(7);
+            ISettlersConsumptionSceneManager consumption = start.Scene.GetElement<ISettlersConsumptionSceneManager>(true);
+            Assert.Equal(400, consumption.NutritionAmount);
+            Assert.Equal(200, consumption.FuelAmount);
+        }
+
         private static ItemStack Stack(SettlementStart p_start, string p_item, int p_amount) =>
             new ItemStack(p_start.Scene, Resources.Load<ItemSchemeSO>("Settlement/Items/" + p_item).CreateEntityInstance(p_start.Scene, 0u, "", true), p_amount);
 

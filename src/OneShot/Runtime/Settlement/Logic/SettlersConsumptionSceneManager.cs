@@ -255,23 +255,23 @@ namespace ElleLia.VF.Settlement.Logic
 				{
 					if (HasFuelPoints(stack.Item, out int fuelPoints))
 					{
-						_calculatedFuelAmount += fuelPoints;
+						_calculatedFuelAmount += fuelPoints * stack.Amount;
 					}
 
 					if (HasMedsPoints(stack.Item, out int medsPoints))
 					{
-						_calculatedMedsAmount += medsPoints;
+						_calculatedMedsAmount += medsPoints * stack.Amount;
 					}
 
 					if (HasNutritionOrWaterPoints(stack.Item, out int nutritionPoints, out int hydrationPoints))
 					{
-						_calculatedNutritionAmount += nutritionPoints;
-						_calculatedHydrationAmount += hydrationPoints;
+						_calculatedNutritionAmount += nutritionPoints * stack.Amount;
+						_calculatedHydrationAmount += hydrationPoints * stack.Amount;
 					}
 
 					if (HasClothDurability(stack.Item, out float durability))
 					{
-						_calculatedClothingAmount += Mathf.Min((int)durability, Config.ClothesDurabilityUsage);
+						_calculatedClothingAmount += Mathf.Min((int)durability, Config.ClothesDurabilityUsage) * stack.Amount;
 					}
 				}
 			}
