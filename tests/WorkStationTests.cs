@@ -176,6 +176,33 @@ namespace VF.Settlement.Tests
             Assert.Equal(2, changes);
         }
 
+        [Fact]
+        public void AFuelTimerPausesWhenTheUserLeavesABurningFire()
+        {
+            Build();
+            IWorkStationStageFuelable oven = Oven;
+            oven.FuelController.AddResource(Item("Firewood"));
+            FuelControllerTimer timer = oven.FuelController.CreateTimer(90);
+            IInteractionPlayerManager interaction = _start.Player.GetElement<IInteractionPlayerManager>(true);
+            interaction.Select(oven);
+            Assert.True(interaction.Interact());
+            _start.RunFrames(10);
+
+            oven.ExitProcess();
+            Assert.Equal(80ul, timer.GetMinutesLeft());
+        }
+
+        [Fact]
+        public void ThePlayerTakesTheUsePositionOfAStageWithoutACamera()
+        {
+            Build();
+            IInteractionPlayerManager interaction = _start.Player.GetElement<IInteractionPlayerManager>(true);
+            interaction.Select(Oven);
+            Assert.True(interaction.Interact());
+            _start.RunFrames(1);
+            Assert.Equal(Oven.UsePosition, _start.Player.GameObject.transform.position);
+        }
+
         private void Build()
         {
             Host.Reset();

@@ -58,7 +58,10 @@ namespace ElleLia.VF.Settlement.Logic
         void SlotUpgradeBuiltHandler(HouseSlotUpgradeDefinitionSO p_definition)
         {
             _settlersController.IncreaseCapacity(p_definition.BonusSlots);
-            _settlementAiSceneManager.RedistributeSettlersToHouse(this);
+            if (!IsPlayerHouse)
+            {
+                _settlementAiSceneManager.RedistributeSettlersToHouse(this);
+            }
         }
 
         protected override void FunctionalObjectBuilt(FunctionalObject p_fo, ObjectInstaller p_objInstaller)
@@ -88,7 +91,7 @@ namespace ElleLia.VF.Settlement.Logic
 
                 if (!settler.Flags.HasFlag(SettlerFlags.IGNORE_HOUSING))
                 {
-                    HouseBuildingManager available = existingHouses.FirstOrDefault(house => house != this && !house.SettlersController.IsSettlerLimitReached() && !house.IsPlayerHouse);
+                    HouseBuildingManager available = existingHouses.FirstOrDefault(house => house != this && house.Construction.State == ConstructionState.Built && !house.SettlersController.IsSettlerLimitReached() && !house.IsPlayerHouse);
 
                     if (available != null)
                     {
