@@ -1,5 +1,4 @@
 using ElleLia.Core.Animator.Logic;
-using ElleLia.Core.Architecture.Data;
 using ElleLia.VF.DateTime.Logic;
 using ElleLia.VF.Interaction.Logic;
 using ElleLia.VF.Items.Data;
