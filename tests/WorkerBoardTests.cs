@@ -1,4 +1,5 @@
 using System.Linq;
+using ElleLia.Core.Input.Logic;
 using ElleLia.Core.UI.Data;
 using ElleLia.VF.Interaction.Logic;
 using ElleLia.VF.Items.Data;
@@ -52,6 +53,23 @@ namespace VF.Settlement.Tests
             Escape(start);
             Assert.False(board.IsActive);
             Assert.Null(player.CurrentInteraction);
+        }
+
+        [Fact]
+        public void HoldingTheNavigationHoldALeftClickQueuesTheSchemesOrderInsteadOfThePopup()
+        {
+            SettlementStart start = Start(0);
+            IProductionBuildingManager workshop = Building<IProductionBuildingManager>(start);
+            Open(start, workshop.Construction);
+            WorkerBoardUIController board = Panel<WorkerBoardUIController>(start);
+            start.Scene.GetElement<InputSceneManager>(true).UiInputLayout.NavigationHold.Action.Pressed = true;
+            Items(board)[0].OnPointerClick(Left());
+            start.RunFrames(1);
+
+            Assert.False(Element(board, 11).gameObject.activeSelf);
+            ProductionOrder order = workshop.OrdersController.Orders.Single();
+            Assert.Equal(("Firewood", true), (order.Scheme.name, order.IsAddedManually));
+            Assert.Single(Element(board, 9).RuntimeElements);
         }
 
         [Fact]
