@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Architecture.Logic;
+using ElleLia.Core.UI.Data;
+using ElleLia.Core.UI.Logic;
 using ElleLia.VF.Construction.Logic;
 using ElleLia.VF.DateTime.Logic;
 using ElleLia.VF.Items.Data;
@@ -10,7 +12,9 @@ using ElleLia.VF.LargeResources.Data;
 using ElleLia.VF.Save.Logic;
 using ElleLia.VF.Settlement.Data;
 using ElleLia.VF.Settlement.Logic;
+using ElleLia.VF.Settlement.Presentation;
 using UnityEngine;
+using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 namespace VF.Settlement.Example
@@ -101,6 +105,7 @@ namespace VF.Settlement.Example
             for (int i = 0; i < p_frames; i++)
             {
                 Host.RunFrame(FrameTime);
+                SubmitSuggestedName();
             }
         }
 
@@ -167,6 +172,15 @@ namespace VF.Settlement.Example
             }
 
             storages.AddLargeResource(Resources.Load<LargeResourceTypeSO>("Settlement/Items/Log"), 6);
+        }
+
+        private void SubmitSuggestedName()
+        {
+            UiElement picker = Scene.GetElement<IUISceneManager>(true).GetPanel<SettlementHudUIController>().PanelReferences.PanelElements[1];
+            if (picker.gameObject.activeSelf)
+            {
+                picker.GetReference<Button>("Submit_Button").onClick.Invoke();
+            }
         }
 
         public void HireAtWell()

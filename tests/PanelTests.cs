@@ -1,4 +1,5 @@
-using System.Collections;
+using System;
+using System.IO;
 using System.Reflection;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Time.Data;
@@ -7,6 +8,7 @@ using ElleLia.Core.UI.Data;
 using ElleLia.Core.UI.Logic;
 using ElleLia.VF.Construction.Logic;
 using ElleLia.VF.DateTime.Logic;
+using ElleLia.VF.Save.Logic;
 using ElleLia.VF.Settlement.Logic;
 using ElleLia.VF.Settlement.Presentation;
 using TMPro;
@@ -58,25 +60,22 @@ namespace VF.Settlement.Tests
         }
 
         [Fact]
-        public void PickingANameTypedOrRandomSetsItOnTheSettlementAndResumesTime()
+        public void ANewGameOpensTheNamePickerWithTimeHaltedAndATypedOrRandomNameResumesIt()
         {
-            SettlementStart start = Start(0);
+            Host.Reset();
+            var start = new SettlementStart();
+            start.Build();
+            Host.RunFrame(SettlementStart.FrameTime);
             SettlementHudUIController hud = Panel<SettlementHudUIController>(start);
             ISettlementSceneManager settlement = start.Scene.GetElement<ISettlementSceneManager>(true);
             Day day = start.Scene.GetElement<IDateTimeSceneManager>(true).Day;
-            IEnumerator pickName = (IEnumerator)typeof(SettlementHudUIController)
-                .GetMethod("SetPickNamePanel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(hud, null);
-            while (pickName.MoveNext())
-            {
-                start.RunFrames(1);
-            }
 
             UiElement picker = Element(hud, 1);
             TMP_InputField input = picker.GetReference<TMP_InputField>("Name_Input_Field");
             Assert.True(picker.gameObject.activeSelf);
             Assert.Equal(TimeMode.Halt, start.Project.GetElement<ITimeProjectManager>().Mode);
             ulong minutes = day.TotalGameMinutes;
-            start.RunFrames(5);
+            Host.RunFrame(SettlementStart.FrameTime);
             Assert.Equal(minutes, day.TotalGameMinutes);
 
             string first = input.text;
@@ -89,6 +88,24 @@ namespace VF.Settlement.Tests
             Assert.Equal(("Frosthaven", "Frosthaven", false), (settlement.SettlementName, Text(hud, 0, "Settlement_Name"), picker.gameObject.activeSelf));
             start.RunFrames(5);
             Assert.Equal(minutes + 5, day.TotalGameMinutes);
+        }
+
+        [Fact]
+        public void ALoadedGameShowsTheSavedNameAndKeepsThePickerClosed()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "vf-settlement-tests", Guid.NewGuid() + ".json");
+            SettlementStart start = Start(0);
+            start.Scene.GetElement<ISettlementSceneManager>(true).SettlementName = "Frostvale";
+            start.Scene.GetElement<SaveSceneManager>(true).Save(path);
+
+            Host.Reset();
+            var loaded = new SettlementStart();
+            loaded.Build(path);
+            Host.RunFrame(SettlementStart.FrameTime);
+            File.Delete(path);
+            SettlementHudUIController hud = Panel<SettlementHudUIController>(loaded);
+            Assert.Equal(("Frostvale", false), (Text(hud, 0, "Settlement_Name"), Element(hud, 1).gameObject.activeSelf));
+            Assert.Equal(TimeMode.Normal, loaded.Project.GetElement<ITimeProjectManager>().Mode);
         }
 
         private static (string, string, string) Reopen(GeneralInfoUIController p_info)

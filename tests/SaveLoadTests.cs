@@ -30,10 +30,10 @@ namespace VF.Settlement.Tests
             var start = new SettlementStart();
             start.Build();
             SettlementSceneManager settlement = start.Scene.GetElement<SettlementSceneManager>(true);
-            settlement.SettlementName = "Rivenhold";
             settlement.SetPlayerHouse(start.Houses[0]);
             QuestNode quest = Quest(start);
             start.RunDays(2, p_day => { });
+            settlement.SettlementName = "Rivenhold";
             start.RunFrames(90);
 
             ProductionBuildingManager workshop = Workshop(start);

@@ -1,5 +1,6 @@
 // Stand-in for the Unity player loop (Unity engine, not available outside Unity): the host runs frames and resets the scene.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -11,6 +12,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> _objects = new List<GameObject>();
         private static readonly List<Object> _toDestroy = new List<Object>();
         private static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
+        private static readonly List<(MonoBehaviour Owner, IEnumerator Routine, int Frame)> _coroutines = new List<(MonoBehaviour, IEnumerator, int)>();
 
         public static void RunFrame(float p_deltaTime)
         {
@@ -25,6 +27,7 @@ namespace UnityEngine
             }
 
             Tick(components, "Update");
+            StepCoroutines();
             Tick(components, "LateUpdate");
             while (_toDestroy.Count > 0)
             {
@@ -39,10 +42,21 @@ namespace UnityEngine
             Array.ForEach(_objects.Where(p_object => p_object.transform._parent == null).ToArray(), DestroyNow);
             _objects.Clear();
             _toDestroy.Clear();
+            _coroutines.Clear();
             Time.deltaTime = Time.time = Time.frameCount = 0;
             Resources.Clear();
             Random.InitState(0);
         }
+
+        internal static void StartCoroutine(MonoBehaviour p_owner, IEnumerator p_routine)
+        {
+            if (p_routine.MoveNext())
+            {
+                _coroutines.Add((p_owner, p_routine, Time.frameCount));
+            }
+        }
+
+        internal static void StopCoroutines(MonoBehaviour p_owner) => _coroutines.RemoveAll(p_coroutine => p_coroutine.Owner == p_owner);
 
         internal static void Destroy(Object p_object)
         {
@@ -119,6 +133,18 @@ namespace UnityEngine
             foreach (Component component in p_components.Where(p_component => p_component._running && p_component._started))
             {
                 Call(component, p_method);
+            }
+        }
+
+        private static void StepCoroutines()
+        {
+            foreach ((MonoBehaviour Owner, IEnumerator Routine, int Frame) coroutine in _coroutines.Where(p_coroutine => p_coroutine.Frame < Time.frameCount).ToArray())
+            {
+                _coroutines.Remove(coroutine);
+                if (!coroutine.Owner._destroyed && coroutine.Routine.MoveNext())
+                {
+                    _coroutines.Add((coroutine.Owner, coroutine.Routine, Time.frameCount));
+                }
             }
         }
 

@@ -2,6 +2,7 @@
 
 using ElleLia.Core.Time.Logic;
 using ElleLia.Core.UI.Logic;
+using ElleLia.VF.Save.Logic;
 using ElleLia.VF.Settlement.Logic;
 using TMPro;
 using UnityEngine;
@@ -21,6 +22,7 @@ namespace ElleLia.VF.Settlement.Presentation
         private Button _pickNameRandomNameButton;
         private ISettlementSceneManager _settlement;
         private ITimeProjectManager _time;
+        private ISaveProjectManager _saveProjectManager;
         private int _lastRandomIndex = -1;
 
         public SettlementHudUIController(ref PanelControllerBaseData p_baseData) : base(ref p_baseData)
@@ -35,6 +37,16 @@ namespace ElleLia.VF.Settlement.Presentation
 
             _settlement = SceneContainer.GetElement<ISettlementSceneManager>(true);
             _time = SceneContainer.Project.GetElement<ITimeProjectManager>();
+            _saveProjectManager = SceneContainer.Project.GetElement<ISaveProjectManager>(true);
+            _saveProjectManager.OnPostGameplayLoad += PostGameplayLoadHandler;
+            PanelReferences.StartCoroutine(SetPickNamePanel());
+        }
+
+        private void PostGameplayLoadHandler()
+        {
+            PanelReferences.StopAllCoroutines();
+            _pickNameInputField.text = _settlement.SettlementName;
+            RefreshSettlementName();
         }
     }
 }

@@ -18,6 +18,7 @@ namespace ElleLia.VF.Settlement.Presentation
         public override void OnDispose()
         {
             base.OnDispose();
+            _saveProjectManager.OnPostGameplayLoad -= PostGameplayLoadHandler;
         }
         
         public override void OnStart()
