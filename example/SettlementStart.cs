@@ -49,6 +49,7 @@ namespace VF.Settlement.Example
         public ITaxChestObjectManager TaxChest { get; private set; }
         public IWorkStationObjectManager WorkStation { get; private set; }
         public IDoorInteractable Door { get; private set; }
+        public ISettlerAiManager Gunnar { get; private set; }
         public IReadOnlyList<IConstruction> Constructions => _constructions;
         public IStorage Storage => Building<IStorage>();
         public WellBuildingManager Well => Building<WellBuildingManager>();
@@ -77,6 +78,10 @@ namespace VF.Settlement.Example
                 ((ObjectInstaller)construction.Container).Guid = new Guid(_constructions.Count + 1, 0, 0, new byte[8]);
                 _constructions.Add(construction);
             }
+
+            _constructions.Add(constructions.Place(Resources.Load<GameObject>("Settlement/Prefabs/Watchtower"), new Vector3(30f, 0f, 30f)));
+            Gunnar = Settlers.CreateSettler(Resources.Load<SettlerSchemeSO>("Settlement/Settlers/Gunnar"), false, new Vector3(6f, 0f, 8f), false);
+            ((ObjectInstaller)Gunnar.Container).Guid = Guid.Parse(SettlersSceneConfigSO.GUNNAR_CHARACTER_GUID);
 
             RunFrames(1);
             Scene.GetElement<IDateTimeSceneManager>(true).Day.OnDayEnd += () => _dayEnded = true;

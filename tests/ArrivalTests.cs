@@ -16,18 +16,18 @@ namespace VF.Settlement.Tests
             SettlementStart start = SettlerScene.Start(true);
             SettlerScene.Lapse(start, 470);
             start.RunFrames(1);
-            Assert.Empty(start.Settlers.AliveSettlers);
+            Assert.Equal(new[] { start.Gunnar }, start.Settlers.AliveSettlers);
 
             SettlerScene.Lapse(start, 20);
             Assert.Equal("New settlers have arrived.", SettlerScene.Notes(start)[^1]);
             start.RunFrames(1);
-            ISettlerAiManager settler = Assert.Single(start.Settlers.AliveSettlers);
+            ISettlerAiManager settler = Assert.Single(start.Settlers.AliveSettlers, p_settler => p_settler != start.Gunnar);
             Vector3 waypoint = start.Settlers.Config.SettlerAppearWaypoint.CacheWorldPosition;
             Assert.InRange(Vector3.Distance(waypoint, settler.Container.GameObject.transform.position), 0f, 10f);
 
             SettlerScene.Lapse(start, 480);
             start.RunFrames(1);
-            Assert.Equal(2, start.Settlers.AliveSettlers.Count);
+            Assert.Equal(3, start.Settlers.AliveSettlers.Count);
         }
 
         [Fact]
@@ -38,7 +38,7 @@ namespace VF.Settlement.Tests
             arrivals.OnGetAppearTimeModifier += () => 1f;
             arrivals.RefreshTimeMultiplier();
 
-            foreach ((int happiness, bool enabled, int settlers) in new[] { (90, true, 3), (10, true, 3), (50, false, 3), (50, true, 4) })
+            foreach ((int happiness, bool enabled, int settlers) in new[] { (90, true, 4), (10, true, 4), (50, false, 4), (50, true, 5) })
             {
                 SetSettlementHappiness(start, happiness);
                 arrivals.Enabled = enabled;

@@ -18,7 +18,7 @@ namespace VF.Settlement.Tests
         public void AtTheConsumptionHourSettlersTakeFromTheirHouseThenFromStorage()
         {
             SettlementStart start = SettlerScene.Start();
-            ISettlerAiManager[] settlers = SettlerScene.Create(start, 4);
+            ISettlerAiManager[] settlers = SettlerScene.Create(start, 3).Append(start.Gunnar).ToArray();
             IStorageSceneManager storage = start.Scene.GetElement<IStorageSceneManager>(true);
             start.Houses[0].Chest.Inventory.Add(Stack(start, "Bread", 3));
             int bread = Amount(storage, "Bread"), waterskins = Amount(storage, "Waterskin"), durability = TunicDurability(storage);
@@ -57,7 +57,7 @@ namespace VF.Settlement.Tests
         public void PartlyUsedWaterIsLoweredAndEmptyWaterskinsGoBackOnceWhenTheStorageIsFull()
         {
             SettlementStart start = SettlerScene.Start();
-            SettlerScene.Create(start, 4);
+            SettlerScene.Create(start, 3);
             start.Scene.GetElement<ISettlersConsumptionSceneManager>(true).EnableNutritionNeed = false;
             IStorageSceneManager storage = start.Scene.GetElement<IStorageSceneManager>(true);
             storage.Remove(Resources.Load<ItemSchemeSO>("Settlement/Items/Water"), "", Amount(storage, "Water"));

@@ -41,10 +41,7 @@ namespace VF.Settlement.Tests
             Host.Reset();
             var start = new SettlementStart();
             start.Build();
-            IConstruction tower = start.Scene.GetElement<IConstructionSceneManager>(true)
-                .Place(Resources.Load<GameObject>("Settlement/Prefabs/Watchtower"), new Vector3(30f, 0f, 30f));
-            start.RunFrames(1);
-            tower.Build();
+            IConstruction tower = start.Constructions.Single(p_construction => p_construction.Implementer is DefaultBuildingManager);
 
             Assert.IsType<UnavailableDeconstructionByGameProgress>(tower.TryDeconstruct());
             Resources.Load<UnlockDeconstructionLogicNode>("Settlement/Logic/UnlockWatchtowerDeconstruction").Execute(start.Player);

@@ -40,7 +40,7 @@ namespace VF.Settlement.Tests
             SettlementStart start = SettlerScene.Start();
             ISettlerAiManager first = SettlerScene.Create(start)[0];
             int alone = first.Happiness.Value;
-            SettlerScene.Create(start, 19);
+            SettlerScene.Create(start, 18);
             Assert.Equal(alone - 10, first.Happiness.Value);
         }
 
@@ -48,7 +48,7 @@ namespace VF.Settlement.Tests
         public void HomelessAndCriticallyUnhappyDaysAreCountedDailyAndReported()
         {
             SettlementStart start = SettlerScene.Start();
-            ISettlerAiManager[] settlers = SettlerScene.Create(start, 6);
+            ISettlerAiManager[] settlers = SettlerScene.Create(start, 5);
             ISettlerAiManager homeless = Assert.Single(settlers, p_settler => p_settler.House == null);
             Assert.Equal(50 - 10 + 25 - 5, homeless.Happiness.Value);
             IHappinessSceneManager happiness = start.Scene.GetElement<IHappinessSceneManager>(true);

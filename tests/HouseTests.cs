@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using ElleLia.Core.Architecture.Logic;
 using ElleLia.Core.Identification.Logic;
@@ -24,7 +23,7 @@ namespace VF.Settlement.Tests
         [Fact]
         public void SettlersAreHousedUpToTheSlotsAndAHouseTakesTheHomelessOnceBuilt()
         {
-            Build(6);
+            Build(5);
             Assert.Equal(2, _small.SettlersController.SettlerCount);
             Assert.Equal(3, _medium.SettlersController.SettlerCount);
             Assert.Equal(1, Homeless());
@@ -46,7 +45,7 @@ namespace VF.Settlement.Tests
         [Fact]
         public void ASlotUpgradeTakesTheHomelessAndADeconstructedHouseRehousesWhomItCan()
         {
-            Build(6);
+            Build(5);
             Assert.True(_small.Construction.BuildUpgrade(_small.Construction.Site.GetUpgradesElements().Single()));
             Assert.Equal(3, _small.SettlersController.SettlerCount);
             Assert.Equal(0, Homeless());
@@ -65,8 +64,7 @@ namespace VF.Settlement.Tests
         public void ThePlayerHouseTakesGunnarSendsItsResidentsAwayAndTheOldChestMovesIntoIt()
         {
             Build(5);
-            ISettlerAiManager gunnar = CreateSettlers(1).Single();
-            ((ObjectInstaller)gunnar.Container).Guid = Guid.Parse(SettlersSceneConfigSO.GUNNAR_CHARACTER_GUID);
+            ISettlerAiManager gunnar = _start.Gunnar;
             IStorageSceneManager storages = _start.Scene.GetElement<IStorageSceneManager>(true);
             ItemSchemeSO bread = Resources.Load<ItemSchemeSO>("Settlement/Items/Bread"), coin = Resources.Load<ItemSchemeSO>("Settlement/Items/Coin");
             ItemSchemeSO firewood = Resources.Load<ItemSchemeSO>("Settlement/Items/Firewood");

@@ -87,14 +87,8 @@ namespace VF.Settlement.Tests
             Assert.False(watchtower.TryDeconstruct().IsAvailable);
         }
 
-        private static IConstruction Watchtower(SettlementStart p_start)
-        {
-            IConstruction watchtower = p_start.Scene.GetElement<IConstructionSceneManager>(true)
-                .Place(Resources.Load<GameObject>("Settlement/Prefabs/Watchtower"), new Vector3(-20f, 0f, 20f));
-            p_start.RunFrames(1);
-            watchtower.Build();
-            return watchtower;
-        }
+        private static IConstruction Watchtower(SettlementStart p_start) =>
+            p_start.Constructions.Single(p_construction => p_construction.Implementer is DefaultBuildingManager);
 
         private static GameObject Table(SettlementStart p_start) =>
             p_start.Scene.GetElement<IGuidSceneManager>(true).ResolveGuid(OutdoorExpeditionTable).GameObject;

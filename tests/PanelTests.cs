@@ -23,7 +23,7 @@ namespace VF.Settlement.Tests
         [Fact]
         public void ThePanelsShowTheSettlementAndOpen()
         {
-            SettlementStart start = Start(2);
+            SettlementStart start = Start(1);
             Assert.Equal(("2", "3", "Content"), Reopen(Panel<GeneralInfoUIController>(start)));
             Assert.Equal("0", Text(Panel<GeneralInfoUIController>(start), 2, "Tax Balance"));
 
@@ -50,11 +50,11 @@ namespace VF.Settlement.Tests
             start.RunFrames(1);
             FieldInfo happiness = typeof(IntSO).GetField("_value", BindingFlags.NonPublic | BindingFlags.Instance);
             happiness.SetValue(Resources.Load<IntSO>("Settlement/Configs/SettlementHappiness"), 85);
-            Assert.Equal(("0", "3", "Joyful"), Reopen(info));
+            Assert.Equal(("1", "3", "Joyful"), Reopen(info));
 
             house.Build();
             happiness.SetValue(Resources.Load<IntSO>("Settlement/Configs/SettlementHappiness"), 20);
-            Assert.Equal(("0", "4", "Miserable"), Reopen(info));
+            Assert.Equal(("1", "4", "Miserable"), Reopen(info));
         }
 
         [Fact]

@@ -27,11 +27,10 @@ namespace VF.Settlement.Tests
             _start = new SettlementStart();
             _start.Build();
             _workshop = _start.Constructions.Select(p_c => p_c.Implementer).OfType<ProductionBuildingManager>().Single();
-            ISettlerAiManager settler = _start.Settlers.CreateSettler(_start.Settlers.SettlersDatabase.Elements[0], false, new Vector3(24f, 0f, 1f), true);
             _start.RunFrames(1);
             _workshop.OrderSchemes[Scheme(p_scheme)].LimitType = p_limit;
             _workshop.OrderSchemes[Scheme(p_scheme)].LimitAmount = p_amount;
-            return settler.Container.GetElement<WorkplaceAiManager>(true);
+            return _start.Gunnar.Container.GetElement<WorkplaceAiManager>(true);
         }
 
         [Fact]

@@ -29,7 +29,6 @@ namespace VF.Settlement.Tests
             well.OnUpdate += p_node => published.Add(p_node.GetObjectiveText());
 
             ISettlerAiManager first = Nodes.NewSettler(start);
-            Nodes.NewSettler(start);
             start.HireAtWell();
 
             Assert.True(settlers.IsProcessed);

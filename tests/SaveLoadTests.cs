@@ -10,6 +10,7 @@ using ElleLia.Core.Save.Data;
 using ElleLia.Core.Save.Logic;
 using ElleLia.VF.DateTime.Logic;
 using ElleLia.VF.Items.Data;
+using ElleLia.VF.LargeResources.Data;
 using ElleLia.VF.Quests.Logic;
 using ElleLia.VF.Save.Logic;
 using ElleLia.VF.Settlement.Data;
@@ -44,6 +45,7 @@ namespace VF.Settlement.Tests
             Hut(start).OrdersController.Orders[0].Enabled = true;
             Hut(start).SettlersController.AddSettler(Unemployed(start));
             Hearth(start).AddResource(Resources.Load<ItemSchemeSO>("Settlement/Items/Firewood").CreateEntityInstance(start.Scene), 2);
+            start.Scene.GetElement<IStorageSceneManager>(true).AddLargeResource(Resources.Load<LargeResourceTypeSO>("Settlement/Items/Log"), 2);
             start.RunFrames(20);
 
             ISettlerAiManager settler = start.Settlers.AliveSettlers[0];

@@ -48,7 +48,7 @@ namespace VF.Settlement.Tests
             SettlementStart start = SettlerScene.Start();
             SettlersSceneConfigSO config = start.Settlers.Config;
             ISettlerAiManager male = start.Settlers.CreateSettler(config.BaseMaleScheme, true, Vector3.zero, false);
-            ISettlerAiManager gunnar = start.Settlers.CreateSettler(Resources.Load<SettlerSchemeSO>("Settlement/Settlers/Gunnar"), false, Vector3.zero, false);
+            ISettlerAiManager gunnar = start.Gunnar;
 
             Assert.Contains(male.BaseInfo.Name.Split(' ')[0], config.MaleFirstNames);
             Assert.Contains(male.BaseInfo.Name.Split(' ')[1], config.MaleLastNames);

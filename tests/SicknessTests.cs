@@ -17,7 +17,7 @@ namespace VF.Settlement.Tests
         public void UnmetNeedsMakeASettlerSickThenVerySickThenKillIt()
         {
             SettlementStart start = SettlerScene.Start();
-            ISettlerAiManager settler = SettlerScene.Create(start)[0];
+            ISettlerAiManager settler = start.Gunnar;
 
             foreach (SicknessState state in new[] { SicknessState.Sick, SicknessState.VerySick })
             {

@@ -22,7 +22,7 @@ namespace VF.Settlement.Tests
         [Fact]
         public void EachDaysEndCollectsTheTaxPerAliveSettlerNotifiesAndRaisesTheEvent()
         {
-            Build(3);
+            Build(2);
             NotificationSceneManager notifications = _start.Scene.GetElement<NotificationSceneManager>(true);
             int raised = -1, alive = 0;
             _taxes.OnTaxCollected += p_taxes =>
@@ -45,7 +45,7 @@ namespace VF.Settlement.Tests
         [Fact]
         public void ThePlayerTakesTheCoinsFromTheChestWhoseEmptyStateCannotBeSelected()
         {
-            Build(2);
+            Build(1);
             IInteractionPlayerManager player = _start.Player.GetElement<IInteractionPlayerManager>(true);
             UiElement prompt = _start.Scene.GetElement<UISceneManager>(true).InteractionPrompt.PanelElements[0];
             player.Select((IInteractableObjectManager)_start.TaxChest);

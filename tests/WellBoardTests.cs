@@ -19,7 +19,7 @@ namespace VF.Settlement.Tests
         [Fact]
         public void ThePlayerOpensTheWellBoardAssignsAndUnassignsWorkersUpToCapacityAndClosesIt()
         {
-            SettlementStart start = Start(3);
+            SettlementStart start = Start(2);
             IInteractionPlayerManager player = Open(start, start.Well.Construction);
             WellBoardUIController board = Panel<WellBoardUIController>(start);
             Assert.True(board.IsActive);
@@ -43,7 +43,7 @@ namespace VF.Settlement.Tests
         [Fact]
         public void SettlersWorkingElsewhereMoveToTheWellAndThoseWhoCannotBeHiredAreNotListed()
         {
-            SettlementStart start = Start(3);
+            SettlementStart start = Start(2);
             IReadOnlyList<ISettlerAiManager> settlers = start.Settlers.AliveSettlers;
             GatheringBuildingManager gathering = Building<GatheringBuildingManager>(start);
             gathering.SettlersController.AddSettler(settlers[0].Container.GetElement<WorkplaceAiManager>(true));

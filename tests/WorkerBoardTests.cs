@@ -83,7 +83,7 @@ namespace VF.Settlement.Tests
         [Fact]
         public void TheWorkersTabMovesWorkersFromElsewhereUpToCapacityUnassignsAndSortsByName()
         {
-            SettlementStart start = Start(4);
+            SettlementStart start = Start(3);
             start.Well.SettlersController.AddSettler(start.Settlers.AliveSettlers[0].Container.GetElement<WorkplaceAiManager>(true));
             IProductionBuildingManager workshop = Building<IProductionBuildingManager>(start);
             Open(start, workshop.Construction);
