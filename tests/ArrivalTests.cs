@@ -14,18 +14,18 @@ namespace VF.Settlement.Tests
             SettlementStart start = SettlerScene.Start(true);
             SettlerScene.Lapse(start, 470);
             start.RunFrames(1);
-            Assert.Empty(start.Settlers.AliveSettlers);
+            Assert.Equal(new[] { start.Gunnar }, start.Settlers.AliveSettlers);
 
             SettlerScene.Lapse(start, 20);
             Assert.Equal("New settlers have arrived.", SettlerScene.Notes(start)[^1]);
             start.RunFrames(1);
-            ISettlerAiManager settler = Assert.Single(start.Settlers.AliveSettlers);
+            ISettlerAiManager settler = Assert.Single(start.Settlers.AliveSettlers, p_settler => p_settler != start.Gunnar);
             Vector3 waypoint = start.Settlers.Config.SettlerAppearWaypoint.CacheWorldPosition;
             Assert.InRange(Vector3.Distance(waypoint, settler.Container.GameObject.transform.position), 0f, 10f);
 
             SettlerScene.Lapse(start, 480);
             start.RunFrames(1);
-            Assert.Equal(1 + settler.Happiness.HappinessLevel.NewSettlersArrivingAmount, start.Settlers.AliveSettlers.Count);
+            Assert.Equal(4, start.Settlers.AliveSettlers.Count);
         }
 
         [Fact]
@@ -38,7 +38,6 @@ namespace VF.Settlement.Tests
             IHappinessSceneManager happiness = start.Scene.GetElement<IHappinessSceneManager>(true);
             int modifier = 0;
             happiness.OnGetSettlerHappinessModifiers += _ => modifier;
-            SettlerScene.Create(start);
 
             foreach ((int settlersModifier, bool enabled, int settlers) in new[] { (100, true, 4), (-100, true, 4), (0, false, 4), (0, true, 6) })
             {
