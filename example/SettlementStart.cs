@@ -45,6 +45,7 @@ namespace VF.Settlement.Example
 
         private readonly List<IConstruction> _constructions = new List<IConstruction>();
         private bool _dayEnded;
+        private UiElement _namePicker;
 
         public GameObject MenuWarrior { get; private set; }
         public ProjectContainer Project { get; private set; }
@@ -181,10 +182,10 @@ namespace VF.Settlement.Example
 
         private void SubmitSuggestedName()
         {
-            UiElement picker = Scene.GetElement<IUISceneManager>(true).GetPanel<SettlementHudUIController>().PanelReferences.PanelElements[1];
-            if (picker.gameObject.activeSelf)
+            _namePicker ??= Scene.GetElement<IUISceneManager>(true).GetPanel<SettlementHudUIController>().PanelReferences.PanelElements[1];
+            if (_namePicker.gameObject.activeSelf)
             {
-                picker.GetReference<Button>("Submit_Button").onClick.Invoke();
+                _namePicker.GetReference<Button>("Submit_Button").onClick.Invoke();
             }
         }
 
