@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Time.Data;
 using ElleLia.Core.Time.Logic;
@@ -50,12 +49,12 @@ namespace VF.Settlement.Tests
             IConstruction house = start.Scene.GetElement<IConstructionSceneManager>(true)
                 .Place(Resources.Load<GameObject>("Settlement/Prefabs/SmallHouse"), new Vector3(30f, 0f, 30f));
             start.RunFrames(1);
-            FieldInfo happiness = typeof(IntSO).GetField("_value", BindingFlags.NonPublic | BindingFlags.Instance);
-            happiness.SetValue(Resources.Load<IntSO>("Settlement/Configs/SettlementHappiness"), 85);
+            IntSO happiness = Resources.Load<IntSO>("Settlement/Configs/SettlementHappiness");
+            happiness.Int = 85;
             Assert.Equal(("1", "3", "Joyful"), Reopen(info));
 
             house.Build();
-            happiness.SetValue(Resources.Load<IntSO>("Settlement/Configs/SettlementHappiness"), 20);
+            happiness.Int = 20;
             Assert.Equal(("1", "4", "Miserable"), Reopen(info));
         }
 

@@ -125,6 +125,23 @@ namespace VF.Settlement.Tests
         }
 
         [Fact]
+        public void AColdOvenInUseKeepsItsTimersPausedUntilFuelLightsIt()
+        {
+            Build();
+            IWorkStationStageFuelable oven = Oven;
+            FuelControllerTimer timer = oven.FuelController.CreateTimer(30);
+            IInteractionPlayerManager interaction = _start.Player.GetElement<IInteractionPlayerManager>(true);
+            interaction.Select(oven);
+            Assert.True(interaction.Interact());
+
+            _start.RunFrames(40);
+            Assert.Equal(30ul, timer.GetMinutesLeft());
+            oven.FuelController.AddResource(Item("Firewood"));
+            _start.RunFrames(30);
+            Assert.True(timer.IsDone);
+        }
+
+        [Fact]
         public void ASettlerBecomesTheUserAndListenersVetoTheStartOrTheProcessing()
         {
             Build();

@@ -117,9 +117,9 @@ namespace ElleLia.VF.Settlement.Logic
             {
                 _extinguishmentMinute = _currentMinute + _pausedMinutes;
                 _dateTimeSceneManager.CreateTimer(_extinguishmentMinute, this, Refuel);
+                UnpauseTimers();
             }
 
-            UnpauseTimers();
             _isPaused = false;
         }
 
