@@ -106,10 +106,8 @@ namespace VF.Settlement.Tests
             _start.RunFrames(30);
             Assert.Equal(1f, oven.FuelController.GetFuelValue());
 
-            IInteractionPlayerManager interaction = _start.Player.GetElement<IInteractionPlayerManager>(true);
             GameObject hands = _start.Player.GetElement<IAnimatorObjectManager>(true).Animator.gameObject;
-            interaction.Select(oven);
-            Assert.True(interaction.Interact());
+            IInteractionPlayerManager interaction = UseOven();
             Assert.Same(_start.Player.GetElement<IWorkStationUserPlayerManager>(), oven.User);
             Assert.True(oven.IsProcessing);
             Assert.False(hands.activeSelf);
@@ -130,9 +128,7 @@ namespace VF.Settlement.Tests
             Build();
             IWorkStationStageFuelable oven = Oven;
             FuelControllerTimer timer = oven.FuelController.CreateTimer(30);
-            IInteractionPlayerManager interaction = _start.Player.GetElement<IInteractionPlayerManager>(true);
-            interaction.Select(oven);
-            Assert.True(interaction.Interact());
+            UseOven();
 
             _start.RunFrames(40);
             Assert.Equal(30ul, timer.GetMinutesLeft());
@@ -199,9 +195,7 @@ namespace VF.Settlement.Tests
             IWorkStationStageFuelable oven = Oven;
             oven.FuelController.AddResource(Item("Firewood"));
             FuelControllerTimer timer = oven.FuelController.CreateTimer(90);
-            IInteractionPlayerManager interaction = _start.Player.GetElement<IInteractionPlayerManager>(true);
-            interaction.Select(oven);
-            Assert.True(interaction.Interact());
+            UseOven();
             _start.RunFrames(10);
 
             oven.ExitProcess();
@@ -212,9 +206,7 @@ namespace VF.Settlement.Tests
         public void ThePlayerTakesTheUsePositionOfAStageWithoutACamera()
         {
             Build();
-            IInteractionPlayerManager interaction = _start.Player.GetElement<IInteractionPlayerManager>(true);
-            interaction.Select(Oven);
-            Assert.True(interaction.Interact());
+            UseOven();
             _start.RunFrames(1);
             Assert.Equal(Oven.UsePosition, _start.Player.GameObject.transform.position);
         }
@@ -225,6 +217,14 @@ namespace VF.Settlement.Tests
             _start = new SettlementStart();
             _start.Build();
             _stations = _start.Scene.GetElement<IWorkStationsSceneManager>(true);
+        }
+
+        private IInteractionPlayerManager UseOven()
+        {
+            IInteractionPlayerManager interaction = _start.Player.GetElement<IInteractionPlayerManager>(true);
+            interaction.Select(Oven);
+            Assert.True(interaction.Interact());
+            return interaction;
         }
 
         private Item Item(string p_name) => Resources.Load<ItemSchemeSO>("Settlement/Items/" + p_name).CreateEntityInstance(_start.Scene);
