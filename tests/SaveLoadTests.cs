@@ -35,6 +35,8 @@ namespace VF.Settlement.Tests
             QuestNode quest = Quest(start);
             start.RunDays(2, p_day => { });
             settlement.SettlementName = "Rivenhold";
+            Item firewood = Resources.Load<ItemSchemeSO>("Settlement/Items/Firewood").CreateEntityInstance(start.Scene);
+            Fire(start, 1).AddResource(firewood, 2);
             start.RunFrames(90);
 
             ProductionBuildingManager workshop = Workshop(start);
@@ -44,7 +46,7 @@ namespace VF.Settlement.Tests
             workshop.SettlersController.AddSettler(Unemployed(start));
             Hut(start).OrdersController.Orders[0].Enabled = true;
             Hut(start).SettlersController.AddSettler(Unemployed(start));
-            Hearth(start).AddResource(Resources.Load<ItemSchemeSO>("Settlement/Items/Firewood").CreateEntityInstance(start.Scene), 2);
+            Fire(start, 0).AddResource(firewood, 2);
             start.Scene.GetElement<IStorageSceneManager>(true).AddLargeResource(Resources.Load<LargeResourceTypeSO>("Settlement/Items/Log"), 2);
             start.RunFrames(20);
 
@@ -94,8 +96,11 @@ namespace VF.Settlement.Tests
                 .Concat(p_start.Houses.Select(p_x => p_x.Chest).Append(Workshop(p_start).Chest).SelectMany(p_x => p_x.Inventory.GetAllStacks()).Select(p_x => $"{p_x.Item.Name} {p_x.Amount}"))));
             lines.AddRange(Workshop(p_start).OrdersController.Orders.Select(p_x => $"{p_x.Scheme.name} {p_x.State} {p_x.Progress} {p_x.Limit.LimitType} {p_x.WorkplaceAiManager?.Container.Guid}"));
             lines.AddRange(Hut(p_start).OrdersController.Orders.Select(p_x => $"{p_x.Order.Guid} {p_x.Enabled} {p_x.GatheredPoints}"));
-            WorkStationFuelController fire = Hearth(p_start);
-            lines.Add($"fire {fire.FuelSlot.Resource?.name} {fire.FuelSlot.Amount} {fire.HasFuel()} {fire.GetFuelValue()}");
+            foreach (IWorkStationStageFuelable stage in p_start.WorkStation.Stages)
+            {
+                WorkStationFuelController fire = stage.FuelController;
+                lines.Add($"fire {fire.FuelSlot.Resource?.name} {fire.FuelSlot.Amount} {fire.HasFuel()} {fire.GetFuelValue()}");
+            }
             return string.Join("\n", lines);
         }
 
@@ -119,9 +124,9 @@ namespace VF.Settlement.Tests
             return p_start.Settlers.AliveSettlers.Select(p_x => p_x.Container.GetElement<WorkplaceAiManager>()).First(p_x => p_x.Workplace == null);
         }
 
-        private static WorkStationFuelController Hearth(SettlementStart p_start)
+        private static WorkStationFuelController Fire(SettlementStart p_start, int p_stage)
         {
-            return ((IWorkStationStageFuelable)p_start.WorkStation.Stages[0]).FuelController;
+            return ((IWorkStationStageFuelable)p_start.WorkStation.Stages[p_stage]).FuelController;
         }
 
         private static string Snapshot(Action<ISaveRegisterController> p_save)

@@ -349,7 +349,7 @@ namespace ElleLia.VF.Settlement.Logic
             _pauseMinute = p_register.GetValue<ulong>();
             
             _dateTimeSceneManager.ClearPublisherTimers(this);
-            if (_isWorking)
+            if (_isWorking && !_isPaused)
                 _dateTimeSceneManager.CreateTimer(_extinguishmentMinute, publisher: this, Refuel);
             
             if (fuelResourceID != default)
