@@ -52,6 +52,7 @@ namespace VF.Settlement.Tests
         }
 
         [Theory]
+        [InlineData(30, 2, false)]
         [InlineData(60, 1, false)]
         [InlineData(120, 0, true)]
         [InlineData(200, 0, true)]

@@ -145,7 +145,7 @@ namespace ElleLia.VF.Settlement.Logic
             
             if (!_alwaysBurnFuel)
             {
-                ulong maxTimerFinishMinute = 0;
+                ulong maxTimerFinishMinute = _currentMinute - p_minutes;
                 foreach (FuelControllerTimer timer in _timers)
                 {
                     maxTimerFinishMinute = Math.Max(maxTimerFinishMinute, timer.FinishMinute);
@@ -168,6 +168,17 @@ namespace ElleLia.VF.Settlement.Logic
             }
 
             int leftFuel = CalculateLeftFuel(lastExtinguishmentMinute);
+            ulong burningExtinguishment = lastExtinguishmentMinute + burnMinutes * ((ulong) (_fuelSlot.Amount - leftFuel));
+            if (burningExtinguishment > _extinguishmentMinute)
+            {
+                _fuelSlot.SetResource(_fuelSlot.Resource, leftFuel);
+                _pausedMinutes = burningExtinguishment - _extinguishmentMinute;
+                _extinguishmentMinute = _currentMinute + _pausedMinutes;
+                if (_isPaused == false)
+                    _dateTimeSceneManager.CreateTimer(_extinguishmentMinute, this, Refuel);
+                return;
+            }
+
             if (leftFuel > 0)
             {
                 _fuelSlot.SetResource(_fuelSlot.Resource, leftFuel);
@@ -188,7 +199,7 @@ namespace ElleLia.VF.Settlement.Logic
             ulong minutesWorked = _extinguishmentMinute - Math.Min(p_extinguishmentMinute, _extinguishmentMinute);
             ulong burnMinutes =
                 ((ulong) UnityEngine.Mathf.Round((_fuelSlot.Resource?.BurnMinutes ?? 0) * _burnTimeMultiplier));
-            int burnedCount = UnityEngine.Mathf.RoundToInt(1f * minutesWorked / burnMinutes);
+            int burnedCount = UnityEngine.Mathf.CeilToInt(1f * minutesWorked / burnMinutes);
             return Math.Max(0, _fuelSlot.Amount - burnedCount);
         }
         
