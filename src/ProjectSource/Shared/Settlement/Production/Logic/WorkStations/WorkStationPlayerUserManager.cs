@@ -94,9 +94,15 @@ namespace ElleLia.VF.Settlement.Logic
         {
             ChangePlayerHandsActivation(false);
             _movementManager.ToggleFreeze(true);
+            UnassignStageAnimatorEvents();
             FetchStageContainer();
             BlendCamerasToStage();
             AssignStageAnimatorEvents();
+            if (_lastStage != null)
+            {
+                _lastStage.OnBroken -= StageBrokenHandler;
+                _lastStage.OnProcessing -= StageProcessingHandler;
+            }
             _stage.OnBroken -= StageBrokenHandler;
             _stage.OnBroken += StageBrokenHandler;
             _stage.OnProcessing -= StageProcessingHandler;
