@@ -106,6 +106,7 @@ namespace ElleLia.VF.Settlement.Logic
             p_register.SetValue(_pausedMinutesSinceStart);
             p_register.SetValue(_isPaused);
             p_register.SetValue(_isDone);
+            p_register.SetValue(_startMinute);
         }
 
         public static FuelControllerTimer CreateAndLoad(
@@ -119,6 +120,7 @@ namespace ElleLia.VF.Settlement.Logic
             long pausedMinutesSinceStart = p_register.GetValue<long>();
             bool isPaused = p_register.GetValue<bool>();
             bool isDone = p_register.GetValue<bool>();
+            ulong startMinute = p_register.GetValue<ulong>();
 
             FuelControllerTimer controllerTimer = new FuelControllerTimer(p_dateTimeSceneManager, minutes);
             controllerTimer._finishMinute = finishMinute;
@@ -126,6 +128,7 @@ namespace ElleLia.VF.Settlement.Logic
             controllerTimer._pausedMinutesSinceStart = pausedMinutesSinceStart;
             controllerTimer._isPaused = isPaused;
             controllerTimer._isDone = isDone;
+            controllerTimer._startMinute = startMinute;
             p_fuelController.AddTimer(controllerTimer);
             return controllerTimer;
         }

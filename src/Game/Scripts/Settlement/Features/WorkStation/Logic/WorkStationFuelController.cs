@@ -64,6 +64,7 @@ namespace ElleLia.VF.Settlement.Logic
             _dateTimeSceneManager.OnBeforeTimeLapse -= BeforeTimelapse;
             _dateTimeSceneManager.OnTimeLapse -= TimeLapseHandler;
             _dateTimeSceneManager.Day.OnMinutesAdded -= OnMinutesAdd;
+            _dateTimeSceneManager.ClearPublisherTimers(this);
         }
 
         private void OnMinutesAdd(byte p_minutes)
@@ -76,7 +77,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         public float GetFuelValue()
         {
-            if (_isPaused)
+            if (_isPaused && _isWorking)
             {
                 if (_burnResourceMinutes == 0)
                     return 0;
@@ -274,7 +275,7 @@ namespace ElleLia.VF.Settlement.Logic
             OnFuelAdded?.Invoke(this);
         }
         
-        public bool HasFuel() => _currentMinute < _extinguishmentMinute;
+        public bool HasFuel() => _isPaused ? _isWorking && _pausedMinutes > 0 : _currentMinute < _extinguishmentMinute;
 
         private void Refuel()
         {

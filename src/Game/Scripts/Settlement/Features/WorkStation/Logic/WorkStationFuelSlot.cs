@@ -45,7 +45,6 @@ namespace ElleLia.VF.Settlement.Logic
         public void Clear()
         {
             SetResource(null, 0);
-            OnEmptied?.Invoke();
         }
     }
 }
