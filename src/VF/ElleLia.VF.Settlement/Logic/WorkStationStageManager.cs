@@ -139,7 +139,8 @@ namespace ElleLia.VF.Settlement.Logic
             
             OnProcess();
 
-            OnProcessing?.Invoke(this);
+            if (IsProcessing)
+                OnProcessing?.Invoke(this);
         }
 
         public void ExitProcess()
@@ -171,6 +172,7 @@ namespace ElleLia.VF.Settlement.Logic
         {
             IsProcessing = false;
             OnBreakProcess();
+            _audioManager.Stop(Config.ActionSfx, Container.GameObject);
             OnBroken?.Invoke(this);
         }
 

@@ -51,18 +51,23 @@ namespace ElleLia.VF.Settlement.Logic
             _objects.Add(p_stationManager);
             AddObjectStagesToLookup(p_stationManager);
             p_stationManager.OnStageChanging += _ => true;
-            p_stationManager.OnStageChanged += p_stageManager =>
-            {
-                OnStageChanged?.Invoke(p_stageManager);
-                return true;
-            };
+            p_stationManager.OnStageChanged += StageChangedHandler;
             OnObjectAdded?.Invoke(p_stationManager);
         }
 
         public void RemoveObject(IWorkStationObjectManager p_stationManager)
         {
             if (_objects.Remove(p_stationManager))
+            {
                 RemoveObjectStagesFromLookup(p_stationManager);
+                p_stationManager.OnStageChanged -= StageChangedHandler;
+            }
+        }
+
+        private bool StageChangedHandler(IWorkStationStageManager p_stageManager)
+        {
+            OnStageChanged?.Invoke(p_stageManager);
+            return true;
         }
 
         private void AddObjectStagesToLookup(IWorkStationObjectManager p_stationManager)
