@@ -119,6 +119,17 @@ namespace VF.Settlement.Tests
         }
 
         [Fact]
+        public void LogsAddedOrTakenGloballyUseTheHutsRackFirstAndTheStorageForTheRest()
+        {
+            Build();
+            int stored = Storage.GetLargeResource(Log);
+            Assert.True(_hut.LargeResourcesController.AddGlobal(Log, 10));
+            Assert.Equal((8, stored + 2), (_hut.LargeResourcesController.GetAmount(Log), Storage.GetLargeResource(Log)));
+            Assert.True(_hut.LargeResourcesController.RemoveGlobal(Log, 9));
+            Assert.Equal((0, stored + 1), (_hut.LargeResourcesController.GetAmount(Log), Storage.GetLargeResource(Log)));
+        }
+
+        [Fact]
         public void ATimeLapseLongerThanAnIntervalOverFourHoursGathersOncePerInterval()
         {
             string root = Resources.RootPath;

@@ -72,6 +72,8 @@ namespace VF.Settlement.Tests
             Assert.Same(second, _storages.GetClosestStoragesForItems(new[] { Stack("Bread", 1), Stack("Coin", 1) }, new Vector3(30f, 0f, 0f)).Single());
             Assert.True(_start.Storage.AddLargeResource(log, logSpace));
             Assert.Same(second, _storages.GetClosestStoragesForLargeResources(new[] { log }, new Vector3(5f, 0f, 0f)).Single());
+            Assert.True(second.AddLargeResource(log, 8));
+            Assert.Empty(_storages.GetClosestStoragesForLargeResources(new[] { log }, new Vector3(5f, 0f, 0f)));
             Assert.Equal(0, assigned);
 
             Assert.True(_storages.RemoveLargeResource(log, _storages.GetLargeResource(log)));

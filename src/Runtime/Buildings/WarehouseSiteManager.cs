@@ -97,7 +97,7 @@ namespace ElleLia.VF.Settlement.Logic
         {
             int xAmount = 0;
             foreach (var xRack in _racks)
-                xAmount += xRack.GetFreeSpace(p_largeResourceType);
+                xAmount += xRack.GetFreeSpace(p_largeResourceType) + (xRack.CurrentType == p_largeResourceType ? xRack.CurrentAmount : 0);
 
             return xAmount;
         }

@@ -68,12 +68,14 @@ namespace ElleLia.VF.Settlement.Logic
 
         public bool AddGlobal(LargeResourceTypeSO p_largeResourceType, int p_amount = 1)
         {
+            int freeSpace = GetFreeSpace(p_largeResourceType);
+
             if (Add(p_largeResourceType, p_amount))
             {
                 return true;
             }
 
-            return _storageManager.AddLargeResource(p_largeResourceType, p_amount);
+            return _storageManager.AddLargeResource(p_largeResourceType, p_amount - freeSpace);
         }
 
         public bool Remove(LargeResourceTypeSO p_largeResourceType, int p_amount = 1)
@@ -98,12 +100,14 @@ namespace ElleLia.VF.Settlement.Logic
 
         public bool RemoveGlobal(LargeResourceTypeSO p_largeResourceType, int p_amount = 1)
         {
+            int amount = GetAmount(p_largeResourceType);
+
             if (Remove(p_largeResourceType, p_amount))
             {
                 return true;
             }
 
-            return _storageManager.RemoveLargeResource(p_largeResourceType, p_amount);
+            return _storageManager.RemoveLargeResource(p_largeResourceType, p_amount - amount);
         }
 
         public bool Has(LargeResourceTypeSO p_largeResourceType, int p_amount = 1)

@@ -261,6 +261,7 @@ namespace ElleLia.VF.Settlement.Logic {
         }
 
         public bool RemoveLargeResource(LargeResourceTypeSO p_largeResourceType, int p_amount = 1) {
+            if (!HasLargeResource(p_largeResourceType, p_amount)) return false;
             foreach (IStorage storage in _storages) {
                 int removed = Mathf.Min(storage.GetLargeResourceAmount(p_largeResourceType), p_amount);
                 if (storage.RemoveLargeResource(p_largeResourceType, removed)) {
@@ -327,8 +328,8 @@ namespace ElleLia.VF.Settlement.Logic {
                 IStorage storage = _storages
                     .Where(storage => storage.GetLargeResourceFreeSpace(largeResource) > 0)
                     .OrderBy(storage => Vector3.Distance(storage.Container.GameObject.transform.position, p_point))
-                    .First();
-                if (!storages.Contains(storage)) {
+                    .FirstOrDefault();
+                if (storage != null && !storages.Contains(storage)) {
                     storages.Add(storage);
                 }
             }
