@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using ElleLia.VF.Construction.Logic;
 using ElleLia.VF.DateTime.Logic;
 using ElleLia.VF.Items.Data;
 using ElleLia.VF.LargeResources.Data;
@@ -116,6 +117,23 @@ namespace VF.Settlement.Tests
             Assert.False(_hut.OrdersController.IsChestFull);
             Assert.Equal(2, Chest("Herbs"));
             Assert.Equal(1, _hut.LargeResourcesController.GetAmount(Log));
+        }
+
+        [Fact]
+        public void AHutStillBeingBuiltKeepsWhatItGathersUntilItsChestIsBuilt()
+        {
+            WorkplaceAiManager worker = Build();
+            IConstruction site = _start.Scene.GetElement<IConstructionSceneManager>(true).Place(Resources.Load<GameObject>("Settlement/Prefabs/GatheringBuilding"), new Vector3(-30f, 0f, 0f));
+            _start.RunFrames(1);
+            _hut = (GatheringBuildingManager)site.Implementer;
+            _hut.OrdersController.Orders[0].Enabled = true;
+            _hut.SettlersController.AddSettler(worker);
+            _start.RunFrames(60);
+            Assert.True(_hut.OrdersController.IsChestFull);
+
+            site.Build();
+            _start.RunFrames(1);
+            Assert.Equal(4, Chest("Herbs"));
         }
 
         [Fact]

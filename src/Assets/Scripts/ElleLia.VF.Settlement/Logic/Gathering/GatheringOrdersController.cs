@@ -237,8 +237,6 @@ namespace ElleLia.VF.Settlement.Logic
 
                 while (GetOrderPercentage(controller) >= 1)
                 {
-                    controller.GatheredPoints -= controller.Order.WorkPoints;
-
                     if (controller.Order.HasRequiredToolCategory)
                     {
                         var category = controller.Order.RequiredToolCategory;
@@ -254,6 +252,8 @@ namespace ElleLia.VF.Settlement.Logic
 
                         tool.TakeDurability(toolDurabilityReduction);
                     }
+
+                    controller.GatheredPoints -= controller.Order.WorkPoints;
 
                     foreach (var item in controller.Order.Loot)
                     {

@@ -14,7 +14,7 @@ namespace ElleLia.VF.Settlement.Logic
         {
             get
             {
-                _chestManager ??= _constructionContainer.GetElement<IGatheringBuildingManager>(false)?.Chest.Inventory;
+                _chestManager ??= _constructionContainer.GetElement<IGatheringBuildingManager>(false)?.Chest?.Inventory;
                 return _chestManager;
             }
         }
@@ -54,7 +54,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         public int GetSpace(ItemSchemeSO p_itemScheme)
         {
-            return ChestManager.GetSpaceFor(p_itemScheme);
+            return ChestManager?.GetSpaceFor(p_itemScheme) ?? 0;
         }
 
         private ItemStack CreateItemStack(ItemSchemeSO p_itemScheme, int p_amount)
