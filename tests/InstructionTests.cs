@@ -90,6 +90,14 @@ namespace VF.Settlement.Tests
         }
 
         [Fact]
+        public void AnItemOfATypeComesFromTheStoragesForAWorkerWhoseWorkplaceHasNoChest()
+        {
+            _start = Nodes.Start();
+            _start.HireAtWell();
+            Assert.Same(Storages.GetStack(Nodes.Item("Axe")).Item, ItemsUtility.GetItemOfTypeFromInventoryOrStorages<ToolItem>(_start.Gunnar.Container));
+        }
+
+        [Fact]
         public void TheWorkplacePositionOfASettlerWithoutWorkplaceIsLeftUnset()
         {
             _start = Nodes.Start();

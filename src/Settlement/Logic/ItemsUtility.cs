@@ -65,7 +65,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         public static ItemStack GetItemOfTypeFromWorkplace<TItem>(IWorkplaceBuilingManager p_workplaceManager) where TItem : Item
         {
-            if (p_workplaceManager is not IBuildingChestable a_chestable) return null;
+            if (p_workplaceManager is not IBuildingChestable { Chest: not null } a_chestable) return null;
             return GetItemOfTypeFromInventory<TItem>(a_chestable.Chest.Inventory);
         }
 
