@@ -8,6 +8,7 @@ using ElleLia.Core.Architecture.Logic;
 using ElleLia.Core.Quests.Logic;
 using ElleLia.Core.Save.Data;
 using ElleLia.Core.Save.Logic;
+using ElleLia.VF.Construction.Data;
 using ElleLia.VF.DateTime.Logic;
 using ElleLia.VF.Items.Data;
 using ElleLia.VF.LargeResources.Data;
@@ -68,6 +69,44 @@ namespace VF.Settlement.Tests
             Assert.Equal(state, State(loaded) + Quest(loaded).GetObjectiveText());
             Assert.Matches(@"\nLog [1-9]\d*, Healing Herbs 3\n", state);
             Assert.EndsWith("Assign settlers to the Well: 2/2", state);
+        }
+
+        [Fact]
+        public void AHutsQueueBehindAFullChestAndALimitOnASchemeOfAnOrdersUpgradeLoadBack()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "vf-settlement-tests", Guid.NewGuid() + ".json");
+            SettlementStart start = Upgraded(null);
+            GatheringBuildingManager hut = Hut(start);
+            hut.OrdersController.Orders[0].Enabled = hut.OrdersController.Orders[1].Enabled = true;
+            hut.Chest.Inventory.Add(Resources.Load<ItemSchemeSO>("Settlement/Items/Firewood"), "", 10);
+            hut.LargeResourcesController.Add(Resources.Load<LargeResourceTypeSO>("Settlement/Items/Log"), 8);
+            hut.SettlersController.AddSettler(start.Gunnar.Container.GetElement<WorkplaceAiManager>(true));
+            Workshop(start).OrderSchemes[Resources.Load<ProductionOrderSchemeSO>("Settlement/Production/Salve")].LimitType = ProductionOrderLimitType.Infinite;
+            start.RunFrames(120);
+            start.Scene.GetElement<SaveSceneManager>(true).Save(path);
+
+            SettlementStart loaded = Upgraded(path);
+            File.Delete(path);
+            hut = Hut(loaded);
+            Assert.True(hut.OrdersController.IsChestFull);
+            hut.Chest.Inventory.Remove(Resources.Load<ItemSchemeSO>("Settlement/Items/Firewood"), "", 10);
+            hut.LargeResourcesController.Remove(Resources.Load<LargeResourceTypeSO>("Settlement/Items/Log"), 8);
+            loaded.RunFrames(1);
+            Assert.Equal(2, hut.Chest.Inventory.GetItemAmount(Resources.Load<ItemSchemeSO>("Settlement/Items/Herbs")));
+            Assert.Equal(1, hut.LargeResourcesController.GetAmount(Resources.Load<LargeResourceTypeSO>("Settlement/Items/Log")));
+            Assert.Equal(ProductionOrderLimitType.Infinite, Workshop(loaded).OrderSchemes[Resources.Load<ProductionOrderSchemeSO>("Settlement/Production/Salve")].LimitType);
+        }
+
+        private static SettlementStart Upgraded(string p_path)
+        {
+            Host.Reset();
+            var orders = ScriptableObject.CreateInstance<ProductionOrdersUpgradeDefinitionSO>().With("_orders", new[] { Resources.Load<ProductionOrderSchemeSO>("Settlement/Production/Salve") });
+            Resources.Load<ProductionObjectConfigSO>("Settlement/Construction/ProductionBuildingConfig").With("_orderSchemes", new[] { Resources.Load<ProductionOrderSchemeSO>("Settlement/Production/Firewood") });
+            Resources.Load<ConstructionBlueprintSO>("Settlement/Construction/ProductionBuilding").With("_upgrades", new[] { ScriptableObject.CreateInstance<StageElementBlueprintSO>().With("_upgrade", orders) });
+            var start = new SettlementStart();
+            start.Build(p_path);
+            Workshop(start).Construction.BuildUpgrade(Workshop(start).Construction.Site.GetUpgradesElements()[0]);
+            return start;
         }
 
         private static string State(SettlementStart p_start)

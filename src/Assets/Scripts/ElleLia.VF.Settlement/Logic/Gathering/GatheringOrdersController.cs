@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Localization.Logic;
 using ElleLia.Core.Save.Logic;
@@ -386,8 +387,14 @@ namespace ElleLia.VF.Settlement.Logic
 
         internal void Save(ISaveRegisterController p_register)
         {
+            var loot = _config.Orders.SelectMany(x => x.Loot).ToList();
+            var largeResources = _config.Orders.SelectMany(x => x.LargeResources).ToList();
+
             p_register.RemoveAllRuntimeElements();
             p_register.SetValue(0, _timerMinutes);
+            p_register.SetValue(1, _isChestFull);
+            p_register.SetValue(2, _queueItems.Select(x => new[] { loot.IndexOf(x.itemReference), x.amount }).ToArray());
+            p_register.SetValue(3, _queueLargeResources.Select(x => new[] { largeResources.IndexOf(x.largeResourceReference), x.amount }).ToArray());
 
             foreach (var orderController in _orderControllers)
             {
@@ -398,7 +405,13 @@ namespace ElleLia.VF.Settlement.Logic
 
         internal void Load(ILoadRegisterController p_register)
         {
+            var loot = _config.Orders.SelectMany(x => x.Loot).ToList();
+            var largeResources = _config.Orders.SelectMany(x => x.LargeResources).ToList();
+
             _timerMinutes = p_register.GetValue<int>(0);
+            _isChestFull = p_register.GetValue<bool>(1);
+            _queueItems = (p_register.GetValue<int[][]>(2) ?? new int[0][]).Select(x => (loot[x[0]], x[1])).ToList();
+            _queueLargeResources = (p_register.GetValue<int[][]>(3) ?? new int[0][]).Select(x => (largeResources[x[0]], x[1])).ToList();
 
             foreach (var orderController in _orderControllers)
             {

@@ -353,7 +353,7 @@ namespace ElleLia.VF.Settlement.Logic
                     continue;
                 }
 
-                if (!Config.OrderSchemes.Contains(orderScheme))
+                if (!Config.OrderSchemes.Contains(orderScheme) && !Construction.Site.GetUpgradesElements().Any(x => x.Blueprint.Upgrade is ProductionOrdersUpgradeDefinitionSO upgrade && upgrade.Schemes.Contains(orderScheme)))
                 {
                     Debug.Log($"Scheme {orderScheme.ElementName} is no longer in building {Config.name}");
                     continue;
