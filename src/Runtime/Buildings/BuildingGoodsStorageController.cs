@@ -51,6 +51,7 @@ namespace ElleLia.VF.Settlement.Logic
         public void Dispose()
         {
             _dateTimeSceneManager.Day.OnDayEnd -= DayEndHandler;
+            _settlersController.OnSettlerUnassigned -= SettlerUnassignedHandler;
         }
 
         internal virtual bool NeedToStoreGoods()
@@ -136,8 +137,11 @@ namespace ElleLia.VF.Settlement.Logic
 
             _dailyGoodsStorageRequest = false;
 
-            if (!NeedToStoreGoods())
-                _workerAssignedToStoreGoods = null;
+            var xWorker = _workerAssignedToStoreGoods;
+            _workerAssignedToStoreGoods = null;
+
+            if (NeedToStoreGoods())
+                _workerAssignedToStoreGoods = xWorker;
         }
 
         public IStorage GetStorageToMoveGoods(IWorkplaceAiManager p_aiManager)

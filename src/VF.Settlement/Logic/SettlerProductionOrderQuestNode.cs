@@ -57,7 +57,7 @@ namespace ElleLia.VF.Settlement.Logic
             }
 
             IProductionBuildingManager workplaceBuildingManager = constructionImplementer as IProductionBuildingManager;
-            if (workplaceBuildingManager == null)
+            if (workplaceBuildingManager == null || _cacheTrackedWorkplaces.Contains(workplaceBuildingManager))
             {
                 return;
             }
