@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Threading.Tasks;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Time.Data;
 using ElleLia.Core.Time.Logic;
@@ -8,6 +10,7 @@ using ElleLia.Core.UI.Logic;
 using ElleLia.VF.Construction.Logic;
 using ElleLia.VF.DateTime.Logic;
 using ElleLia.VF.Save.Logic;
+using ElleLia.VF.Settlement.Data;
 using ElleLia.VF.Settlement.Logic;
 using ElleLia.VF.Settlement.Presentation;
 using TMPro;
@@ -87,6 +90,24 @@ namespace VF.Settlement.Tests
             Assert.Equal(("Frosthaven", "Frosthaven", false), (settlement.SettlementName, Text(hud, 0, "Settlement_Name"), picker.gameObject.activeSelf));
             start.RunFrames(5);
             Assert.Equal(minutes + 5, day.TotalGameMinutes);
+        }
+
+        [Theory]
+        [InlineData("Ashford", "Ashford")]
+        [InlineData("")]
+        public void ANewGameWithOneExampleNameOrNoneSuggestsItWithoutFreezing(string p_suggested, params string[] p_names)
+        {
+            Host.Reset();
+            SettlementSceneConfigSO config = Resources.Load<SettlementSceneConfigSO>("Settlement/Configs/SettlementSceneConfig");
+            FieldInfo names = typeof(SettlementSceneConfigSO).GetField("_settlementExampleNames", BindingFlags.Instance | BindingFlags.NonPublic);
+            names.SetValue(config, p_names);
+            var start = new SettlementStart();
+            Task run = Task.Run(() => { start.Build(); start.RunFrames(2); });
+            bool done = run.Wait(10000);
+            names.SetValue(config, new[] { "Ashford", "Rivenhold" });
+            run.Wait();
+            Assert.True(done);
+            Assert.Equal((p_suggested, p_suggested), (start.Scene.GetElement<ISettlementSceneManager>(true).SettlementName, Text(Panel<SettlementHudUIController>(start), 0, "Settlement_Name")));
         }
 
         [Fact]

@@ -66,12 +66,13 @@ namespace ElleLia.VF.Settlement.Presentation
         private string GetRandomSettlementName()
         {
             int oldIndex = _lastRandomIndex;
-            while (oldIndex == _lastRandomIndex)
+            do
             {
                 _lastRandomIndex = Random.Range(0, _settlement.Config.SettlementExampleNames.Length);
             }
+            while (oldIndex == _lastRandomIndex && _settlement.Config.SettlementExampleNames.Length > 1);
 
-            return _settlement.Config.SettlementExampleNames[_lastRandomIndex];
+            return _settlement.Config.SettlementExampleNames.Length > 0 ? _settlement.Config.SettlementExampleNames[_lastRandomIndex] : "";
         }
 
         private bool IsPickNamePanelActive()
