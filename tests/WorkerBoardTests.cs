@@ -124,6 +124,18 @@ namespace VF.Settlement.Tests
             Assert.Equal((1, 3), (workshop.SettlersController.SettlerCount, Names(board, 3).Count));
         }
 
+        [Fact]
+        public void ClickingAWorkerInTheProductionTabKeepsItEmployedThere()
+        {
+            SettlementStart start = Start(1);
+            IProductionBuildingManager workshop = Building<IProductionBuildingManager>(start);
+            workshop.SettlersController.AddSettler(start.Settlers.AliveSettlers[0].Container.GetElement<WorkplaceAiManager>(true));
+            Open(start, workshop.Construction);
+            WorkerBoardUIController board = Panel<WorkerBoardUIController>(start);
+            Click(start, board, 8, 0);
+            Assert.Equal((1, 1, "1/2"), (workshop.SettlersController.SettlerCount, Names(board, 8).Count, Text(board, 8, "Amount")));
+        }
+
         private static WorkerBoardProductionItemController[] Items(WorkerBoardUIController p_board)
             => Element(p_board, 7).RuntimeElements.Select(p_x => p_x.GetComponent<WorkerBoardProductionItemController>()).ToArray();
 

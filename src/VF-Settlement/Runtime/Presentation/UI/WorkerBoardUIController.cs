@@ -442,7 +442,8 @@ namespace ElleLia.VF.Settlement.Presentation
 
 		private void AssignWorker(WorkplaceAiManager p_settlerManager, RectTransform p_element)
 		{
-			if (_employedHereWorkersList.RuntimeElements.Count >= _workplaceObjectManager.Config.SettlersMaxAmount)
+			if (p_settlerManager.Workplace == _workplaceObjectManager
+			    || _employedHereWorkersList.RuntimeElements.Count >= _workplaceObjectManager.Config.SettlersMaxAmount)
 				return;
 
 			_sfxCollection.WorkerButtonSFX?.Post(_currentCamera.gameObject);
