@@ -76,7 +76,7 @@ namespace ElleLia.VF.Settlement.Presentation
 
         private void UpdateAmountText()
         {
-            _amountText.text = $"{_desireAmount}";
+            _amountText.text = $"{_currentAmount}/{_desireAmount}";
         }
 
         #endregion

@@ -562,6 +562,11 @@ namespace ElleLia.VF.Settlement.Presentation
 			RefreshMissingTools();
 		}
 
+		private void QueuedOrderStateChangedHandler(ProductionOrder p_order, ProductionOrderState p_state)
+		{
+			ShowOrderStatus(p_order, true);
+		}
+
 		private void SetupOrderQueue()
 		{
 			_productionQueuedItemList.DestroyAllRuntimeElements();
@@ -605,8 +610,10 @@ namespace ElleLia.VF.Settlement.Presentation
 			itemController.OnPointerEnterAction += () => { ShowOrderStatus(p_order, false); };
 			itemController.OnPointerExitAction  += HideOrderStatus;
 
-			p_order.OnOrderStateChanged += (order, status) => { ShowOrderStatus(p_order, true); };
+			p_order.OnOrderStateChanged -= QueuedOrderStateChangedHandler;
+			p_order.OnOrderStateChanged += QueuedOrderStateChangedHandler;
 
+			p_order.OnOrderFinished -= RemoveOrder;
 			p_order.OnOrderFinished += RemoveOrder;
 
 			_orders.Add(p_order, itemController);
