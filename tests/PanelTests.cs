@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Threading.Tasks;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Time.Data;
@@ -99,12 +98,11 @@ namespace VF.Settlement.Tests
         {
             Host.Reset();
             SettlementSceneConfigSO config = Resources.Load<SettlementSceneConfigSO>("Settlement/Configs/SettlementSceneConfig");
-            FieldInfo names = typeof(SettlementSceneConfigSO).GetField("_settlementExampleNames", BindingFlags.Instance | BindingFlags.NonPublic);
-            names.SetValue(config, p_names);
+            config.With("_settlementExampleNames", p_names);
             var start = new SettlementStart();
             Task run = Task.Run(() => { start.Build(); start.RunFrames(2); });
             bool done = run.Wait(10000);
-            names.SetValue(config, new[] { "Ashford", "Rivenhold" });
+            config.With("_settlementExampleNames", new[] { "Ashford", "Rivenhold" });
             run.Wait();
             Assert.True(done);
             Assert.Equal((p_suggested, p_suggested), (start.Scene.GetElement<ISettlementSceneManager>(true).SettlementName, Text(Panel<SettlementHudUIController>(start), 0, "Settlement_Name")));
