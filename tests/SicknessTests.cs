@@ -68,12 +68,30 @@ namespace VF.Settlement.Tests
             Assert.Equal(states, new List<SicknessState>(states).OrderByDescending(p_state => p_state));
         }
 
-        private static void TickWithNeeds(SettlementStart p_start, ISettlerAiManager p_settler, float p_met)
+        [Fact]
+        public void AVerySickSettlerJustPastTheThresholdIsSparedByTheMitigator()
+        {
+            SettlementStart start = SettlerScene.Start();
+            ISettlerAiManager settler = SettlerScene.Create(start)[0];
+            settler.Sickness.State = SicknessState.VerySick;
+
+            for (int i = 0; i < 10; i++)
+            {
+                TickWithNeeds(start, settler, 1f, 0f);
+            }
+
+            start.RunFrames(1);
+            Assert.Contains(settler, start.Settlers.AliveSettlers);
+            Assert.Equal(SicknessState.VerySick, settler.Sickness.State);
+        }
+
+        private static void TickWithNeeds(SettlementStart p_start, ISettlerAiManager p_settler, float p_met, float? p_medsAndClothingMet = null)
         {
             ulong now = p_start.Scene.GetElement<ElleLia.VF.DateTime.Logic.DateTimeSceneManager>(true).Day.TotalGameMinutes;
             SettlerScene.LapseTo(p_start, (now / Interval + 1) * Interval - 1);
             SettlerConsumption needs = p_settler.Needs.Consumption;
-            needs.FuelConsumed = needs.MedsConsumed = needs.NutritionConsumed = needs.HydrationConsumed = needs.ClothingConsumed = p_met;
+            needs.FuelConsumed = needs.NutritionConsumed = needs.HydrationConsumed = p_met;
+            needs.MedsConsumed = needs.ClothingConsumed = p_medsAndClothingMet ?? p_met;
             SettlerScene.Lapse(p_start, 5);
         }
     }

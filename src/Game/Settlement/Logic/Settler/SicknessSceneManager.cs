@@ -71,7 +71,7 @@ namespace ElleLia.VF.Settlement.Logic
                 healthChangeValue += randomModifier;
                 healthChangeValue += SumNeedsModifiersForSettler(settler);
                 SicknessState previousSicknessState = settler.Sickness.State;
-                healthChangeValue -= SumMitigationValue(previousSicknessState, healthChangeValue);
+                healthChangeValue += SumMitigationValue(previousSicknessState, healthChangeValue);
                 if (healthChangeValue <= _config.NegativeHealthChagneTreshold)
                 {
                     // Worsen the sickness
