@@ -61,6 +61,17 @@ namespace VF.Settlement.Tests
         }
 
         [Fact]
+        public void AHouseDestroyedWithItsResidentsSendsThemToAHouseWithRoom()
+        {
+            Build(2);
+            ISettlerAiManager[] residents = Residents(_small);
+            Object.Destroy(_small.Construction.GameObject);
+            _start.RunFrames(1);
+            Assert.Equal(3, _medium.SettlersController.SettlerCount);
+            Assert.All(residents, p_settler => Assert.Same(_medium, p_settler.House));
+        }
+
+        [Fact]
         public void ASlotUpgradeOnThePlayerHouseTakesNoHomeless()
         {
             Build(5);

@@ -162,7 +162,15 @@ namespace ElleLia.VF.Settlement.Logic
                 return;
             }
 
+            List<ISettlerAiManager> settlers = new List<ISettlerAiManager>(house.SettlersController.Settlers);
             house.SettlersController.RemoveSettlers();
+
+            foreach (ISettlerAiManager settler in settlers)
+            {
+                settler.House = null;
+                OnRemoveSettlerFromHome?.Invoke(settler);
+                AddSettlerToHouse(settler);
+            }
         }
         
         private void ConstructionStageChanged(IConstruction p_construction)
