@@ -57,6 +57,17 @@ namespace VF.Settlement.Tests
             Assert.False(gunnar.Container.GetElement<IEquipmentObjectManager>().Slots.Single().HasItem);
             Assert.Throws<Exception>(() => start.Settlers.CreateSettler(null, true, Vector3.zero, false));
         }
+
+        [Fact]
+        public void ASettlerIsAWarriorOnlyWhenASubscriberSaysSo()
+        {
+            SettlementStart start = SettlerScene.Start();
+            ISettlerAiManager settler = SettlerScene.Create(start)[0];
+            start.Settlers.OnIsSettlerWarrior += p_settler => p_settler == start.Gunnar;
+
+            Assert.True(start.Gunnar.IsWarrior());
+            Assert.False(settler.IsWarrior());
+        }
     }
 
     internal static class SettlerScene

@@ -123,7 +123,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         public bool IsSettlerWarrior(ISettlerAiManager p_settler)
         {
-            return OnIsSettlerWarrior != null && !OnIsSettlerWarrior.InvokeAllMembers(p_settler, BoolDelegateOperation.Or);
+            return OnIsSettlerWarrior != null && OnIsSettlerWarrior.InvokeAllMembers(p_settler, BoolDelegateOperation.Or);
         }
 
         #endregion
