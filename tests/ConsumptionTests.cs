@@ -37,6 +37,21 @@ namespace VF.Settlement.Tests
         }
 
         [Fact]
+        public void ClothesWithLessThanADaysWearLeftAreWornOutToo()
+        {
+            SettlementStart start = SettlerScene.Start();
+            IStorageSceneManager storage = start.Scene.GetElement<IStorageSceneManager>(true);
+            foreach (ItemStack tunic in storage.GetStacks(Resources.Load<ItemSchemeSO>("Settlement/Items/Tunic")))
+            {
+                ((ClothItem)tunic.Item).Durability = 10;
+            }
+
+            SettlerScene.LapseTo(start, ConsumptionTime);
+            Assert.Equal(1, Amount(storage, "Tunic"));
+            Assert.Equal(1f, start.Gunnar.Needs.Consumption.ClothingConsumed);
+        }
+
+        [Fact]
         public void ANeedSwitchedOffIsNotConsumedAndCountsAsMet()
         {
             SettlementStart start = SettlerScene.Start();

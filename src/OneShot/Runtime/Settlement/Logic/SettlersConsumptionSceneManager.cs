@@ -600,7 +600,7 @@ namespace ElleLia.VF.Settlement.Logic
 			}
 			else if (isClothing)
 			{
-				usesPerCons = Mathf.CeilToInt(clothItem.Durability / Config.ClothesDurabilityUsage);
+				usesPerCons = Mathf.CeilToInt((float)clothItem.Durability / Config.ClothesDurabilityUsage);
 			}
 
 			float totalStackUsages = usesPerCons * p_consumption.Stack.Amount;
