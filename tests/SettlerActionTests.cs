@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
+using ElleLia.Core.Architecture.Logic;
 using ElleLia.VF.Construction.Logic;
 using ElleLia.VF.Settlement.Data;
 using ElleLia.VF.Settlement.Logic;
@@ -127,6 +128,26 @@ namespace VF.Settlement.Tests
             }
 
             Assert.Equal(new[] { "Cancel" }, _log);
+        }
+
+        [Fact]
+        public void AnActionIsReachableAgainOnceEveryLimitOnItIsLifted()
+        {
+            _start = SettlerScene.Start();
+            var point = new GameObject("Point");
+            point.SetActive(false);
+            point.AddComponent<ObjectInstaller>();
+            LimitterObjectInstaller limitter = point.AddComponent<LimitterObjectInstaller>();
+            SettlerActionReference reference = point.AddComponent<SettlerActionReference>();
+            point.SetActive(true);
+            var action = new SettlerActionController(reference);
+
+            var limits = (LimitterObjectManager)limitter.Manager;
+            limits.Flags = 1;
+            limits.Flags = 3;
+            Assert.True(action.IsUnreachable);
+            limits.Flags = 0;
+            Assert.False(action.IsUnreachable);
         }
 
         private List<SettlerActionController> Points(SettlerActionType p_type = SettlerActionType.Idle) =>

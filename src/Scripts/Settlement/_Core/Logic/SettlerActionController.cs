@@ -23,6 +23,7 @@ namespace ElleLia.VF.Settlement.Logic
         private SettlerActionState _state = SettlerActionState.Available;
         private bool _isDestroying = false;
         private bool _wasUnreachable = false;
+        private bool _isLimited = false;
 
         public SettlerActionController(SettlerActionReference p_actionReference)
         {
@@ -68,12 +69,16 @@ namespace ElleLia.VF.Settlement.Logic
             if (_limitterManager.IsLimited)
             {
                 IsUnreachable = true;
+                if (!_isLimited)
+                {
+                    _wasUnreachable = oldFlag;
+                }
             }
             else
             {
                 IsUnreachable = _wasUnreachable;
             }
-            _wasUnreachable = oldFlag;
+            _isLimited = _limitterManager.IsLimited;
         }
     }
 }
