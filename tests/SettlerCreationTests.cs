@@ -68,6 +68,16 @@ namespace VF.Settlement.Tests
             Assert.True(start.Gunnar.IsWarrior());
             Assert.False(settler.IsWarrior());
         }
+
+        [Fact]
+        public void AnElementInstantiatedOnTheRigWithoutASceneIsBoundToIt()
+        {
+            SettlementStart start = SettlerScene.Start();
+            RigReference rig = ((SettlerAiManager)start.Gunnar).Body.Rig;
+
+            GameObject hair = rig.InstantiateAndBindToBody(Resources.Load<GameObject>("Settlement/Prefabs/Settlers/Hair"));
+            Assert.Same(rig.transform, hair.GetComponent<SkinnedMeshRenderer>().rootBone);
+        }
     }
 
     internal static class SettlerScene

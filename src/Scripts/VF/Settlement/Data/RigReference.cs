@@ -23,8 +23,9 @@ namespace ElleLia.VF.Settlement.Data {
         #region Public methods
 
         public GameObject InstantiateAndBindToBody(GameObject p_prefab, ISceneContainer p_sceneContainer = null) {
-            var _elementObject =
-                    p_sceneContainer.InstantiatePrefab(p_prefab, Vector3.zero, Quaternion.identity);
+            var _elementObject = p_sceneContainer != null
+                    ? p_sceneContainer.InstantiatePrefab(p_prefab, Vector3.zero, Quaternion.identity)
+                    : Instantiate(p_prefab, Vector3.zero, Quaternion.identity);
 
             BindToBody(_elementObject);
 
