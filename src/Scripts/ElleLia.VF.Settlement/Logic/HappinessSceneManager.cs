@@ -108,7 +108,7 @@ namespace ElleLia.VF.Settlement.Logic
                 avgH += p_settlers[i].Happiness.Value;
             }
 
-            return Mathf.RoundToInt(avgH / p_settlers.Count);
+            return Mathf.RoundToInt((float)avgH / p_settlers.Count);
         }
         #endregion GETTERS
 

@@ -61,8 +61,8 @@ namespace ElleLia.VF.Settlement.Logic
                 return;
             }
             
-            var fuelTotal = _config.FuelUsage * _consumptionMultiplier;
-            Settler.Needs.Consumption.FuelConsumed = 1f - (FuelToConsumeLeft / fuelTotal);
+            var fuelTotal = Mathf.RoundToInt(_config.FuelUsage * _consumptionMultiplier);
+            Settler.Needs.Consumption.FuelConsumed = fuelTotal > 0 ? 1f - ((float) FuelToConsumeLeft / fuelTotal) : 1f;
         }
 
         public void UpdateNutritionConsumption(bool p_isEnabled = true)
@@ -73,8 +73,8 @@ namespace ElleLia.VF.Settlement.Logic
                 return;
             }
             
-            var nutritionTotal = _config.NutritionUsage * _consumptionMultiplier;
-            Settler.Needs.Consumption.NutritionConsumed = 1f - (NutritionToConsumeLeft / nutritionTotal);
+            var nutritionTotal = Mathf.RoundToInt(_config.NutritionUsage * _consumptionMultiplier);
+            Settler.Needs.Consumption.NutritionConsumed = nutritionTotal > 0 ? 1f - ((float) NutritionToConsumeLeft / nutritionTotal) : 1f;
         }
 
         public void UpdateHydrationConsumption(bool p_isEnabled = true)
@@ -85,8 +85,8 @@ namespace ElleLia.VF.Settlement.Logic
                 return;
             }
             
-            var hydrationTotal = _config.HydrationUsage * _consumptionMultiplier;
-            Settler.Needs.Consumption.HydrationConsumed = 1f - (HydrationToConsumeLeft / hydrationTotal);
+            var hydrationTotal = Mathf.RoundToInt(_config.HydrationUsage * _consumptionMultiplier);
+            Settler.Needs.Consumption.HydrationConsumed = hydrationTotal > 0 ? 1f - ((float) HydrationToConsumeLeft / hydrationTotal) : 1f;
         }
 
         public void UpdateClothingConsumption(bool p_isEnabled = true)
@@ -97,8 +97,8 @@ namespace ElleLia.VF.Settlement.Logic
                 return;
             }
             
-            var clothingTotal = _config.ClothesDurabilityUsage * _consumptionMultiplier;
-            Settler.Needs.Consumption.ClothingConsumed = 1f - (ClothingPointsToConsumeLeft / clothingTotal);
+            var clothingTotal = Mathf.RoundToInt(_config.ClothesDurabilityUsage * _consumptionMultiplier);
+            Settler.Needs.Consumption.ClothingConsumed = clothingTotal > 0 ? 1f - ((float) ClothingPointsToConsumeLeft / clothingTotal) : 1f;
         }
 
         public void UpdateMedsConsumption(bool p_isEnabled = true)

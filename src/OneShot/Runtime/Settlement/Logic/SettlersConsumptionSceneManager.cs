@@ -692,7 +692,7 @@ namespace ElleLia.VF.Settlement.Logic
 
 			if (p_consumption.FuelPoints > 0)
 			{
-				p_consumption.DebugText += $"| {(p_usageTaken * p_consumption.FuelPoints) - medsConsumed} Fuel taken ({fuelConsumed} additional left)";
+				p_consumption.DebugText += $"| {(p_usageTaken * p_consumption.FuelPoints) - fuelConsumed} Fuel taken ({fuelConsumed} additional left)";
 			}
 
 			if (p_consumption.MedPoints > 0)
