@@ -62,6 +62,8 @@ namespace ElleLia.VF.Settlement.Logic
 
         private void UnassignEvents()
         {
+            _settlementManager.Constructions.OnConstructionAdded -= ConstructionAddedHandler;
+            _settlementManager.Constructions.OnConstructionRemoved -= ConstructionRemovedHandler;
         }
         
         public void AddSettler(ISettlerAiManager p_settlerManager)
