@@ -55,6 +55,7 @@ namespace ElleLia.VF.Settlement.Logic
             }
 
             _construction.Site.OnFunctionalElementInstantiated -= FunctionElementInstantiatedHandler;
+            _construction.OnStateChanged -= ConstructionStateChangedHandler;
             
             _elementsControllers.Clear();
             _actionsControllers.Clear();
@@ -72,6 +73,7 @@ namespace ElleLia.VF.Settlement.Logic
         public void DisableElement()
         {
             if (_construction.State == ConstructionState.Built) _actionsManager.RemoveActions(_actionsControllers);
+            else _construction.OnStateChanged -= ConstructionStateChangedHandler;
         }
         
         public void CreateActionsSamples(PoissonDiscRing p_poissonDisc)
@@ -94,7 +96,7 @@ namespace ElleLia.VF.Settlement.Logic
         
         public Vector3 ReleaseActionSample()
         {
-            int index = (int) (Random.value * _actionSamples.Count);
+            int index = Random.Range(0, _actionSamples.Count);
             Vector3 sample = _actionSamples[index];
             _actionSamples.RemoveAt(index);
             return sample;

@@ -180,6 +180,7 @@ namespace ElleLia.VF.Settlement.Logic
             UnityEngine.Object.Destroy(p_actionController.ActionReference.gameObject);
             p_actionController.Dispose();
             _actions.Remove(p_actionController);
+            RecalculateIdleActionsAmount();
         }
         private void ConstructionAddedHandler(Construction.Logic.IConstruction p_construction)
         {
