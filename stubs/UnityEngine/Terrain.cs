@@ -6,5 +6,7 @@ namespace UnityEngine
         public static Terrain activeTerrain { get; } = new Terrain();
 
         public float SampleHeight(Vector3 p_worldPosition) => 0f;
+
+        public Vector3 GetPosition() => Vector3.zero;
     }
 }

@@ -37,7 +37,7 @@ namespace ElleLia.VF.Settlement.Logic
             if (_actionReference.SampleToGround)
             {
                 Vector3 position = _actionReference.gameObject.transform.position;
-                position.y = UnityEngine.Terrain.activeTerrain.SampleHeight(position);
+                position.y = UnityEngine.Terrain.activeTerrain.SampleHeight(position) + UnityEngine.Terrain.activeTerrain.GetPosition().y;
                 if (NavMesh.SamplePosition(position, out NavMeshHit closestHit, 1f, NavMesh.AllAreas))
                 {
                     position = closestHit.position;

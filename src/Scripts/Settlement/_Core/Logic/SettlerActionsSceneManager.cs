@@ -126,7 +126,7 @@ namespace ElleLia.VF.Settlement.Logic
             {
                 Vector3 actionSample = actionsBuildingManager.ReleaseActionSample();
                 Vector3 position = p_position + actionsBuildingManager.Data.Offset + actionSample;
-                position.y = UnityEngine.Terrain.activeTerrain.SampleHeight(position);
+                position.y = UnityEngine.Terrain.activeTerrain.SampleHeight(position) + UnityEngine.Terrain.activeTerrain.GetPosition().y;
                 if (NavMesh.SamplePosition(position, out NavMeshHit closestHit, 0.2f, NavMesh.AllAreas) && CheckActionSample(closestHit.position))
                 {
                     CreateIdleAction(closestHit.position);

@@ -31,7 +31,7 @@ namespace ElleLia.VF.Settlement.Logic
             var point = UnityEngine.Random.insideUnitCircle;
             position.x += (float)radius * point.x;
             position.z += (float)radius * point.y;
-            position.y = UnityEngine.Terrain.activeTerrain.SampleHeight(position);
+            position.y = UnityEngine.Terrain.activeTerrain.SampleHeight(position) + UnityEngine.Terrain.activeTerrain.GetPosition().y;
 
             _save.Set(position, p_args);
 
