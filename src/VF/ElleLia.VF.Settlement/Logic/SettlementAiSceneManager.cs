@@ -62,6 +62,8 @@ namespace ElleLia.VF.Settlement.Logic
 
         private void UnassignEvents()
         {
+            _settlementManager.Constructions.OnConstructionAdded -= ConstructionAddedHandler;
+            _settlementManager.Constructions.OnConstructionRemoved -= ConstructionRemovedHandler;
         }
         
         public void AddSettler(ISettlerAiManager p_settlerManager)
@@ -162,7 +164,15 @@ namespace ElleLia.VF.Settlement.Logic
                 return;
             }
 
+            List<ISettlerAiManager> settlers = new List<ISettlerAiManager>(house.SettlersController.Settlers);
             house.SettlersController.RemoveSettlers();
+
+            foreach (ISettlerAiManager settler in settlers)
+            {
+                settler.House = null;
+                OnRemoveSettlerFromHome?.Invoke(settler);
+                AddSettlerToHouse(settler);
+            }
         }
         
         private void ConstructionStageChanged(IConstruction p_construction)

@@ -23,6 +23,7 @@ namespace ElleLia.VF.Settlement.Logic
         private SettlerActionState _state = SettlerActionState.Available;
         private bool _isDestroying = false;
         private bool _wasUnreachable = false;
+        private bool _isLimited = false;
 
         public SettlerActionController(SettlerActionReference p_actionReference)
         {
@@ -36,7 +37,7 @@ namespace ElleLia.VF.Settlement.Logic
             if (_actionReference.SampleToGround)
             {
                 Vector3 position = _actionReference.gameObject.transform.position;
-                position.y = UnityEngine.Terrain.activeTerrain.SampleHeight(position);
+                position.y = UnityEngine.Terrain.activeTerrain.SampleHeight(position) + UnityEngine.Terrain.activeTerrain.GetPosition().y;
                 if (NavMesh.SamplePosition(position, out NavMeshHit closestHit, 1f, NavMesh.AllAreas))
                 {
                     position = closestHit.position;
@@ -68,12 +69,16 @@ namespace ElleLia.VF.Settlement.Logic
             if (_limitterManager.IsLimited)
             {
                 IsUnreachable = true;
+                if (!_isLimited)
+                {
+                    _wasUnreachable = oldFlag;
+                }
             }
             else
             {
                 IsUnreachable = _wasUnreachable;
             }
-            _wasUnreachable = oldFlag;
+            _isLimited = _limitterManager.IsLimited;
         }
     }
 }

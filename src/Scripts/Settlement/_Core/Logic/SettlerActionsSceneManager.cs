@@ -126,7 +126,7 @@ namespace ElleLia.VF.Settlement.Logic
             {
                 Vector3 actionSample = actionsBuildingManager.ReleaseActionSample();
                 Vector3 position = p_position + actionsBuildingManager.Data.Offset + actionSample;
-                position.y = UnityEngine.Terrain.activeTerrain.SampleHeight(position);
+                position.y = UnityEngine.Terrain.activeTerrain.SampleHeight(position) + UnityEngine.Terrain.activeTerrain.GetPosition().y;
                 if (NavMesh.SamplePosition(position, out NavMeshHit closestHit, 0.2f, NavMesh.AllAreas) && CheckActionSample(closestHit.position))
                 {
                     CreateIdleAction(closestHit.position);
@@ -180,6 +180,7 @@ namespace ElleLia.VF.Settlement.Logic
             UnityEngine.Object.Destroy(p_actionController.ActionReference.gameObject);
             p_actionController.Dispose();
             _actions.Remove(p_actionController);
+            RecalculateIdleActionsAmount();
         }
         private void ConstructionAddedHandler(Construction.Logic.IConstruction p_construction)
         {
