@@ -169,8 +169,7 @@ namespace ElleLia.VF.Settlement.Logic
 
             foreach (ISettlerAiManager settler in settlers)
             {
-                settler.House = null;
-                OnRemoveSettlerFromHome?.Invoke(settler);
+                RemoveSettlerFromHouse(settler);
                 AddSettlerToHouse(settler);
             }
         }
