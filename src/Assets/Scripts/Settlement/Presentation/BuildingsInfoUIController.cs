@@ -1,17 +1,24 @@
-using ElleLia.Core.Architecture.Data;
-using ElleLia.Core.UI.Data;
 using ElleLia.Core.UI.Logic;
 using ElleLia.VF.Settlement.Logic;
-using UnityEngine;
+using ElleLia.VF.UI.Presentation;
 
 namespace ElleLia.VF.Settlement.Presentation
 {
-    [CreateAssetMenu(menuName = "UI/Gameplay/Player Panels/Management/Buildings Info Controller UI Scheme")]
-    public class BuildingsInfoUIControllerSchemeSO : PanelControllerSchemeSO
+    public class BuildingsInfoUIController : SubpanelUIController
     {
-        public override PanelController CreatePanelController(ref PanelControllerBaseData p_baseData)
+        private readonly ISettlementSceneManager _settlement;
+
+        public BuildingsInfoUIController(ref PanelControllerBaseData p_baseData) : base(ref p_baseData)
         {
-            return new BuildingsInfoUIController(ref p_baseData);
+            _settlement = SceneContainer.GetElement<ISettlementSceneManager>(true);
+        }
+
+        public override void PreActivationLogic()
+        {
+        }
+
+        public override void PreDeactivationLogic()
+        {
         }
     }
 }

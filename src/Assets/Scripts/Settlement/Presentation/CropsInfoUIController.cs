@@ -1,15 +1,24 @@
-using ElleLia.Core.UI.Data;
 using ElleLia.Core.UI.Logic;
-using UnityEngine;
+using ElleLia.VF.Settlement.Logic;
+using ElleLia.VF.UI.Presentation;
 
 namespace ElleLia.VF.Settlement.Presentation
 {
-    [CreateAssetMenu(menuName = "UI/Gameplay/Player Panels/Management/Crops Info Controller UI Scheme")]
-    public class CropsInfoUIControllerSchemeSO : PanelControllerSchemeSO
+    public class CropsInfoUIController : SubpanelUIController
     {
-        public override PanelController CreatePanelController(ref PanelControllerBaseData p_baseData)
+        private readonly ISettlementSceneManager _settlement;
+
+        public CropsInfoUIController(ref PanelControllerBaseData p_baseData) : base(ref p_baseData)
         {
-            return new CropsInfoUIController(ref p_baseData);
+            _settlement = SceneContainer.GetElement<ISettlementSceneManager>(true);
+        }
+
+        public override void PreActivationLogic()
+        {
+        }
+
+        public override void PreDeactivationLogic()
+        {
         }
     }
 }
