@@ -95,20 +95,20 @@ namespace ElleLia.VF.Settlement.Logic
             _interaction.OnFinishInteraction += InteractionEndedHandler;
         }
 
-        public bool TryCreateInteraction(IInteractionObjectManager p_insitgator, RaycastHit p_hitData,
+        public bool TryCreateInteraction(IInteractionObjectManager p_instigator, RaycastHit p_hitData,
             out Interaction.Logic.Interaction p_interaction)
         {
             p_interaction = null;
             WorkStationStartingParameters args = new()
             {
-                Instigator = p_insitgator.Container,
+                Instigator = p_instigator.Container,
                 Stage = this
             };
             if (OnStarting != null && !OnStarting.InvokeAllMembers(args, Helpers.BoolDelegateOperation.And))
             {
                 return false;
             }
-            _interaction = new WorkStationInteraction(p_insitgator, this);
+            _interaction = new WorkStationInteraction(p_instigator, this);
             p_interaction = _interaction;
             return true;
         }
