@@ -29,7 +29,7 @@ namespace ElleLia.VF.Settlement.Logic
                     fuelableManager.FuelController.Pause();
             }
             fuelableManager.FuelController.OnFueled += StageFueledHandler;
-            fuelableManager.FuelController.OnExtinguished += StageEmptyFuelHandler;
+            fuelableManager.FuelController.OnExtinguished += StageExtinguishedHandler;
             _fuelableStages.Add(fuelableManager);
             _fuelControllerToStage.Add(fuelableManager.FuelController, p_stageManager);
             SetStageFuelFlag(p_stageManager);
@@ -41,7 +41,7 @@ namespace ElleLia.VF.Settlement.Logic
             if (fuelableManager == null)
                 return;
             fuelableManager.FuelController.OnFueled -= StageFueledHandler;
-            fuelableManager.FuelController.OnExtinguished -= StageEmptyFuelHandler;
+            fuelableManager.FuelController.OnExtinguished -= StageExtinguishedHandler;
             _fuelableStages.Remove(fuelableManager);
             _fuelControllerToStage.Remove(fuelableManager.FuelController);
         }
@@ -52,7 +52,7 @@ namespace ElleLia.VF.Settlement.Logic
             UnsetStageFuelFlag(stage);
         }
 
-        private void StageEmptyFuelHandler(WorkStationFuelController p_fuelController)
+        private void StageExtinguishedHandler(WorkStationFuelController p_fuelController)
         {
             var stage = _fuelControllerToStage[p_fuelController];
             SetStageFuelFlag(stage);
