@@ -75,7 +75,7 @@ namespace ElleLia.VF.Settlement.Logic
             }
         }
 
-        private void StageChangedHandler(IWorkStationStageManager p_lastStage)
+        private void StageChangedHandler(IWorkStationStageManager p_stage)
         {
             if (_stage == null)
             {
