@@ -388,7 +388,7 @@ namespace ElleLia.VF.Settlement.Logic
                 case ProductionOrderLimitType.Percentage:
                     p_register.SubscribeRuntimeRegisterLoadCallback(orderLimitRuntimeID, (ILoadRegisterController register) =>
                     {
-                        orderLimit = ProductionPercantageOrderLimit.CreateAndLoad(register, p_container);
+                        orderLimit = ProductionPercentageOrderLimit.CreateAndLoad(register, p_container);
                         finishLoadingAction();
                     });
 

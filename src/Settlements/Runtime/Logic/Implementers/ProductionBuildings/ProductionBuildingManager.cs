@@ -271,7 +271,7 @@ namespace ElleLia.VF.Settlement.Logic
                 case ProductionOrderLimitType.Amount:
                     return new ProductionAmountOrderLimit(this, p_scheme, p_limitAmount);
                 case ProductionOrderLimitType.Percentage:
-                    return new ProductionPercantageOrderLimit(this, p_scheme, (float)p_limitAmount / 100, p_limitAmount);
+                    return new ProductionPercentageOrderLimit(this, p_scheme, (float)p_limitAmount / 100, p_limitAmount);
                 case ProductionOrderLimitType.Infinite:
                     return new ProductionInfiniteOrderLimit();
             }

@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace ElleLia.VF.Settlement.Logic
 {
-    public class ProductionPercantageOrderLimit : ProductionOrderLimit
+    public class ProductionPercentageOrderLimit : ProductionOrderLimit
     {
         private readonly float _percentage;
         private readonly int _amount;
@@ -24,7 +24,7 @@ namespace ElleLia.VF.Settlement.Logic
         public override ProductionOrderLimitType LimitType => ProductionOrderLimitType.Percentage;
         public override int LimitAmount => _amount;
 
-        public ProductionPercantageOrderLimit(IProductionBuildingManager p_productionBuildingManager,
+        public ProductionPercentageOrderLimit(IProductionBuildingManager p_productionBuildingManager,
                                               ProductionOrderSchemeSO p_scheme,
                                               float p_percentage,
                                               int p_amount)
@@ -104,7 +104,7 @@ namespace ElleLia.VF.Settlement.Logic
                 return null;
             }
 
-            return new ProductionPercantageOrderLimit(productionBuildingManager, order, percent, ammount);
+            return new ProductionPercentageOrderLimit(productionBuildingManager, order, percent, ammount);
         }
     }
 }
