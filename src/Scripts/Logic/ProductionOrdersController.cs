@@ -116,7 +116,7 @@ namespace ElleLia.VF.Settlement.Logic
             
             p_order.OnOrderCompleted += OrderCompletedHandler;
             p_order.OnOrderStarted += OrderStartedHandler;
-            p_order.OnOrderFinishing += OrderFinishedHandler;
+            p_order.OnOrderFinishing += OrderFinishingHandler;
             p_order.OnOrderStateChanged += OrderStateChangedHandler;
             p_order.OnGetToolItem += OrderGetToolItemHandler;
             
@@ -339,7 +339,7 @@ namespace ElleLia.VF.Settlement.Logic
             }
         }
         
-        private void OrderFinishedHandler(ProductionOrder p_workplaceOrder)
+        private void OrderFinishingHandler(ProductionOrder p_workplaceOrder)
         {
             OnOrderFinishing?.Invoke(p_workplaceOrder);
             RemoveOrder(p_workplaceOrder);

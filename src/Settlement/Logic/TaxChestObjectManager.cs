@@ -17,11 +17,11 @@ namespace ElleLia.VF.Settlement.Logic
     public class TaxChestObjectManager : LogicManager<IObjectContainer>, ITaxChestObjectManager
     {
         public int CoinsToTake => _taxesSceneManager.GetTaxes();
-        public bool IsEmpty => CoinsToTake > 0;
+        public bool HasCoins => CoinsToTake > 0;
         public ItemSchemeSO ItemScheme => _itemScheme;
         public string InteractableName => _localizedName.GetLocalizedString();
         public Transform DetectableTransform => Container.GameObject.transform;
-        public bool CanBeSelected => IsEmpty;
+        public bool CanBeSelected => HasCoins;
         public InteractionDefinitionSO InteractionDefinition { get; }
  
 
@@ -83,7 +83,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         public void SelectInteraction()
         {
-            if (IsEmpty)
+            if (HasCoins)
             {
                 _playableDirector.Stop();
                 _playableDirector.Play(_openingTimeline);
@@ -92,7 +92,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         public void EndInteraction()
         {
-            if (IsEmpty)
+            if (HasCoins)
             {
                 _playableDirector.Stop();
                 _playableDirector.Play(_closingTimeline);

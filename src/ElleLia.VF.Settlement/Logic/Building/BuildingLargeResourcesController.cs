@@ -82,11 +82,11 @@ namespace ElleLia.VF.Settlement.Logic
         {
             foreach (IWarehouseSite warehouseSite in _warehouseSites)
             {
-                int addAmount = Mathf.Min(warehouseSite.GetLargeResourceAmount(p_largeResourceType), p_amount);
+                int removeAmount = Mathf.Min(warehouseSite.GetLargeResourceAmount(p_largeResourceType), p_amount);
 
-                if (warehouseSite.RemoveLargeResource(p_largeResourceType, addAmount))
+                if (warehouseSite.RemoveLargeResource(p_largeResourceType, removeAmount))
                 {
-                    p_amount -= addAmount;
+                    p_amount -= removeAmount;
                 }
 
                 if (p_amount <= 0)

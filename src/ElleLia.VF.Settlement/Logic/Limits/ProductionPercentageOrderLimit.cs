@@ -66,10 +66,10 @@ namespace ElleLia.VF.Settlement.Logic
             ItemReference firstItem = _scheme.OutputResources.GetFirstItem();
             if (firstItem == null || firstItem.ItemScheme == null)
                 return 0;
-            ItemStack[] chestStacks = _storageManager.GetStacks(firstItem.ItemScheme);
-            if (chestStacks == null)
+            ItemStack[] storageStacks = _storageManager.GetStacks(firstItem.ItemScheme);
+            if (storageStacks == null)
                 return 0;
-            return chestStacks.GetAmountFromStacks();
+            return storageStacks.GetAmountFromStacks();
         }
 
         public override void Save(ISaveRegisterController p_register)

@@ -5,7 +5,7 @@ namespace ElleLia.VF.Settlement.Logic
 {
     public abstract partial class BuildingObjectManager<TConfig>
     {
-        protected virtual void ChestBuiltChandler(ObjectInstaller p_objInstaller)
+        protected virtual void ChestBuiltHandler(ObjectInstaller p_objInstaller)
         {
             ILootableObjectManager objManager = p_objInstaller.ObjectContainer.GetElement<ILootableObjectManager>();
 

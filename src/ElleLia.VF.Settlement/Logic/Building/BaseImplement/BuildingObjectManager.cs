@@ -71,7 +71,7 @@ namespace ElleLia.VF.Settlement.Logic
             var objectInstallers = p_fo.References.Object.GetComponentsInChildren<ObjectInstaller>();
             foreach (ObjectInstaller objInstaller in objectInstallers)
             {
-                ChestBuiltChandler(objInstaller);
+                ChestBuiltHandler(objInstaller);
                 FunctionalObjectBuilt(p_fo, objInstaller);
             }
         }

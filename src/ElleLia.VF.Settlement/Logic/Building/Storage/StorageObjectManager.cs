@@ -24,7 +24,7 @@ namespace ElleLia.VF.Settlement.Logic
         public IReadOnlyList<IWarehouseSite>    WarehouseSites => _warehouseSites;
 
 
-        public StorageObjectManager(IObjectContainer p_container, StorageObjectConfigSO p_storageCon) : base(p_container, p_storageCon)
+        public StorageObjectManager(IObjectContainer p_container, StorageObjectConfigSO p_config) : base(p_container, p_config)
         {
             _warehouseSites = new List<IWarehouseSite>();
             _storageSceneManager = Container.Scene.GetElement<StorageSceneManager>(true);
@@ -75,11 +75,11 @@ namespace ElleLia.VF.Settlement.Logic
         {
             foreach (IWarehouseSite warehouseSite in _warehouseSites)
             {
-                int addAmount = Mathf.Min(warehouseSite.GetLargeResourceAmount(p_largeResourceType), p_amount);
+                int removeAmount = Mathf.Min(warehouseSite.GetLargeResourceAmount(p_largeResourceType), p_amount);
 
-                if (warehouseSite.RemoveLargeResource(p_largeResourceType, addAmount))
+                if (warehouseSite.RemoveLargeResource(p_largeResourceType, removeAmount))
                 {
-                    p_amount -= addAmount;
+                    p_amount -= removeAmount;
                 }
 
                 if (p_amount <= 0)
@@ -145,13 +145,13 @@ namespace ElleLia.VF.Settlement.Logic
                 return;
             }
 
-            IWarehouseSite buildingPlateObjectManager = p_objInstaller.ObjectContainer.GetElement<IWarehouseSite>();
+            IWarehouseSite warehouseSite = p_objInstaller.ObjectContainer.GetElement<IWarehouseSite>();
             IBuildingPlateObjectManager plateManager = p_objInstaller.ObjectContainer.GetElement<IBuildingPlateObjectManager>();
 
-            if (buildingPlateObjectManager != null)
+            if (warehouseSite != null)
             {
-                _warehouseSites.Add(buildingPlateObjectManager);
-                buildingPlateObjectManager.OnLargeResourcesChanged += LargeResourcesChangedHandler;
+                _warehouseSites.Add(warehouseSite);
+                warehouseSite.OnLargeResourcesChanged += LargeResourcesChangedHandler;
             }
 
             if (_plateManager == null && plateManager != null)
@@ -168,7 +168,7 @@ namespace ElleLia.VF.Settlement.Logic
             }
         }
 
-        protected override void ChestBuiltChandler(ObjectInstaller p_objInstaller)
+        protected override void ChestBuiltHandler(ObjectInstaller p_objInstaller)
         {
             ILootableObjectManager objManager = p_objInstaller.ObjectContainer.GetElement<ILootableObjectManager>();
 

@@ -90,12 +90,12 @@ namespace ElleLia.VF.Settlement.Logic
             MoveItemStacksIntoStorage(itemsInHouse);
             if (itemsInHouse.Count > 0)
             {
-                IInventoryObjectManager move = _pouchesSceneManager.CreatePouch(false);
-                move.Container.GameObject.transform.position = p_currentHouse.Data.PouchesSpawn.position;
+                IInventoryObjectManager pouch = _pouchesSceneManager.CreatePouch(false);
+                pouch.Container.GameObject.transform.position = p_currentHouse.Data.PouchesSpawn.position;
 
                 foreach (ItemStack item in itemsInHouse)
                 {
-                    move.Add(item);
+                    pouch.Add(item);
                 }
             }
         }
@@ -111,12 +111,12 @@ namespace ElleLia.VF.Settlement.Logic
 
             if (itemsInHouse.Count > 0)
             {
-                IInventoryObjectManager move = _pouchesSceneManager.CreatePouch(false);
-                move.Container.GameObject.transform.position = p_newHouse.Data.PouchesSpawn.position;
+                IInventoryObjectManager pouch = _pouchesSceneManager.CreatePouch(false);
+                pouch.Container.GameObject.transform.position = p_newHouse.Data.PouchesSpawn.position;
 
                 foreach (ItemStack item in itemsInHouse)
                 {
-                    move.Add(item);
+                    pouch.Add(item);
                 }
             }
 
