@@ -44,7 +44,7 @@ namespace ElleLia.VF.Settlement.Logic
             int xAttributeValue = _settlersController.Settlers.Sum(x => x.Settler.Attributes.GetAttributeLevel(_settlerAttribute));
 
             float xHappinessEfficiency = _config.HappinessToEfficiency.Evaluate(xAverageHappiness);
-            float xAttributeValueNormalized = (float)xAttributeValue / (10 * xCount);
+            float xAttributeValueNormalized = (float)xAttributeValue / (SettlerAttributeDefinitionSO.MAX_LEVEL * xCount);
             float xAttributeEfficiency = _config.AttributeToEfficiency.Evaluate(xAttributeValueNormalized);
             _efficiency = _config.BaseWorkEfficiency * xHappinessEfficiency * xAttributeEfficiency + xModifiers;
 

@@ -411,7 +411,7 @@ namespace ElleLia.VF.Settlement.Logic
             for (var i = 0; i < _orders.Count; i++)
             {
                 var finalI = i;
-                var orderRegisterGuid = p_register.CreateRuntimeRegister("4cb1a194-5c57-4e95-b502-749737dbbe6d");
+                var orderRegisterGuid = p_register.CreateRuntimeRegister(ProductionOrder.SAVE_REGISTER_ID);
                 p_register.SubscribeRuntimeRegisterSaveCallback(orderRegisterGuid, register =>
                 {
                     _orders[finalI].Save(register);

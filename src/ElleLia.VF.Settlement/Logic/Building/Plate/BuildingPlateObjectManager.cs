@@ -38,7 +38,7 @@ namespace ElleLia.VF.Settlement.Logic
         {
             _interactableName = p_interactableName;
             var interactionsDatabase = base.Container.Scene.Project.Databases.GetElement<InteractionsDatabaseSO>(true);
-            InteractionDefinition = interactionsDatabase.GetElementByID(458767, throwErrorWhenMissing: true);
+            InteractionDefinition = interactionsDatabase.GetElementByID((uint)VF_InteractionsIDs.InteractionBuildingPlateID, throwErrorWhenMissing: true);
         }
 
         public bool TryCreateInteraction(IInteractionObjectManager p_instigator, RaycastHit p_hitData, out Interaction.Logic.Interaction p_interaction)

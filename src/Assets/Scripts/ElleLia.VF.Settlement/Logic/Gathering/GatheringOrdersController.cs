@@ -398,7 +398,7 @@ namespace ElleLia.VF.Settlement.Logic
 
             foreach (var orderController in _orderControllers)
             {
-                var orderControllerGuid = p_register.CreateRuntimeRegister("748c9b98-72dd-4071-a0a2-4710487f64b9");
+                var orderControllerGuid = p_register.CreateRuntimeRegister(GatheringOrderController.SAVE_REGISTER_ID);
                 p_register.SubscribeRuntimeRegisterSaveCallback(orderControllerGuid, orderController.Save);
             }
         }

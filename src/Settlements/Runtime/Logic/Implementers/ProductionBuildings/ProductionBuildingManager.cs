@@ -307,7 +307,7 @@ namespace ElleLia.VF.Settlement.Logic
         {
             p_register.RemoveAllRuntimeElements();
 
-            Guid ordersRegisterGuid = p_register.CreateRuntimeRegister("3c0e99d7-d546-45de-b720-0339a662e917");
+            Guid ordersRegisterGuid = p_register.CreateRuntimeRegister(ProductionOrdersController.SAVE_REGISTER_ID);
             p_register.SubscribeRuntimeRegisterSaveCallback(ordersRegisterGuid, _ordersController.Save);
 
             Guid childRegisterGuid = Guid.Empty;
