@@ -38,7 +38,7 @@ namespace ElleLia.VF.Settlement.Logic
         public ProductionOrderSchemeSO  Scheme              => _scheme;
         public ProductionOrderLimit     Limit               => _orderLimit;
         public ProductionOrderState     State               => _state;
-        public float                    Progress            => (float)_minutesTimer / (float)_minutesTime;
+        public float                    Progress            => (float)_minutesTimer / _minutesTime;
         public WorkplaceAiManager       WorkplaceAiManager  => _workplaceAiManager;
         public bool                     IsAddedManually     => _isAddedManually;
 

@@ -157,8 +157,7 @@ namespace ElleLia.VF.Settlement.Logic
         private ItemStack CreateItemStack(ItemSchemeSO p_itemScheme, int p_amount = 1)
         {
             var itemEntity = p_itemScheme.CreateEntityInstance(_sceneContainer, 0u, "", true);
-            var itemStack = new ItemStack(_sceneContainer, itemEntity, p_amount);
-            return itemStack;
+            return new ItemStack(_sceneContainer, itemEntity, p_amount);
         }
 
         private bool AddItemToChest(ItemStack p_itemStack)

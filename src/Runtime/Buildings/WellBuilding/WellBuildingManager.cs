@@ -142,7 +142,7 @@ namespace ElleLia.VF.Settlement.Logic
             _timer += p_minutes * _efficiencyController.Efficiency;
             while (_timer >= Config.Interval)
             {
-                _timer = Mathf.Max(_timer - (float)Config.Interval, 0.0f);
+                _timer = Mathf.Max(_timer - Config.Interval, 0.0f);
                 CreateWater();
             }
         }

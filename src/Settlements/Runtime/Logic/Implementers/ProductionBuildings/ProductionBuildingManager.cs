@@ -320,7 +320,7 @@ namespace ElleLia.VF.Settlement.Logic
 
             p_register.SetValue(0, _orderSchemes.Select(x => x.Key.ElementID).ToArray());
             p_register.SetValue(1, _orderSchemes.Select(x => (int)x.Value.LimitType).ToArray());
-            p_register.SetValue(2, _orderSchemes.Select(x => (int)x.Value.LimitAmount).ToArray());
+            p_register.SetValue(2, _orderSchemes.Select(x => x.Value.LimitAmount).ToArray());
 
             p_register.SetValue(3, _settlersController.Settlers.Select(x => x.Container.Guid).ToArray());
 
