@@ -116,7 +116,7 @@ namespace ElleLia.VF.Settlement.Logic
             
             p_order.OnOrderCompleted += OrderCompletedHandler;
             p_order.OnOrderStarted += OrderStartedHandler;
-            p_order.OnOrderFinishing += OrderFinishedHandler;
+            p_order.OnOrderFinishing += OrderFinishingHandler;
             p_order.OnOrderStateChanged += OrderStateChangedHandler;
             p_order.OnGetToolItem += OrderGetToolItemHandler;
             
@@ -157,8 +157,7 @@ namespace ElleLia.VF.Settlement.Logic
         private ItemStack CreateItemStack(ItemSchemeSO p_itemScheme, int p_amount = 1)
         {
             var itemEntity = p_itemScheme.CreateEntityInstance(_sceneContainer, 0u, "", true);
-            var itemStack = new ItemStack(_sceneContainer, itemEntity, p_amount);
-            return itemStack;
+            return new ItemStack(_sceneContainer, itemEntity, p_amount);
         }
 
         private bool AddItemToChest(ItemStack p_itemStack)
@@ -339,7 +338,7 @@ namespace ElleLia.VF.Settlement.Logic
             }
         }
         
-        private void OrderFinishedHandler(ProductionOrder p_workplaceOrder)
+        private void OrderFinishingHandler(ProductionOrder p_workplaceOrder)
         {
             OnOrderFinishing?.Invoke(p_workplaceOrder);
             RemoveOrder(p_workplaceOrder);
@@ -411,7 +410,7 @@ namespace ElleLia.VF.Settlement.Logic
             for (var i = 0; i < _orders.Count; i++)
             {
                 var finalI = i;
-                var orderRegisterGuid = p_register.CreateRuntimeRegister("4cb1a194-5c57-4e95-b502-749737dbbe6d");
+                var orderRegisterGuid = p_register.CreateRuntimeRegister(ProductionOrder.SAVE_REGISTER_ID);
                 p_register.SubscribeRuntimeRegisterSaveCallback(orderRegisterGuid, register =>
                 {
                     _orders[finalI].Save(register);

@@ -271,7 +271,7 @@ namespace ElleLia.VF.Settlement.Logic
                 case ProductionOrderLimitType.Amount:
                     return new ProductionAmountOrderLimit(this, p_scheme, p_limitAmount);
                 case ProductionOrderLimitType.Percentage:
-                    return new ProductionPercantageOrderLimit(this, p_scheme, (float)p_limitAmount / 100, p_limitAmount);
+                    return new ProductionPercentageOrderLimit(this, p_scheme, (float)p_limitAmount / 100, p_limitAmount);
                 case ProductionOrderLimitType.Infinite:
                     return new ProductionInfiniteOrderLimit();
             }
@@ -307,7 +307,7 @@ namespace ElleLia.VF.Settlement.Logic
         {
             p_register.RemoveAllRuntimeElements();
 
-            Guid ordersRegisterGuid = p_register.CreateRuntimeRegister("3c0e99d7-d546-45de-b720-0339a662e917");
+            Guid ordersRegisterGuid = p_register.CreateRuntimeRegister(ProductionOrdersController.SAVE_REGISTER_ID);
             p_register.SubscribeRuntimeRegisterSaveCallback(ordersRegisterGuid, _ordersController.Save);
 
             Guid childRegisterGuid = Guid.Empty;
@@ -320,7 +320,7 @@ namespace ElleLia.VF.Settlement.Logic
 
             p_register.SetValue(0, _orderSchemes.Select(x => x.Key.ElementID).ToArray());
             p_register.SetValue(1, _orderSchemes.Select(x => (int)x.Value.LimitType).ToArray());
-            p_register.SetValue(2, _orderSchemes.Select(x => (int)x.Value.LimitAmount).ToArray());
+            p_register.SetValue(2, _orderSchemes.Select(x => x.Value.LimitAmount).ToArray());
 
             p_register.SetValue(3, _settlersController.Settlers.Select(x => x.Container.Guid).ToArray());
 
