@@ -65,15 +65,15 @@ namespace ElleLia.VF.Settlement.Logic
          
         public void AssignToInteraction() => _interaction.OnStartInteraction += FinishInteraction;
 
-        public bool TryCreateInteraction(IInteractionObjectManager p_insitgator, RaycastHit p_hitData, out Interaction.Logic.Interaction p_interaction)
+        public bool TryCreateInteraction(IInteractionObjectManager p_instigator, RaycastHit p_hitData, out Interaction.Logic.Interaction p_interaction)
         {
             p_interaction = null;
 
-            var a_equipmentManager = p_insitgator.Container.GetElement<IEquipmentObjectManager>(false);
+            var a_equipmentManager = p_instigator.Container.GetElement<IEquipmentObjectManager>(false);
 
             if (a_equipmentManager == null) return false;
                  
-            var a_interaction = new TaxChestInteraction(p_insitgator, this, a_equipmentManager, p_insitgator.Container.GameObject.transform.position, p_hitData);
+            var a_interaction = new TaxChestInteraction(p_instigator, this, a_equipmentManager, p_instigator.Container.GameObject.transform.position, p_hitData);
 
             _interaction = a_interaction;
             p_interaction = a_interaction;

@@ -44,9 +44,9 @@ namespace ElleLia.VF.Construction.Logic
             _audioManager = Container.Scene.GetElement <ISceneAudioManager>();
         }
 
-        public bool TryCreateInteraction(IInteractionObjectManager p_insitgator, RaycastHit p_hitData, out Interaction.Logic.Interaction p_interaction)
+        public bool TryCreateInteraction(IInteractionObjectManager p_instigator, RaycastHit p_hitData, out Interaction.Logic.Interaction p_interaction)
         {
-            _doorInteraction = new DoorInteraction(p_insitgator, this);
+            _doorInteraction = new DoorInteraction(p_instigator, this);
             p_interaction = _doorInteraction;
             return !_isOpeningOrClosing;
         }
