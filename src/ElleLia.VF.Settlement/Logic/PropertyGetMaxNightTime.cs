@@ -19,12 +19,12 @@ namespace ElleLia.VF.Settlement.Logic
 
         public override double Get(Args p_args)
         {
-            CacheSettersManager(p_args);
+            CacheSettlersManager(p_args);
             
             return _cacheSettlersManager.Config.MaxNightTime.TotalMinutes;
         }
 
-        private void CacheSettersManager(Args p_args)
+        private void CacheSettlersManager(Args p_args)
         {
             if (_cacheSettlersManager != null)
             {

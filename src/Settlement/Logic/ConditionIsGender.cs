@@ -23,9 +23,9 @@ namespace ElleLia.VF.Settlement.Logic
 
         protected override bool Run(Args args)
         {
-            var a_chatacter = this.m_Character.GetContainer(args);
+            var a_container = this.m_Character.GetContainer(args);
 
-            return a_chatacter.GetElement<ISettlerAiManager>(true).BaseInfo.Gender == this.m_Gender;
+            return a_container.GetElement<ISettlerAiManager>(true).BaseInfo.Gender == this.m_Gender;
         }
     }
 }

@@ -89,10 +89,10 @@ namespace ElleLia.VF.Settlement.Logic
             if (houseGuid != Guid.Empty)
             {
                 IObjectContainer houseContainer = _saveSceneManager.GuidSceneManager.ResolveGuid(houseGuid);
-                IHouseBuildingManager housManager = houseContainer?.GetElement<IHouseBuildingManager>();
-                if (housManager != null)
+                IHouseBuildingManager houseManager = houseContainer?.GetElement<IHouseBuildingManager>();
+                if (houseManager != null)
                 {
-                    _playerHouseAssignController.SetPlayerHouse(housManager, _isExpeditionInHouseUnlocked);
+                    _playerHouseAssignController.SetPlayerHouse(houseManager, _isExpeditionInHouseUnlocked);
                 }
                 else
                 {

@@ -147,14 +147,14 @@ namespace ElleLia.VF.Settlement.Logic
                 _cachePositionOffset = Vector3.zero;
             }
 
-            public bool AddSettler(IObjectContainer p_settlerContiner)
+            public bool AddSettler(IObjectContainer p_settlerContainer)
             {
                 if (IsFull)
                 {
                     return false;
                 }
                 
-                if (GetInterlocutor(p_settlerContiner) != null)
+                if (GetInterlocutor(p_settlerContainer) != null)
                 {
                     return false;
                 }
@@ -166,23 +166,23 @@ namespace ElleLia.VF.Settlement.Logic
                 
                 Interlocutors.Add(new Interlocutor
                 {
-                    Settler = p_settlerContiner
+                    Settler = p_settlerContainer
                 });
                 
                 return true;
             }
 
-            public bool RemoveSettler(IObjectContainer p_settlerContiner)
+            public bool RemoveSettler(IObjectContainer p_settlerContainer)
             {
-                Interlocutor currentInterlocutor = GetInterlocutor(p_settlerContiner);
+                Interlocutor currentInterlocutor = GetInterlocutor(p_settlerContainer);
                 return Interlocutors.Remove(currentInterlocutor);
             }
             
-            public Interlocutor GetInterlocutor(IObjectContainer p_settlerContiner)
+            public Interlocutor GetInterlocutor(IObjectContainer p_settlerContainer)
             {
                 foreach (Interlocutor interlocutor in Interlocutors)
                 {
-                    if (interlocutor.Settler == p_settlerContiner)
+                    if (interlocutor.Settler == p_settlerContainer)
                     {
                         return interlocutor;
                     }
