@@ -154,7 +154,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         private void ConstructionAddedHandler(IConstruction p_construction)
         {
-            p_construction.OnStateChanged += ConstructionStageChanged;
+            p_construction.OnStateChanged += ConstructionStateChangedHandler;
         }
         
         private void ConstructionRemovedHandler(IConstruction p_construction)
@@ -174,14 +174,14 @@ namespace ElleLia.VF.Settlement.Logic
             }
         }
         
-        private void ConstructionStageChanged(IConstruction p_construction)
+        private void ConstructionStateChangedHandler(IConstruction p_construction)
         {
             if (p_construction.State != ConstructionState.Built)
             {
                 return;
             }
             
-            p_construction.OnStateChanged -= ConstructionStageChanged;
+            p_construction.OnStateChanged -= ConstructionStateChangedHandler;
             
             if (p_construction.Implementer is not IHouseBuildingManager house || house.IsPlayerHouse)
             {

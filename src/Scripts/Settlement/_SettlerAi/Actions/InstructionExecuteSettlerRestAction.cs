@@ -32,14 +32,14 @@ namespace ElleLia.VF.Settlement.Logic
         private SettlerActionController CreateTempRestAction(ISettlerActionsObjectManager p_settlerActionsObjectManager)
         {
             ISettlerActionsSceneManager sceneManager = p_settlerActionsObjectManager.Container.Scene.GetElement<ISettlerActionsSceneManager>(true);
-            SettlerActionController target = sceneManager.GetActionForSettler(p_settlerActionsObjectManager, Data.SettlerActionType.Idle);
-            if (target == null)
+            SettlerActionController idleAction = sceneManager.GetActionForSettler(p_settlerActionsObjectManager, Data.SettlerActionType.Idle);
+            if (idleAction == null)
             {
-                Transform actionsManager = p_settlerActionsObjectManager.Container.GameObject.transform;
-                return sceneManager.CreateTempRestAction(actionsManager.position, actionsManager.rotation);
+                Transform settlerTransform = p_settlerActionsObjectManager.Container.GameObject.transform;
+                return sceneManager.CreateTempRestAction(settlerTransform.position, settlerTransform.rotation);
             }
-            Transform parentObject = target.ActionReference.gameObject.transform;
-            return sceneManager.CreateTempRestAction(parentObject.position, parentObject.rotation);
+            Transform idleActionTransform = idleAction.ActionReference.gameObject.transform;
+            return sceneManager.CreateTempRestAction(idleActionTransform.position, idleActionTransform.rotation);
         }
     }
 }
