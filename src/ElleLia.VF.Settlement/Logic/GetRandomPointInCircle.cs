@@ -29,8 +29,8 @@ namespace ElleLia.VF.Settlement.Logic
             var radius = _radius.Get(p_args);
 
             var point = UnityEngine.Random.insideUnitCircle;
-            position.x += (float)radius * point.x;
-            position.z += (float)radius * point.y;
+            position.x += radius * point.x;
+            position.z += radius * point.y;
             position.y = UnityEngine.Terrain.activeTerrain.SampleHeight(position) + UnityEngine.Terrain.activeTerrain.GetPosition().y;
 
             _save.Set(position, p_args);

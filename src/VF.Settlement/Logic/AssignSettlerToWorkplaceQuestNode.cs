@@ -65,7 +65,7 @@ namespace ElleLia.VF.Settlement.Logic
                 return;
             }
 
-            IConstructionImplementer constructionImplementer = ((ILogicManager<IObjectContainer>)p_constructionManager).Container.GetElement<IConstructionImplementer>(false);
+            IConstructionImplementer constructionImplementer = p_constructionManager.Container.GetElement<IConstructionImplementer>(false);
             if (constructionImplementer == null)
             {
                 return;

@@ -50,7 +50,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         private void ConstructionBuiltHandler(IConstruction p_constructionManager)
         {
-            IConstructionImplementer constructionImplementer = ((ILogicManager<IObjectContainer>)p_constructionManager).Container.GetElement<IConstructionImplementer>(false);
+            IConstructionImplementer constructionImplementer = p_constructionManager.Container.GetElement<IConstructionImplementer>(false);
             if (constructionImplementer == null)
             {
                 return;
