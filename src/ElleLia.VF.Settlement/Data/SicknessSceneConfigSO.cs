@@ -4,11 +4,6 @@ using UnityEngine.Localization;
 
 namespace ElleLia.VF.Settlement.Data
 {
-	public class SettlerSickness
-	{
-		public SicknessState State;
-	}
-
 	[CreateAssetMenu(menuName = "Configs/Settlement/Sickness Scene Config")]
 	public class SicknessSceneConfigSO : ScriptableObject
 	{

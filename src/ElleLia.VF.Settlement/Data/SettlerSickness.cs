@@ -1,0 +1,7 @@
+namespace ElleLia.VF.Settlement.Data
+{
+	public class SettlerSickness
+	{
+		public SicknessState State;
+	}
+}
