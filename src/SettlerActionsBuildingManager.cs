@@ -157,12 +157,12 @@ namespace ElleLia.VF.Settlement.Logic
         private bool FilterActionForSettler(SettlerActionController p_actionController, ISettlerActionsObjectManager p_objectManager,
             SettlerActionType p_actionType)
         {
-            bool filter1 = !p_actionController.IsUnreachable;
-            bool filter2 = p_actionController.ActionReference.Type == p_actionType;
-            bool filter3 = p_actionController.State == SettlerActionState.Available;
-            bool filter4 = p_actionController != p_objectManager.LastAction;
+            bool isReachable = !p_actionController.IsUnreachable;
+            bool isOfType = p_actionController.ActionReference.Type == p_actionType;
+            bool isAvailable = p_actionController.State == SettlerActionState.Available;
+            bool isNotLastAction = p_actionController != p_objectManager.LastAction;
             
-            return filter1 && filter2 && filter3 && filter4;
+            return isReachable && isOfType && isAvailable && isNotLastAction;
         }
 
         private void ConstructionStateChangedHandler(IConstruction p_construction)

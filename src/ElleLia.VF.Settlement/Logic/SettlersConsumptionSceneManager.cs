@@ -54,7 +54,7 @@ namespace ElleLia.VF.Settlement.Logic
 		private const int HYDRATION_STATISTIC_ID = 1114125;
 
 		private ISaveSceneManager _saveManager = null;
-		private ISettlersSceneManager _settlementManager = null;
+		private ISettlersSceneManager _settlersManager = null;
 		private IStorageSceneManager _storagesManager = null;
 		private IDateTimeSceneManager _dateTimeManager = null;
 		private INotificationSceneManager _notificationsManager = null;
@@ -85,7 +85,7 @@ namespace ElleLia.VF.Settlement.Logic
 		public void InitializeElement()
 		{
 			_saveManager = Container.GetElement<ISaveSceneManager>(true);
-			_settlementManager = Container.GetElement<ISettlersSceneManager>(true);
+			_settlersManager = Container.GetElement<ISettlersSceneManager>(true);
 			_constructionManager = Container.GetElement<IConstructionSceneManager>(true);
 			_storagesManager = Container.GetElement<IStorageSceneManager>(true);
 			_dateTimeManager = Container.GetElement<IDateTimeSceneManager>(true);
@@ -285,7 +285,7 @@ namespace ElleLia.VF.Settlement.Logic
 		public void Consume()
 		{
 			// Order by house - cause when place is grouped by what is positioned together
-			_settlers = _settlementManager.AliveSettlers
+			_settlers = _settlersManager.AliveSettlers
 				.OrderByDescending(p_x => ((IConstructionImplementer)p_x.House)?.Construction.GameObject.name)
 				.ToList();
 
@@ -385,7 +385,7 @@ namespace ElleLia.VF.Settlement.Logic
 		/// </summary>
 		private void DailyCriticalConsumptionUpdate()
 		{
-			_settlers = _settlementManager.AliveSettlers
+			_settlers = _settlersManager.AliveSettlers
 				.OrderByDescending(p_x => ((IConstructionImplementer)p_x.House)?.Construction.GameObject.name)
 				.ToList();
 

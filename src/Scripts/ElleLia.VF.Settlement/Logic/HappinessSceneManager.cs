@@ -193,11 +193,11 @@ namespace ElleLia.VF.Settlement.Logic
                 return;
             }
             
-            var tellTheTruthNotification = new DefaultNotification(                
+            var unhappyNotification = new DefaultNotification(                
                 Config.SettlersAreCriticallyUnhappy.GetLocalizedString(),
                 p_iconRef: Config.SettlersAreCriticallyUnhappyIcon);
             
-            _notificationsManager.Print(tellTheTruthNotification);
+            _notificationsManager.Print(unhappyNotification);
             _notificationsManager.Say(VoiceNotificationType.Upset);
         }
 

@@ -119,13 +119,13 @@ namespace ElleLia.VF.Settlement.Logic
             SettlerActionsBuildingManager actionsBuildingManager = p_construction.Container.GetElement<SettlerActionsBuildingManager>(false);
             if (actionsBuildingManager == null) { return; }
             actionsBuildingManager.CreateActionsSamples(_poissonDisc);
-            Vector3 p_position = actionsBuildingManager.Container.GameObject.transform.position;
+            Vector3 buildingPosition = actionsBuildingManager.Container.GameObject.transform.position;
 
             int index = 0;
             while (index < actionsBuildingManager.Data.PointsPerChunk && actionsBuildingManager.HasActionsSamples())
             {
                 Vector3 actionSample = actionsBuildingManager.ReleaseActionSample();
-                Vector3 position = p_position + actionsBuildingManager.Data.Offset + actionSample;
+                Vector3 position = buildingPosition + actionsBuildingManager.Data.Offset + actionSample;
                 position.y = UnityEngine.Terrain.activeTerrain.SampleHeight(position) + UnityEngine.Terrain.activeTerrain.GetPosition().y;
                 if (NavMesh.SamplePosition(position, out NavMeshHit closestHit, 0.2f, NavMesh.AllAreas) && CheckActionSample(closestHit.position))
                 {
