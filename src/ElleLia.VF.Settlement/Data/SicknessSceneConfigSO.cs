@@ -20,7 +20,7 @@ namespace ElleLia.VF.Settlement.Data
 		public AnimationCurve SettlersCountHealthPenalty => _settlersCountHealthPenalty;
 
 		[SerializeField] private float _negativeHealthChangeTreshold;
-		public float NegativeHealthChagneTreshold => _negativeHealthChangeTreshold;
+		public float NegativeHealthChangeTreshold => _negativeHealthChangeTreshold;
 
 		[SerializeField] private float _positiveHealthChangeTreshold;
 		public float PositiveHealthChangeTreshold => _positiveHealthChangeTreshold;

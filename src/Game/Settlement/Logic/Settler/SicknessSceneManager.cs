@@ -72,7 +72,7 @@ namespace ElleLia.VF.Settlement.Logic
                 healthChangeValue += SumNeedsModifiersForSettler(settler);
                 SicknessState previousSicknessState = settler.Sickness.State;
                 healthChangeValue += SumMitigationValue(previousSicknessState, healthChangeValue);
-                if (healthChangeValue <= _config.NegativeHealthChagneTreshold)
+                if (healthChangeValue <= _config.NegativeHealthChangeTreshold)
                 {
                     // Worsen the sickness
                     SicknessState newState = GetWorseSicknessState(previousSicknessState);
@@ -135,7 +135,7 @@ namespace ElleLia.VF.Settlement.Logic
 
         private float SumMitigationValue(SicknessState p_sicknessState, float p_healthChangeValue)
         {
-            if (p_healthChangeValue <= _config.NegativeHealthChagneTreshold &&
+            if (p_healthChangeValue <= _config.NegativeHealthChangeTreshold &&
                 GetWorseSicknessState(p_sicknessState) == p_sicknessState)
             {
                 return _config.HealthMitigatorValue;
@@ -167,7 +167,7 @@ namespace ElleLia.VF.Settlement.Logic
             SettlerConsumption settlerConsumption = p_settler.Needs.Consumption;
             Debug.Log("Settler: Sickness "
                       + p_healthChangeValue
-                      + " (Negative: " + _config.NegativeHealthChagneTreshold
+                      + " (Negative: " + _config.NegativeHealthChangeTreshold
                       + ", Positive: "+_config.PositiveHealthChangeTreshold + ") / "
                       + p_previousSicknessState +" -> "
                       + p_settler.Sickness.State + "\n"
