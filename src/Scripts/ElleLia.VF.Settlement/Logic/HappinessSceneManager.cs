@@ -235,7 +235,7 @@ namespace ElleLia.VF.Settlement.Logic
             h += p_globalModifiersTotal;
             debugMsg += $"- Global Modifiers: {p_globalModifiersTotal}";
             
-            settler.Happiness.Value = (int) Mathf.Clamp(h, 0, 100);
+            settler.Happiness.Value = Mathf.Clamp(h, 0, 100);
             settler.Happiness.HappinessLevel = GetHappinessLevelData(settler.Happiness.Value);
 
             debugMsg = debugMsg.Insert(0,

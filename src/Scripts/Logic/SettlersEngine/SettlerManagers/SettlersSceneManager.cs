@@ -184,8 +184,7 @@ namespace ElleLia.VF.Settlement.Logic
         {
             ObjectInstaller installer = p_settlerGO.GetComponent<ObjectInstaller>();
             IObjectContainer container = installer.ObjectContainer;
-            SettlerAiManager manager = container.GetElement<SettlerAiManager>();
-            return manager;
+            return container.GetElement<SettlerAiManager>();
         }
 
         #endregion
