@@ -130,7 +130,7 @@ namespace ElleLia.VF.Settlement.Logic
 			DailyCriticalConsumptionUpdate();
 
 			// Trigger the next interval
-			CreateTimer(1440);
+			CreateTimer(Day.MINUTES_PER_DAY);
 
 			OnConsumeDailyInterval?.Invoke();
 		}
