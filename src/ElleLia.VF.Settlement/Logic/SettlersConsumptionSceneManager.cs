@@ -286,7 +286,7 @@ namespace ElleLia.VF.Settlement.Logic
 		{
 			// Order by house - cause when place is grouped by what is positioned together
 			_settlers = _settlersManager.AliveSettlers
-				.OrderByDescending(p_x => ((IConstructionImplementer)p_x.House)?.Construction.GameObject.name)
+				.OrderByDescending(p_x => p_x.House?.Construction.GameObject.name)
 				.ToList();
 
 			if (_settlers.Count <= 0)
@@ -386,7 +386,7 @@ namespace ElleLia.VF.Settlement.Logic
 		private void DailyCriticalConsumptionUpdate()
 		{
 			_settlers = _settlersManager.AliveSettlers
-				.OrderByDescending(p_x => ((IConstructionImplementer)p_x.House)?.Construction.GameObject.name)
+				.OrderByDescending(p_x => p_x.House?.Construction.GameObject.name)
 				.ToList();
 
 			for (var index = 0; index < _settlers.Count; index++)
