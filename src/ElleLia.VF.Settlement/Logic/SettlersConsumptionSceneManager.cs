@@ -54,7 +54,7 @@ namespace ElleLia.VF.Settlement.Logic
 		private const int HYDRATION_STATISTIC_ID = 1114125;
 
 		private ISaveSceneManager _saveManager = null;
-		private ISettlersSceneManager _settlementManager = null;
+		private ISettlersSceneManager _settlersManager = null;
 		private IStorageSceneManager _storagesManager = null;
 		private IDateTimeSceneManager _dateTimeManager = null;
 		private INotificationSceneManager _notificationsManager = null;
@@ -85,7 +85,7 @@ namespace ElleLia.VF.Settlement.Logic
 		public void InitializeElement()
 		{
 			_saveManager = Container.GetElement<ISaveSceneManager>(true);
-			_settlementManager = Container.GetElement<ISettlersSceneManager>(true);
+			_settlersManager = Container.GetElement<ISettlersSceneManager>(true);
 			_constructionManager = Container.GetElement<IConstructionSceneManager>(true);
 			_storagesManager = Container.GetElement<IStorageSceneManager>(true);
 			_dateTimeManager = Container.GetElement<IDateTimeSceneManager>(true);
@@ -130,7 +130,7 @@ namespace ElleLia.VF.Settlement.Logic
 			DailyCriticalConsumptionUpdate();
 
 			// Trigger the next interval
-			CreateTimer(1440);
+			CreateTimer(Day.MINUTES_PER_DAY);
 
 			OnConsumeDailyInterval?.Invoke();
 		}
@@ -285,8 +285,8 @@ namespace ElleLia.VF.Settlement.Logic
 		public void Consume()
 		{
 			// Order by house - cause when place is grouped by what is positioned together
-			_settlers = _settlementManager.AliveSettlers
-				.OrderByDescending(p_x => ((IConstructionImplementer)p_x.House)?.Construction.GameObject.name)
+			_settlers = _settlersManager.AliveSettlers
+				.OrderByDescending(p_x => p_x.House?.Construction.GameObject.name)
 				.ToList();
 
 			if (_settlers.Count <= 0)
@@ -385,8 +385,8 @@ namespace ElleLia.VF.Settlement.Logic
 		/// </summary>
 		private void DailyCriticalConsumptionUpdate()
 		{
-			_settlers = _settlementManager.AliveSettlers
-				.OrderByDescending(p_x => ((IConstructionImplementer)p_x.House)?.Construction.GameObject.name)
+			_settlers = _settlersManager.AliveSettlers
+				.OrderByDescending(p_x => p_x.House?.Construction.GameObject.name)
 				.ToList();
 
 			for (var index = 0; index < _settlers.Count; index++)

@@ -4,11 +4,6 @@ using UnityEngine.Localization;
 
 namespace ElleLia.VF.Settlement.Data
 {
-	public class SettlerSickness
-	{
-		public SicknessState State;
-	}
-
 	[CreateAssetMenu(menuName = "Configs/Settlement/Sickness Scene Config")]
 	public class SicknessSceneConfigSO : ScriptableObject
 	{
@@ -25,7 +20,7 @@ namespace ElleLia.VF.Settlement.Data
 		public AnimationCurve SettlersCountHealthPenalty => _settlersCountHealthPenalty;
 
 		[SerializeField] private float _negativeHealthChangeTreshold;
-		public float NegativeHealthChagneTreshold => _negativeHealthChangeTreshold;
+		public float NegativeHealthChangeTreshold => _negativeHealthChangeTreshold;
 
 		[SerializeField] private float _positiveHealthChangeTreshold;
 		public float PositiveHealthChangeTreshold => _positiveHealthChangeTreshold;
