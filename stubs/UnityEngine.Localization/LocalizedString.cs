@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Localization.LocalizedString (Unity Localization package, not available outside Unity).
 using System;
-using Unity.Localization;
+using UnityEngine.Localization.Tables;
 
 namespace UnityEngine.Localization
 {

@@ -4,9 +4,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 using UnityEngine;
-using UnityEngine.Localization.Tables;
 
-namespace Unity.Localization
+namespace UnityEngine.Localization.Tables
 {
     public static class StringTableDatabase
     {

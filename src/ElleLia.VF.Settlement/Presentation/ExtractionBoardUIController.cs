@@ -9,7 +9,6 @@ using ElleLia.VF.Interaction.Logic;
 using ElleLia.VF.Items.Data;
 using ElleLia.VF.LargeResources.Data;
 using TMPro;
-using Unity.Localization;
 using UnityEngine;
 using UnityEngine.Localization.Tables;
 using UnityEngine.UI;

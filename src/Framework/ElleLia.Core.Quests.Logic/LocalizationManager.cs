@@ -1,4 +1,4 @@
-using Unity.Localization;
+using UnityEngine.Localization.Tables;
 
 namespace ElleLia.Core.Quests.Logic
 {

@@ -1,4 +1,4 @@
-using Unity.Localization;
+using UnityEngine.Localization.Tables;
 using UnityEngine;
 
 namespace ElleLia.VF.Notification.Logic
