@@ -174,9 +174,9 @@ namespace ElleLia.VF.Settlement.Presentation
             _employedElsewhereWorkersList.DestroyAllRuntimeElements();
             _employedHereWorkersList.DestroyAllRuntimeElements();
             
-            foreach (ISettlerAiManager container in _settlersSceneManager.AliveSettlers)
+            foreach (ISettlerAiManager settlerAiManager in _settlersSceneManager.AliveSettlers)
             {
-                if (container.Container.GetElement<IWorkplaceAiManager>() is not WorkplaceAiManager settlerManager) continue;
+                if (settlerAiManager.Container.GetElement<IWorkplaceAiManager>() is not WorkplaceAiManager settlerManager) continue;
                 
                 if (settlerManager.Settler.Flags.HasFlag(SettlerFlags.IGNORE_EMPLOYMENT) == true ||
                     settlerManager.Settler.CanBeHired() == false) continue;

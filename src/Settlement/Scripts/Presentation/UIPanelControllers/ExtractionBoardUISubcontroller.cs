@@ -21,9 +21,9 @@ namespace ElleLia.VF.Settlement.Presentation
     {
         #region Fields
 
-        private TextMeshProUGUI _lootableName;
+        private TextMeshProUGUI _objectName;
         private TextMeshProUGUI _inputText;
-        private TextMeshProUGUI _lootAction;
+        private TextMeshProUGUI _actionText;
         private IInteractionSceneManager _interactionSceneManager;
         private InteractionDefinitionSO _interactionDefinition;
 
@@ -45,16 +45,16 @@ namespace ElleLia.VF.Settlement.Presentation
 
             _interactionSceneManager = p_container.GetElement<IInteractionSceneManager>();
 
-            _lootableName = p_uiElement.GetReference<TextMeshProUGUI>("Object Name");
+            _objectName = p_uiElement.GetReference<TextMeshProUGUI>("Object Name");
             _inputText = p_uiElement.GetReference<TextMeshProUGUI>("Input Text");
-            _lootAction = p_uiElement.GetReference<TextMeshProUGUI>("Action Text");
+            _actionText = p_uiElement.GetReference<TextMeshProUGUI>("Action Text");
         }
 
         public void Setup(IInteractableObjectManager p_interactable, RaycastHit p_raycastHit)
         {
-            _lootableName.text = p_interactable.InteractableName;
+            _objectName.text = p_interactable.InteractableName;
             _inputText.text = _interactionSceneManager.GetInputBindingString(_interactionDefinition.Input);
-            _lootAction.text = _interactionDefinition.GetInteractionText();
+            _actionText.text = _interactionDefinition.GetInteractionText();
         }
 
         public void Disable()

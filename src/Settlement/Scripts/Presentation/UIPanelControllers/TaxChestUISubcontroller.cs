@@ -24,7 +24,7 @@ namespace ElleLia.VF.Settlement.Presentation
         #region Fields
 
         private TextMeshProUGUI _objectName;
-        private TextMeshProUGUI _text;
+        private TextMeshProUGUI _actionText;
 
         private TaxChestObjectManager _manager;
 
@@ -41,7 +41,7 @@ namespace ElleLia.VF.Settlement.Presentation
         public void Initialize(UiElement p_uiElement, ISceneContainer p_container)
         {
             _objectName = p_uiElement.GetReference<TextMeshProUGUI>("Object Name");
-            _text = p_uiElement.GetReference<TextMeshProUGUI>("Action Text");
+            _actionText = p_uiElement.GetReference<TextMeshProUGUI>("Action Text");
         }
 
         public void Setup(IInteractableObjectManager p_interactable, RaycastHit p_raycastHit)
@@ -55,7 +55,7 @@ namespace ElleLia.VF.Settlement.Presentation
             _manager.SelectInteraction();
 
             _objectName.SetText($"{_manager.InteractableName}");
-            _text.SetText($"{_manager.ItemScheme.Data.Name} x{_manager.CoinsToTake}");
+            _actionText.SetText($"{_manager.ItemScheme.Data.Name} x{_manager.CoinsToTake}");
 
         }
 
