@@ -31,7 +31,7 @@ namespace ElleLia.VF.Settlement.Presentation
 
         #region Properties
 
-        public uint InteractionUIPanelIndex => 0;
+        public uint InteractionUIPanelIndex => (uint)VF_InteractionUIPanelIndexes.Default;
         public uint InteractionDefinitionID => 458784;
 
         #endregion

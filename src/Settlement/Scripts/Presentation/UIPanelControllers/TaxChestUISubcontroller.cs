@@ -1,6 +1,7 @@
 #region Usings
 
 using System;
+using ElleLia.VF.Interaction.Data;
 using ElleLia.VF.Interaction.Logic;
 using ElleLia.VF.Interaction.Presentation;
 using ElleLia.VF.Settlement.Logic;
@@ -32,7 +33,7 @@ namespace ElleLia.VF.Settlement.Presentation
 
         #region Properties
 
-        public uint InteractionUIPanelIndex => 0;
+        public uint InteractionUIPanelIndex => (uint)VF_InteractionUIPanelIndexes.Default;
         public uint InteractionDefinitionID => 458779;
         #endregion
 
