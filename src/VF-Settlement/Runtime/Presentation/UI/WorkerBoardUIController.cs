@@ -899,7 +899,7 @@ namespace ElleLia.VF.Settlement.Presentation
 					{
 						string tooltipText = string.Format(_workConfig.MissingToolsText,
 							missingToolCategory.LocalizedName);
-						((TMP_Text)_textTooltip.TooltipReferences.Texts["Text"]).text = tooltipText;
+						_textTooltip.TooltipReferences.Texts["Text"].text = tooltipText;
 						_textTooltip.ShowTooltipAndSnapToMouse();
 					}
 					else
