@@ -1,6 +1,7 @@
 #region Usings
 
 using System;
+using ElleLia.VF.Interaction.Data;
 using ElleLia.VF.Interaction.Logic;
 using ElleLia.VF.Interaction.Presentation;
 using ElleLia.VF.Settlement.Logic;
@@ -24,7 +25,7 @@ namespace ElleLia.VF.Settlement.Presentation
         #region Fields
 
         private TextMeshProUGUI _objectName;
-        private TextMeshProUGUI _text;
+        private TextMeshProUGUI _actionText;
 
         private TaxChestObjectManager _manager;
 
@@ -32,7 +33,7 @@ namespace ElleLia.VF.Settlement.Presentation
 
         #region Properties
 
-        public uint InteractionUIPanelIndex => 0;
+        public uint InteractionUIPanelIndex => (uint)VF_InteractionUIPanelIndexes.Default;
         public uint InteractionDefinitionID => 458779;
         #endregion
 
@@ -41,7 +42,7 @@ namespace ElleLia.VF.Settlement.Presentation
         public void Initialize(UiElement p_uiElement, ISceneContainer p_container)
         {
             _objectName = p_uiElement.GetReference<TextMeshProUGUI>("Object Name");
-            _text = p_uiElement.GetReference<TextMeshProUGUI>("Action Text");
+            _actionText = p_uiElement.GetReference<TextMeshProUGUI>("Action Text");
         }
 
         public void Setup(IInteractableObjectManager p_interactable, RaycastHit p_raycastHit)
@@ -55,7 +56,7 @@ namespace ElleLia.VF.Settlement.Presentation
             _manager.SelectInteraction();
 
             _objectName.SetText($"{_manager.InteractableName}");
-            _text.SetText($"{_manager.ItemScheme.Data.Name} x{_manager.CoinsToTake}");
+            _actionText.SetText($"{_manager.ItemScheme.Data.Name} x{_manager.CoinsToTake}");
 
         }
 
